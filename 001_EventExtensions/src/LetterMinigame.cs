@@ -1,0 +1,123 @@
+using UnityEngine;
+
+public class LetterMinigame : MonoBehaviour
+{
+	/// <summary>
+	/// The key is repeated as a literal in the save methods, so any change must be made in all
+	/// places.
+	/// </summary>
+	private const string prefsKey = "MG";
+
+	[HideInInspector]
+	public string textToComplete = string.Empty;
+
+	private int phraseNum = -1;
+
+	private int phraseCount;
+
+	private GameController control;
+
+	private int progress;
+
+	public MinigameBar uiBar;
+
+	public void Init(GameController control)
+	{
+		this.control = control;
+		Init();
+	}
+
+	private void Init()
+	{
+		phraseCount = PhraseFilesManager.GetPhraseCount();
+		uiBar.Init();
+	}
+
+	public void StartNewPhrase()
+	{
+		int num;
+		int num2;
+		// Rerolls until the pick differs from the previous phrase. With only one phrase this never
+		// ends.
+		do
+		{
+			num2 = (num = Random.Range(0, phraseCount));
+		}
+		while (num2 == phraseNum);
+		textToComplete = PhraseFilesManager.GetLetterMinigamePhrase(num);
+		phraseNum = num;
+		progress = 0;
+		uiBar.SetNewPhrase(textToComplete);
+		LetterMaterialManager.SetFor(GetNextChar());
+	}
+
+	public void LetterCollected()
+	{
+		progress++;
+		// Skips spaces, line breaks, commas, periods and apostrophes, so only letters have to be
+		// collected.
+		while (progress < textToComplete.Length)
+		{
+			char c = textToComplete[progress];
+			if (c != ' ' && c != '\n' && c != ',' && c != '.' && c != '\'')
+			{
+				break;
+			}
+			progress++;
+		}
+		if (progress < textToComplete.Length)
+		{
+			LetterMaterialManager.SetFor(GetNextChar());
+			uiBar.SetProgress(progress);
+		}
+		else if (progress == textToComplete.Length)
+		{
+			PhraseFinished();
+		}
+	}
+
+	private void PhraseFinished()
+	{
+		uiBar.SetProgress(textToComplete.Length);
+		control.LetterMinigameFinished(textToComplete);
+		// A new phrase starts after 2 seconds, leaving the finished one on screen for that time.
+		this.Reinvoke(StartNewPhrase, 2f);
+	}
+
+	public char GetNextChar()
+	{
+		// Throws if progress has reached the end of the phrase.
+		return textToComplete[progress];
+	}
+
+	private void ClearCurrentSave()
+	{
+		PlayerPrefs.SetString("MG", string.Empty);
+		PlayerPrefs.Save();
+	}
+
+	private void Load()
+	{
+		string @string = PlayerPrefs.GetString("MG", string.Empty);
+		if (string.IsNullOrEmpty(@string))
+		{
+			StartNewPhrase();
+			return;
+		}
+		string[] array = @string.Split(';');
+		// The saved form is "phraseIndex;progress"; a value with no ';' or with non-numbers makes
+		// int.Parse or the indexer throw.
+		phraseNum = int.Parse(array[0]);
+		textToComplete = PhraseFilesManager.GetLetterMinigamePhrase(phraseNum);
+		progress = int.Parse(array[1]);
+		uiBar.SetNewPhrase(textToComplete);
+		uiBar.SetProgress(progress);
+		LetterMaterialManager.SetFor(GetNextChar());
+	}
+
+	private void Save()
+	{
+		PlayerPrefs.SetString("MG", phraseNum + ";" + progress);
+		PlayerPrefs.Save();
+	}
+}

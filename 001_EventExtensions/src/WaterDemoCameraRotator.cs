@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no fields or callbacks, so attaching it changes nothing at runtime.
+/// </summary>
+public class WaterDemoCameraRotator : MonoBehaviour {
+}

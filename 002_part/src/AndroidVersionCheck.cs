@@ -1,0 +1,17 @@
+using UnityEngine;
+ 
+ 
+public class AndroidVersionCheck: MonoBehaviour {
+	public static string GetVersion() {
+		string androidVersion = "0";
+		AndroidJavaClass aj = new AndroidJavaClass("com.tb.androidversion.AndroidVersionUnity");
+		androidVersion = aj.CallStatic<string>("getAndroidVersion");
+		// A null from the Java side becomes "0", so callers never receive null.
+		if(androidVersion == null){
+			androidVersion = "0";
+		}
+		return androidVersion;
+
+	}
+
+}
