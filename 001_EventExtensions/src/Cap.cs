@@ -751,7 +751,7 @@ public class Cap : MonoBehaviour
 		animator.SetBool(animBoolUsesBoard, false);
 	}
 
-	public void ScaleCoinCollider(float factor)
+	public void ScaleCoinCollider(float factor = 1f)
 	{
 		coinCollider.localScale = initialCoinColliderScale * factor;
 	}

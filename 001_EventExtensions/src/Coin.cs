@@ -70,7 +70,7 @@ public class Coin : PoolItem
 	
 	void OnTriggerEnter()
 	{
-		EventExtensions.Fire(CoinPickedEvent, this);
+		EventExtensions.EventExtensions.Fire(CoinPickedEvent, this);
 	}
 	
 	// Animates the coin being attracted by magnet

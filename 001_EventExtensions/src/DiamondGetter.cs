@@ -48,7 +48,7 @@ public class DiamondGetter : MonoBehaviour {
 		sendForm.AddField("json", packedRequest);
 		sendForm.AddField("hash", Hasher.HashWWW(packedRequest));
 
-		WWW www = new WWW(Paths.domain + Paths.getUserDiamonds, sendForm);
+		WWW www = new WWW(WWWParams.getDiamondsURL, sendForm);
 
 		yield return www;
 

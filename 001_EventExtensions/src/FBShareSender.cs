@@ -91,7 +91,7 @@ public class FBShareSender : MonoBehaviour {
 		sendForm.AddField("json", packedRequest);
 		sendForm.AddField("hash", Hasher.HashWWW(packedRequest));
 		
-		WWW www = new WWW(Paths.domain + Paths.fbShare, sendForm);
+		WWW www = new WWW(WWWParams.fbShareURL, sendForm);
 
 		yield return www;
 		

@@ -77,7 +77,7 @@ public class FBTokenChanger : MonoBehaviour {
 		sendForm.AddField("json", packedRequest);
 		sendForm.AddField("hash", Hasher.HashWWW(packedRequest));
 		
-		WWW www = new WWW(Paths.domain + Paths.fbUpdateAccessToken, sendForm);
+		WWW www = new WWW(WWWParams.fbUpdateAccessToken, sendForm);
 		
 		yield return www;
 		

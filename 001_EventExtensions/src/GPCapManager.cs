@@ -85,7 +85,7 @@ public class GPCapManager : MonoBehaviour {
 		sendForm.AddField("json", packedRequest);
 		sendForm.AddField("hash", Hasher.HashWWW(packedRequest));
 		
-		WWW www = new WWW(Paths.domain + Paths.updateCaps, sendForm);
+		WWW www = new WWW(WWWParams.sendUsedCaps, sendForm);
 
 		this.Reinvoke(Timeout, 10f);
 

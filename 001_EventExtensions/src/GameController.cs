@@ -1248,7 +1248,7 @@ public class GameController : MonoBehaviour, IHardwareBackable
 		
 		RoadObstacleTrigger.HitEvent += RoadObstacleHit;
 
-		Achievement.UnlockedEvent += AchievementUnlocked;
+		Achievements.UnlockedEvent += AchievementUnlocked;
 
 		Options.SteeringMethodChangedEvent += SteeringMethodChanged;
 
@@ -1277,7 +1277,7 @@ public class GameController : MonoBehaviour, IHardwareBackable
 
 		RoadObstacleTrigger.HitEvent -= RoadObstacleHit;
 
-		Achievement.UnlockedEvent -= AchievementUnlocked;
+		Achievements.UnlockedEvent -= AchievementUnlocked;
 		
 		Options.SteeringMethodChangedEvent -= SteeringMethodChanged;
 

@@ -76,7 +76,7 @@ public class GameDataGetter : MonoBehaviour {
 		sendForm.AddField("json", packedRequest);
 		sendForm.AddField("hash", Hasher.HashWWW(packedRequest));
 		
-		WWW www = new WWW(Paths.domain + Paths.getGameData, sendForm);
+		WWW www = new WWW(WWWParams.getGameDataURL, sendForm);
 		
 		this.Reinvoke(Timeout, 10f);
 

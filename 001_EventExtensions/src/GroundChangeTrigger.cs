@@ -12,6 +12,6 @@ public class GroundChangeTrigger : MonoBehaviour
 	/// </summary>
 	void OnTriggerEnter(Collider col)
 	{
-		EventExtensions.Fire(ChangeGroundEvent, type);
+		EventExtensions.EventExtensions.Fire(ChangeGroundEvent, type);
 	}
 }

@@ -74,7 +74,7 @@ public class InstallIDChanger : MonoBehaviour {
 		sendForm.AddField("json", packedRequest);
 		sendForm.AddField("hash", Hasher.HashWWW(packedRequest));
 
-		WWW www = new WWW(Paths.domain + Paths.setInstallationId, sendForm);
+		WWW www = new WWW(WWWParams.changeInstallIDURL, sendForm);
 
 		yield return www;
 		

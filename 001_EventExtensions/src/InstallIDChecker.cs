@@ -68,7 +68,7 @@ public class InstallIDChecker : MonoBehaviour {
 		sendForm.AddField("json", packedRequest);
 		sendForm.AddField("hash", Hasher.HashWWW(packedRequest));
 		
-		WWW www = new WWW(Paths.domain + Paths.checkInstall, sendForm);
+		WWW www = new WWW(WWWParams.installCheckerURL, sendForm);
 		
 		yield return www;
 

@@ -38,7 +38,7 @@ public class LogoutRequestor : MonoBehaviour {
 		sendForm.AddField("json", packedRequest);
 		sendForm.AddField("hash", Hasher.HashWWW(packedRequest));
 		
-		WWW www = new WWW(Paths.domain + Paths.logout, sendForm);
+		WWW www = new WWW(WWWParams.logoutURL, sendForm);
 		
 		this.Reinvoke(Timeout, 10f);
 

@@ -102,7 +102,7 @@ public class MinigameTextSet : PoolItem
 		ToggleAllColliders(false);
 		wordHitNum = number;
 		
-		EventExtensions.Fire(WordHitEvent, this);
+		EventExtensions.EventExtensions.Fire(WordHitEvent, this);
 		
 		this.hasChosen = true;
 	}
@@ -123,7 +123,7 @@ public class MinigameTextSet : PoolItem
 	void OnTriggerExit()
 	{
 		GetComponent<Collider>().enabled = false;
-		EventExtensions.Fire(TextSetExitedEvent);
+		EventExtensions.EventExtensions.Fire(TextSetExitedEvent);
 	}
 	
 	#endregion

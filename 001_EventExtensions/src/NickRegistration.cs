@@ -116,7 +116,7 @@ public class NickRegistration : MonoBehaviour
 	private void TrySending()
 	{
 		if(Device.IsConnected())
-			StartCoroutine(Send);
+			this.StartCoroutine(Send);
 		else
 			EventExtensions.EventExtensions.Fire(FailEvent, "POTRZEBNE JEST POŁĄCZENIE Z INTERNETEM");
 	}
@@ -187,7 +187,7 @@ public class NickRegistration : MonoBehaviour
 	
 	private void Timeout()
 	{
-		StopCoroutine(Send);
+		this.StopCoroutine(Send);
 		EventExtensions.EventExtensions.Fire(FailEvent, "NIE OTRZYMANO ODPOWIEDZI W ROZSĄDNYM CZASIE. SPRÓBUJ PÓŻNIEJ");
 	}
 
@@ -441,7 +441,7 @@ public class NickRegistration : MonoBehaviour
 
 	public void GetUserData()
 	{
-		StartCoroutine(RequestUserData);
+		this.StartCoroutine(RequestUserData);
 	}
 
 	private IEnumerator RequestUserData()

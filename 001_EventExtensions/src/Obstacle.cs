@@ -41,12 +41,12 @@ public class Obstacle : PoolItem
 	/// </summary>
 	public void ObstacleGotHit(bool front)
 	{
-		EventExtensions.Fire(HitEvent, this, front);
+		EventExtensions.EventExtensions.Fire(HitEvent, this, front);
 	}
 	
 	public void ObstacleExited()
 	{
-		EventExtensions.Fire(ExitedEvent, this);
+		EventExtensions.EventExtensions.Fire(ExitedEvent, this);
 	}
 	
 	/// <summary>

@@ -35,7 +35,7 @@ public class PopupGetter : MonoBehaviour
 	void TryGetting()
 	{
 		if(Device.IsConnected() && User.IsRegistered())
-			StartCoroutine(Get);
+			this.StartCoroutine(Get);
 		else
 			this.Reinvoke(TryGetting, 30f);
 	}

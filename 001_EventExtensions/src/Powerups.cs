@@ -156,7 +156,7 @@ public class Powerups : MonoBehaviour
 		audioControl.PlayPowerupPickup();
 		// Sets rocketEnabled directly rather than calling ToggleRocket, so the coin collider and
 		// effects are not changed here; the collider is scaled by the kite minigame.
-		cap.StartRocket(showEffects: false);
+		cap.StartRocket(withRocket: false);
 		town.ChangeSpeed(megaStartActive ? 5 : 2);
 		rocketEnabled = true;
 		invulnerable = true;
@@ -178,7 +178,7 @@ public class Powerups : MonoBehaviour
 		{
 			if (!rocketEnabled)
 			{
-				cap.StartRocket(showEffects: true);
+				cap.StartRocket(withRocket: true);
 				cap.ScaleCoinCollider(8f);
 				town.ChangeSpeed(megaStartActive ? 5 : 2);
 			}

@@ -79,7 +79,7 @@ public class RegisterPane : MonoBehaviour, IHardwareBackable
 	}
 	void FBError(string reason)
 	{
-		CancelInvoke(Timeout);
+		this.CancelInvoke(Timeout);
 	}
 
 	void RegistrationSuccessful()
@@ -102,13 +102,13 @@ public class RegisterPane : MonoBehaviour, IHardwareBackable
 	
 		// Every ending path cancels the 60 s timeout so it cannot show a false connection error
 		// later.
-		CancelInvoke(Timeout);
+		this.CancelInvoke(Timeout);
 	}
 
 	void RegistrationFailed(string reason)
 	{
 		ShowError(reason);
-		CancelInvoke(Timeout);
+		this.CancelInvoke(Timeout);
 	}
 
 	void ShowConfirmationPopup()
@@ -153,7 +153,7 @@ public class RegisterPane : MonoBehaviour, IHardwareBackable
 				control.ShowComic();
 		}
 
-		CancelInvoke(Timeout);
+		this.CancelInvoke(Timeout);
 	}
 
 	public void ErrorConfirmed()
@@ -177,7 +177,7 @@ public class RegisterPane : MonoBehaviour, IHardwareBackable
 			ShowLoading();
 			// Reinvoke restarts the 60 s timer, so repeat taps do not leave several timeouts
 			// queued.
-			Reinvoke(Timeout, 60.0f);
+			this.Reinvoke(Timeout, 60.0f);
 			FBConnection.Login(true);
 		}
 		else{

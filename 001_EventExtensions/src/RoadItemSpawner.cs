@@ -399,7 +399,7 @@ public class RoadItemSpawner : MonoBehaviour
 		
 		Transform trans = coin.transform;
 		trans.position = coinSlot.position;
-		if (coin.type == Coin.Type.Coin)
+		if (coin.type == Coin.Type.Normal)
 		{
 			// Only plain coins get a rotation, each 10 degrees past the last, so neighbouring
 			// coins are out of step; CoinRotator then turns them.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using EventExtensions;
 
 /// <summary>
 /// Sends HitEvent when something enters this trigger, with the hit animation point and whether it

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using GameInfo;
+using static GameInfo;
 
 /// <summary>
 /// One finished run, stored in the shape expected by the sendRuns endpoint.

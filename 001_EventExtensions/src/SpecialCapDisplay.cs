@@ -1,4 +1,5 @@
 using UnityEngine;
+using EventExtensions;
 
 /// <summary>
 /// Shows silver and gold caps. Refresh() updates every enabled instance through a shared static

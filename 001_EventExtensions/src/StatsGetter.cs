@@ -74,7 +74,7 @@ public class StatsGetter : MonoBehaviour
 
 	private void Timeout()
 	{
-		base.StopCoroutine(new MonoBehExtensions.CoroutineTask(this.Get));
+		this.StopCoroutine(new MonoBehExtensions.CoroutineTask(this.Get));
 		this.NotifyListener(false);
 	}
 
@@ -84,7 +84,7 @@ public class StatsGetter : MonoBehaviour
 		// request is sent.
 		if (Device.IsConnected() && !this.waitingForResponse)
 		{
-			base.StartCoroutine(new MonoBehExtensions.CoroutineTask(this.Get));
+			this.StartCoroutine(new MonoBehExtensions.CoroutineTask(this.Get));
 			this.CancelInvoke(new MonoBehExtensions.Task(this.TrySending));
 		}
 		else
@@ -118,7 +118,7 @@ public class StatsGetter : MonoBehaviour
 			Stats.TotalDistanceByAllPlayers = (dictionary3["totalDistance"] as string);
 			if (dictionary3.ContainsKey("contestsWon"))
 			{
-				Stats.SetStatValue(Stat.ContestsWon, Convert.ToInt32(dictionary3["contestsWon"]));
+				Stats.SetStatValue(Stats.Stat.ContestsWon, Convert.ToInt32(dictionary3["contestsWon"]));
 			}
 			this.NotifyListener(true);
 		}

@@ -101,14 +101,14 @@ public class SurveyManager : MonoBehaviour
 
 	private void Timeout()
 	{
-		base.StopCoroutine(new MonoBehExtensions.CoroutineTask(this.Get));
+		this.StopCoroutine(new MonoBehExtensions.CoroutineTask(this.Get));
 	}
 
 	private void TrySending()
 	{
 		if (Device.IsConnected() && !this.waitingForResponse)
 		{
-			base.StartCoroutine(new MonoBehExtensions.CoroutineTask(this.Get));
+			this.StartCoroutine(new MonoBehExtensions.CoroutineTask(this.Get));
 			this.CancelInvoke(new MonoBehExtensions.Task(this.TrySending));
 		}
 	}

@@ -52,7 +52,7 @@ public class SurveyRewardReporter : MonoBehaviour
 
 	private void Timeout()
 	{
-		base.StopCoroutine(new MonoBehExtensions.CoroutineTask(this.Get));
+		this.StopCoroutine(new MonoBehExtensions.CoroutineTask(this.Get));
 		this.NotifyListener(false);
 	}
 
@@ -60,7 +60,7 @@ public class SurveyRewardReporter : MonoBehaviour
 	{
 		if (Device.IsConnected() && !this.waitingForResponse)
 		{
-			base.StartCoroutine(new MonoBehExtensions.CoroutineTask(this.Get));
+			this.StartCoroutine(new MonoBehExtensions.CoroutineTask(this.Get));
 			this.CancelInvoke(new MonoBehExtensions.Task(this.TrySending));
 		}
 		else

@@ -1,4 +1,5 @@
 using UnityEngine;
+using EventExtensions;
 
 /// <summary>
 /// Turns one touch into at most one swipe or a tap. A touch held longer than timeLimit seconds

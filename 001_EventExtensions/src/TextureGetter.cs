@@ -25,7 +25,7 @@ public class TextureGetter : MonoBehaviour
 
 	private void Start()
 	{
-		base.StartCoroutine(new MonoBehExtensions.CoroutineTask(this.Get));
+		this.StartCoroutine(new MonoBehExtensions.CoroutineTask(this.Get));
 	}
 
 	private IEnumerator Get()

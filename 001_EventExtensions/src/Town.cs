@@ -275,7 +275,7 @@ public class Town : MonoBehaviour {
 		actualSpeed = speed * speedFactor;
 	}
 	
-	public void ChangeSpeed(float factor) 
+	public void ChangeSpeed(float factor = 1.0f) 
 	{
 		speedFactor = factor;
 		actualSpeed = speed * speedFactor;

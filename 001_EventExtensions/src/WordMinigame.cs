@@ -168,7 +168,7 @@ public class WordMinigame : MonoBehaviour
 		// answer was wrong.
 		if (textSetsPassed >= currentSplitPhrase.Length && (currentWordNum < textSetsPassed || !isCorrect))
 		{
-			control.WordMinigameFinished(currentPhrase, correct: false);
+			control.WordMinigameFinished(currentPhrase, wasCorrect: false);
 		}
 	}
 

@@ -1,0 +1,8 @@
+/// <summary>
+/// Switches for trying things out during development; a release keeps each one off.
+/// </summary>
+public static class DebugOptions
+{
+	// Streets get no buildings beside them
+	public static bool dontSpawnBuildings = false;
+}

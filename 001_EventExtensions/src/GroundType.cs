@@ -1,0 +1,8 @@
+// What the cap is running on
+public enum GroundType
+{
+	Beach,
+	Water,
+	Town,
+	Bridges
+}

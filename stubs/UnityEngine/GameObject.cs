@@ -1,0 +1,171 @@
+// Engine stand-in: GameObject, a named node that holds components and can be switched on and off.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> components = new List<Component>();
+		private readonly Transform ownTransform;
+		private bool active = true;
+		// A prefab: held by the host for Resources.Load and Instantiate, never part of the running scene.
+		internal bool isAsset;
+
+		public GameObject() : this("New Game Object") {}
+
+		public GameObject(string name) : this(name, true, null) {}
+
+		public GameObject(string name, params Type[] components) : this(name)
+		{
+			foreach(Type t in components) {
+				AddComponent(t);
+			}
+		}
+
+		internal GameObject(string name, bool active, Transform parent)
+		{
+			this.name = name;
+			this.active = active;
+			ownTransform = new Transform();
+			ownTransform.go = this;
+			components.Add(ownTransform);
+			if(parent != null) {
+				ownTransform.parentTransform = parent;
+				parent.children.Add(ownTransform);
+				isAsset = parent.gameObject.isAsset;
+			}
+			if(!isAsset) {
+				Host.gameObjects.Add(this);
+			}
+		}
+
+		public Transform transform { get { return ownTransform; } }
+
+		public GameObject gameObject { get { return this; } }
+
+		public bool activeSelf { get { return active; } }
+
+		public bool activeInHierarchy {
+			get {
+				if(destroyed || isAsset || !active) {
+					return false;
+				}
+				Transform parent = ownTransform.parentTransform;
+				return parent == null || parent.gameObject.activeInHierarchy;
+			}
+		}
+
+		public void SetActive(bool value)
+		{
+			if(active != value) {
+				Host.ChangeActivation(this, () => active = value);
+			}
+		}
+
+		// ---- Components ----
+
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+
+		public Component AddComponent(Type componentType)
+		{
+			Component c = (Component)Activator.CreateInstance(componentType, true);
+			c.go = this;
+			components.Add(c);
+			MonoBehaviour mb = c as MonoBehaviour;
+			if(mb != null && !isAsset) {
+				Host.behaviours.Add(mb);
+				if(activeInHierarchy) {
+					mb.Activate();
+				}
+			}
+			return c;
+		}
+
+		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+
+		public Component GetComponent(Type type)
+		{
+			foreach(Component c in components) {
+				if(type.IsInstanceOfType(c)) {
+					return c;
+				}
+			}
+			return null;
+		}
+
+		public T[] GetComponents<T>()
+		{
+			var found = new List<T>();
+			foreach(Component c in components) {
+				if(c is T) {
+					found.Add((T)(object)c);
+				}
+			}
+			return found.ToArray();
+		}
+
+		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+
+		public T GetComponentInChildren<T>(bool includeInactive)
+		{
+			T[] all = GetComponentsInChildren<T>(includeInactive);
+			return all.Length > 0 ? all[0] : default(T);
+		}
+
+		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			var found = new List<T>();
+			foreach(GameObject node in Subtree()) {
+				if(includeInactive || node.activeInHierarchy) {
+					foreach(Component c in node.components) {
+						if(c is T) {
+							found.Add((T)(object)c);
+						}
+					}
+				}
+			}
+			return found.ToArray();
+		}
+
+		/// <summary>This object and all below it, parents before children.</summary>
+		internal List<GameObject> Subtree()
+		{
+			var nodes = new List<GameObject> { this };
+			for(int i = 0; i < nodes.Count; i++) {
+				foreach(Transform child in nodes[i].ownTransform.children) {
+					nodes.Add(child.gameObject);
+				}
+			}
+			return nodes;
+		}
+
+		// ---- Messages ----
+
+		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+
+		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+
+		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+
+		/// <summary>Calls the method of that name, private ones too, on every script of an active object.</summary>
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			if(!activeInHierarchy) {
+				return;
+			}
+			bool received = false;
+			foreach(Component c in components.ToArray()) {
+				MonoBehaviour mb = c as MonoBehaviour;
+				if(mb != null && !mb.destroyed && mb.CallMessage(methodName, value)) {
+					received = true;
+				}
+			}
+			if(!received && options == SendMessageOptions.RequireReceiver) {
+				Host.LogError("SendMessage " + methodName + " has no receiver!");
+			}
+		}
+	}
+}

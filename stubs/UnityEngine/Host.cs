@@ -1,0 +1,214 @@
+// Engine stand-in: Host is not the engine's; it is the driver that the host program and the tests
+// call in place of the engine's player loop: frames, application pause, prefabs and a clean reset.
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public static class Host
+	{
+		internal static readonly List<GameObject> gameObjects = new List<GameObject>();
+		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+		private static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
+		private static readonly List<Task> inFlight = new List<Task>();
+
+		/// <summary>Exceptions thrown by the scripts' callbacks; the engine logs them and goes on.</summary>
+		public static readonly List<Exception> exceptions = new List<Exception>();
+
+		/// <summary>
+		/// One frame of dt seconds: Start for new scripts, Update, then (after the requests in flight
+		/// have answered) due Invokes and coroutines, LateUpdate, and the destroys of the frame.
+		/// </summary>
+		public static void Frame(float dt)
+		{
+			Time.Advance(dt);
+			foreach(MonoBehaviour mb in behaviours.ToArray()) {
+				if(!mb.destroyed && !mb.started && mb.isActiveAndEnabled) {
+					mb.started = true;
+					mb.CallMessage("Start");
+				}
+			}
+			Call("Update");
+			WaitForRequests();
+			foreach(MonoBehaviour mb in behaviours.ToArray()) {
+				if(!mb.destroyed) {
+					mb.RunInvokes();
+				}
+			}
+			foreach(MonoBehaviour mb in behaviours.ToArray()) {
+				if(!mb.destroyed) {
+					mb.RunCoroutines();
+				}
+			}
+			Call("LateUpdate");
+			Input.EndFrame();
+			foreach(var pending in toDestroy.ToArray()) {
+				if(pending.Value <= Time.time) {
+					toDestroy.Remove(pending);
+					Object.DestroyNow(pending.Key);
+				}
+			}
+		}
+
+		/// <summary>Frames of dt seconds until the given game time has passed.</summary>
+		public static void Run(float seconds, float dt)
+		{
+			for(float t = 0f; t < seconds - 1E-4f; t += dt) {
+				Frame(dt);
+			}
+		}
+
+		/// <summary>Sends OnApplicationPause(paused) to every active script, as the engine does when the app goes to the background and back.</summary>
+		public static void ApplicationPause(bool paused)
+		{
+			foreach(MonoBehaviour mb in behaviours.ToArray()) {
+				if(!mb.destroyed && mb.isActiveAndEnabled) {
+					mb.CallMessage("OnApplicationPause", paused);
+				}
+			}
+		}
+
+		/// <summary>A prefab: an object held outside the running scene, for Resources.Load and Instantiate.</summary>
+		public static GameObject CreatePrefab(string name)
+		{
+			GameObject prefab = new GameObject(name, true, null);
+			MakeAsset(prefab);
+			return prefab;
+		}
+
+		/// <summary>Destroys every object (their OnDisable/OnDestroy run) and clears the engine's state, as a fresh start.</summary>
+		public static void Reset()
+		{
+			foreach(GameObject go in gameObjects.ToArray()) {
+				if(!go.destroyed && go.transform.parent == null) {
+					Object.DestroyNow(go);
+				}
+			}
+			gameObjects.Clear();
+			behaviours.Clear();
+			toDestroy.Clear();
+			WaitForRequests();
+			exceptions.Clear();
+			Time.Reset();
+			PlayerPrefs.Reset();
+			Application.Reset();
+			Screen.Reset();
+			SystemInfo.Reset();
+			TouchScreenKeyboard.Reset();
+			Input.Reset();
+			Resources.Reset();
+			Physics.Reset();
+		}
+
+		// ---- For the other parts of the stand-in ----
+
+		/// <summary>A request in flight; frames wait for it before running the coroutines that yield it.</summary>
+		internal static void Track(Task request)
+		{
+			lock(inFlight) {
+				inFlight.Add(request);
+			}
+		}
+
+		private static void WaitForRequests()
+		{
+			Task[] pending;
+			lock(inFlight) {
+				pending = inFlight.ToArray();
+				inFlight.Clear();
+			}
+			try {
+				Task.WaitAll(pending, TimeSpan.FromSeconds(30));
+			} catch(AggregateException) {
+			}
+		}
+
+		internal static void QueueDestroy(Object obj, float delay)
+		{
+			toDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+		}
+
+		internal static void MakeAsset(GameObject root)
+		{
+			foreach(GameObject node in root.Subtree()) {
+				node.isAsset = true;
+				gameObjects.Remove(node);
+				foreach(Component c in node.components) {
+					behaviours.Remove(c as MonoBehaviour);
+				}
+			}
+		}
+
+		/// <summary>Registers a copied hierarchy's scripts and wakes those that are active.</summary>
+		internal static void Wake(GameObject root)
+		{
+			List<GameObject> nodes = root.Subtree();
+			foreach(GameObject node in nodes) {
+				foreach(Component c in node.components) {
+					if(c is MonoBehaviour) {
+						behaviours.Add((MonoBehaviour)c);
+					}
+				}
+			}
+			foreach(GameObject node in nodes) {
+				if(node.activeInHierarchy) {
+					foreach(Component c in node.components.ToArray()) {
+						MonoBehaviour mb = c as MonoBehaviour;
+						if(mb != null && !mb.destroyed) {
+							mb.Activate();
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>Runs a change of activation or parent, then Awake/OnEnable or OnDisable where the objects' active state changed.</summary>
+		internal static void ChangeActivation(GameObject root, Action change)
+		{
+			List<GameObject> nodes = root.Subtree();
+			bool[] was = new bool[nodes.Count];
+			for(int i = 0; i < nodes.Count; i++) {
+				was[i] = nodes[i].activeInHierarchy;
+			}
+			change();
+			for(int i = 0; i < nodes.Count; i++) {
+				bool now = nodes[i].activeInHierarchy;
+				if(now == was[i]) {
+					continue;
+				}
+				foreach(Component c in nodes[i].components.ToArray()) {
+					MonoBehaviour mb = c as MonoBehaviour;
+					if(mb == null || mb.destroyed) {
+						continue;
+					}
+					if(now) {
+						mb.Activate();
+					} else {
+						mb.Deactivate();
+					}
+				}
+			}
+		}
+
+		private static void Call(string message)
+		{
+			foreach(MonoBehaviour mb in behaviours.ToArray()) {
+				if(!mb.destroyed && mb.started && mb.isActiveAndEnabled) {
+					mb.CallMessage(message);
+				}
+			}
+		}
+
+		internal static void Report(Exception e)
+		{
+			exceptions.Add(e);
+			Console.Error.WriteLine(e);
+		}
+
+		internal static void LogError(string message)
+		{
+			Console.Error.WriteLine(message);
+		}
+	}
+}

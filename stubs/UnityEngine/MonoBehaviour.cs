@@ -1,0 +1,205 @@
+// Engine stand-in: MonoBehaviour, the base of the game's scripts: messages, Invoke and coroutines.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool awoken, started, live;
+		internal readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
+		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
+
+		internal sealed class PendingInvoke
+		{
+			public string method;
+			public float due;
+			public float repeatRate;
+			public bool repeating;
+		}
+
+		// ---- Lifecycle, driven by GameObject and Host ----
+
+		/// <summary>The object became active in the hierarchy: Awake once, then OnEnable if enabled.</summary>
+		internal void Activate()
+		{
+			if(!awoken) {
+				awoken = true;
+				CallMessage("Awake");
+				if(destroyed || !go.activeInHierarchy) {
+					return;
+				}
+			}
+			if(enabled && !live) {
+				live = true;
+				CallMessage("OnEnable");
+			}
+		}
+
+		/// <summary>The object became inactive: OnDisable if it was enabled; its coroutines end.</summary>
+		internal void Deactivate()
+		{
+			if(live) {
+				live = false;
+				CallMessage("OnDisable");
+			}
+			coroutines.Clear();
+		}
+
+		internal override void OnEnabledChanged()
+		{
+			if(!awoken || destroyed || !go.activeInHierarchy) {
+				return;
+			}
+			if(enabled && !live) {
+				live = true;
+				CallMessage("OnEnable");
+			} else if(!enabled && live) {
+				live = false;
+				CallMessage("OnDisable");
+			}
+		}
+
+		private static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
+
+		internal static MethodInfo FindMethod(Type type, string name)
+		{
+			var key = new KeyValuePair<Type, string>(type, name);
+			MethodInfo found;
+			if(!methods.TryGetValue(key, out found)) {
+				for(Type t = type; t != null && found == null; t = t.BaseType) {
+					foreach(MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+						if(m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition) {
+							found = m;
+							break;
+						}
+					}
+				}
+				methods[key] = found;
+			}
+			return found;
+		}
+
+		/// <summary>Calls the named method if the script has one; an IEnumerator result runs as a coroutine.</summary>
+		internal bool CallMessage(string name, object value = null)
+		{
+			MethodInfo m = FindMethod(GetType(), name);
+			if(m == null) {
+				return false;
+			}
+			object result = null;
+			try {
+				result = m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value });
+			} catch(TargetInvocationException e) {
+				Host.Report(e.InnerException);
+			}
+			IEnumerator routine = result as IEnumerator;
+			if(routine != null) {
+				StartCoroutine(routine);
+			}
+			return true;
+		}
+
+		// ---- Invoke ----
+
+		public void Invoke(string methodName, float time) { AddInvoke(methodName, time, 0f, false); }
+
+		public void InvokeRepeating(string methodName, float time, float repeatRate) { AddInvoke(methodName, time, repeatRate, true); }
+
+		private void AddInvoke(string methodName, float time, float repeatRate, bool repeating)
+		{
+			if(FindMethod(GetType(), methodName) == null) {
+				Host.LogError("Trying to Invoke method: " + GetType().Name + "." + methodName + " couldn't be called.");
+				return;
+			}
+			invokes.Add(new PendingInvoke { method = methodName, due = Time.time + time, repeatRate = repeatRate, repeating = repeating });
+		}
+
+		public void CancelInvoke() { invokes.Clear(); }
+
+		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
+
+		public bool IsInvoking() { return invokes.Count > 0; }
+
+		public bool IsInvoking(string methodName) { return invokes.Exists(i => i.method == methodName); }
+
+		internal void RunInvokes()
+		{
+			foreach(PendingInvoke pending in invokes.ToArray()) {
+				if(destroyed) {
+					return;
+				}
+				if(pending.due > Time.time || !invokes.Contains(pending)) {
+					continue;
+				}
+				if(pending.repeating) {
+					pending.due += pending.repeatRate > 0f ? pending.repeatRate : Time.deltaTime;
+				} else {
+					invokes.Remove(pending);
+				}
+				CallMessage(pending.method);
+			}
+		}
+
+		// ---- Coroutines ----
+
+		public Coroutine StartCoroutine(IEnumerator routine) { return Begin(routine, null); }
+
+		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			MethodInfo m = FindMethod(GetType(), methodName);
+			if(m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) {
+				Host.LogError("Coroutine '" + methodName + "' couldn't be started!");
+				return null;
+			}
+			IEnumerator routine;
+			try {
+				routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value });
+			} catch(TargetInvocationException e) {
+				Host.Report(e.InnerException);
+				return null;
+			}
+			return Begin(routine, methodName);
+		}
+
+		private Coroutine Begin(IEnumerator routine, string methodName)
+		{
+			if(routine == null) {
+				throw new NullReferenceException("routine is null");
+			}
+			if(!go.activeInHierarchy) {
+				Host.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+				return null;
+			}
+			Coroutine c = new Coroutine(this, routine, methodName);
+			coroutines.Add(c);
+			c.Step();
+			return c;
+		}
+
+		public void StopCoroutine(IEnumerator routine) { coroutines.RemoveAll(c => c.Stop(c.root == routine)); }
+
+		public void StopCoroutine(Coroutine routine) { coroutines.RemoveAll(c => c.Stop(c == routine)); }
+
+		public void StopCoroutine(string methodName) { coroutines.RemoveAll(c => c.Stop(c.methodName == methodName)); }
+
+		public void StopAllCoroutines() { coroutines.RemoveAll(c => c.Stop(true)); }
+
+		internal void RunCoroutines()
+		{
+			foreach(Coroutine c in coroutines.ToArray()) {
+				if(destroyed || !go.activeInHierarchy) {
+					return;
+				}
+				if(!c.done && c.Ready()) {
+					c.Step();
+				}
+			}
+			coroutines.RemoveAll(c => c.done);
+		}
+	}
+}
