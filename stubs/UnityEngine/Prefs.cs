@@ -63,6 +63,10 @@ namespace UnityEngine {
 			Data.strings.Remove(key);
 		}
 
+		public static void DeleteAll() {
+			store = new Store();
+		}
+
 		public static void Save() {
 			File.WriteAllText(Path.Combine(Application.persistentDataPath, FileName), JsonSerializer.Serialize(Data, options));
 		}
