@@ -157,7 +157,7 @@ public class RoadSegmentManager : MonoBehaviour
 		TurnRoadSegment turn = null;
 		// Searches the final-turn pool by index and takes the first piece of the wanted type.
 		// Returns null if none matches.
-		for (int i = 0; i <= finalTurnPool.Size; i++)
+		for (int i = 0; i < finalTurnPool.Size; i++)
 		{
 			TurnRoadSegment turnRoadSegment = finalTurnPool.PeekItem<TurnRoadSegment>(i);
 			if (turnRoadSegment.type == type)
