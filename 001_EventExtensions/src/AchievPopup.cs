@@ -1,10 +1,9 @@
-// The game's own popup that shows an unlocked achievement during a run (GameController's
-// ui.achievPopup); it was missing from the first commit and is written from its caller.
 using UnityEngine;
 using System.Collections.Generic;
 
-public class AchievPopup : MonoBehaviour
-{
+// The popup that shows an unlocked achievement during a run (GameController's ui.achievPopup).
+public class AchievPopup : MonoBehaviour {
+	
 	public ShadowedTextMesh messageDisplay;
 	
 	// Seconds each message stays on screen.
@@ -15,20 +14,16 @@ public class AchievPopup : MonoBehaviour
 	private Queue<string> pending = new Queue<string>();
 	private bool isPlaying;
 	
-	public void Play(string message)
-	{
-		if(isPlaying)
-		{
+	public void Play(string message) {
+		if(isPlaying) {
 			pending.Enqueue(message);
 		}
-		else
-		{
+		else {
 			Show(message);
 		}
 	}
 	
-	void Show(string message)
-	{
+	void Show(string message) {
 		isPlaying = true;
 		gameObject.SetActive(true);
 		
@@ -38,14 +33,11 @@ public class AchievPopup : MonoBehaviour
 	}
 	
 	// Shows the next waiting message, or hides the popup when none is left.
-	void Next()
-	{
-		if(pending.Count > 0)
-		{
+	void Next() {
+		if(pending.Count > 0) {
 			Show(pending.Dequeue());
 		}
-		else
-		{
+		else {
 			isPlaying = false;
 			gameObject.SetActive(false);
 		}

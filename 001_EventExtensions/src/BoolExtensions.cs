@@ -1,6 +1,4 @@
-/// <summary>
-/// A flag as 1 or 0, the form it is stored and sent in.
-/// </summary>
+// A flag as 1 or 0, the form it is stored and sent in.
 public static class BoolExtensions
 {
 	public static int ToBit(this bool value) {

@@ -4,8 +4,7 @@ public static class CreationHelper
 {
 	// A new game object named after the script, holding only that script
 	public static T SpawnScriptInstance<T>() where T : Component {
-		GameObject go = new GameObject(typeof(T).Name);
-		return go.AddComponent<T>();
+		return SpawnScriptInstance<T>(null);
 	}
 
 	// The same, placed under the parent (none when it is null)
@@ -15,10 +14,8 @@ public static class CreationHelper
 		return go.AddComponent<T>();
 	}
 
-	/// <summary>
-	/// Makes a copy of the prefab under the parent, at the given local position, keeping the
-	/// prefab's own local rotation and scale.
-	/// </summary>
+	// Makes a copy of the prefab under the parent, at the given local position, keeping the
+	// prefab's own local rotation and scale.
 	public static GameObject SpawnLocal(GameObject prefab, Transform parent, Vector3 localPosition) {
 		GameObject go = Object.Instantiate(prefab, parent);
 		go.transform.localPosition = localPosition;

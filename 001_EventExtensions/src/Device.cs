@@ -9,12 +9,12 @@ public static class Device
 
 	// Short side over long side: 0.5625 on a 9:16 screen
 	public static float UIRange {
-		get { return Mathf.Min(Screen.width, Screen.height) / (float)Mathf.Max(1, Mathf.Max(Screen.width, Screen.height)); }
+		get { return Mathf.Min(Screen.width, Screen.height) / (float)Mathf.Max(Screen.width, Screen.height); }
 	}
 
 	// Long side over short side: 1.777 on a 9:16 screen, 1.333 on 3:4
 	public static float ScreenAspectRaw {
-		get { return Mathf.Max(Screen.width, Screen.height) / (float)Mathf.Max(1, Mathf.Min(Screen.width, Screen.height)); }
+		get { return Mathf.Max(Screen.width, Screen.height) / (float)Mathf.Min(Screen.width, Screen.height); }
 	}
 
 	public static bool SupportsShadows() {

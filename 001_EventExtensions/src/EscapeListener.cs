@@ -1,9 +1,7 @@
 using UnityEngine;
 using EventExtensions;
 
-/// <summary>
-/// Watches for the device's back key (Escape in the engine) and tells its listeners once per press.
-/// </summary>
+// Watches for the device's back key (Escape in the engine) and tells its listeners once per press.
 public class EscapeListener : MonoBehaviour
 {
 	public static event EventDelegate EscapeEvent;

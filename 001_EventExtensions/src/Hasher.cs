@@ -2,10 +2,8 @@ using System;
 using System.Security.Cryptography;
 using System.Text;
 
-/// <summary>
-/// Signs what is sent to the game server and checks what comes back: the hash is the HMAC-SHA256
-/// of the json text (UTF-8) under the game's key, as lowercase hex.
-/// </summary>
+// Signs what is sent to the game server and checks what comes back: the hash is the HMAC-SHA256
+// of the json text (UTF-8) under the game's key, as lowercase hex.
 public static class Hasher
 {
 	private const string key = "game-stand-in-signing-key";

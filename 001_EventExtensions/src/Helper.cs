@@ -1,9 +1,7 @@
 using System;
 using System.Globalization;
 
-/// <summary>
-/// Number and text formats shared by the panes and the saved data.
-/// </summary>
+// Number and text formats shared by the panes and the saved data.
 public static class Helper
 {
 	// "n0" with this gives thousands separated by commas and no decimals, e.g. 12345 as "12,345"

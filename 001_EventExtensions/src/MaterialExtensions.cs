@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Sets the alpha of a material's main colour and keeps its red, green and blue.
-/// </summary>
+// Sets the alpha of a material's main colour and keeps its red, green and blue.
 public static class MaterialExtensions
 {
 	public static void SetAlpha(this Material mat, float alpha) {

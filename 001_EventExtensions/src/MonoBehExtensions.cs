@@ -1,11 +1,9 @@
 using System.Collections;
 using UnityEngine;
 
-/// <summary>
-/// Invoke and coroutine calls that take the method itself instead of its name. Each one hands the
-/// method's name to the engine's by-name call on the given script, so the engine looks the method
-/// up on the script's type (private methods too) and CancelInvoke/StopCoroutine by name reach it.
-/// </summary>
+// Invoke and coroutine calls that take the method itself instead of its name. Each one hands the
+// method's name to the engine's by-name call on the given script, so the engine looks the method
+// up on the script's type (private methods too) and CancelInvoke/StopCoroutine by name reach it.
 public static class MonoBehExtensions
 {
 	public delegate void Task();
@@ -35,8 +33,8 @@ public static class MonoBehExtensions
 		mb.CancelInvoke(task.Method.Name);
 	}
 
-	public static Coroutine StartCoroutine(this MonoBehaviour mb, CoroutineTask task) {
-		return mb.StartCoroutine(task.Method.Name);
+	public static void StartCoroutine(this MonoBehaviour mb, CoroutineTask task) {
+		mb.StartCoroutine(task.Method.Name);
 	}
 
 	public static void StopCoroutine(this MonoBehaviour mb, CoroutineTask task) {
@@ -44,8 +42,8 @@ public static class MonoBehExtensions
 	}
 
 	// Stops the running coroutine of that method, if any, and starts it again from the beginning
-	public static Coroutine RestartCoroutine(this MonoBehaviour mb, CoroutineTask task) {
+	public static void RestartCoroutine(this MonoBehaviour mb, CoroutineTask task) {
 		mb.StopCoroutine(task.Method.Name);
-		return mb.StartCoroutine(task.Method.Name);
+		mb.StartCoroutine(task.Method.Name);
 	}
 }

@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// One game object kept for the whole session: the managers that outlive the panes are put under
-/// it, and coroutines that must not stop with a pane run on its behaviour.
-/// </summary>
+// One game object kept for the whole session: the managers that outlive the panes are put under
+// it, and coroutines that must not stop with a pane run on its behaviour.
 public class PersistentAnchor : MonoBehaviour
 {
 	static PersistentAnchor instance;

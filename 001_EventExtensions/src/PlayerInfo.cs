@@ -11,10 +11,10 @@ public static class PlayerInfo
 	public static event EventDelegate InsufficientCurrenciesEvent;
 	public static event EventDelegate LevelUpEvent;
 
-	public const int MaxLevel = 100;
+	private const int MaxLevel = 100;
 	// Outfits are shop ids 101 to 145; the first set (index 0 in the shop) is free and has no
 	// entry here.
-	public const int OutfitCount = 45;
+	private const int OutfitCount = 45;
 
 	private const string coinsPrefsKey = "PlayerCoins";
 	private const string diamondsPrefsKey = "PlayerDiamonds";
@@ -163,10 +163,10 @@ public static class PlayerInfo
 	}
 
 	public static void Load() {
-		coins = GetSecureInt(coinsPrefsKey, 0);
-		diamonds = GetSecureInt(diamondsPrefsKey, 0);
-		goldCaps = GetSecureInt(goldCapsPrefsKey, 0);
-		platinumCaps = GetSecureInt(platinumCapsPrefsKey, 0);
+		coins = GetSecureInt(coinsPrefsKey);
+		diamonds = GetSecureInt(diamondsPrefsKey);
+		goldCaps = GetSecureInt(goldCapsPrefsKey);
+		platinumCaps = GetSecureInt(platinumCapsPrefsKey);
 		level = PlayerPrefs.GetInt(levelPrefsKey, 1);
 		xp = PlayerPrefs.GetInt(xpPrefsKey, 0);
 		usedItemSet = PlayerPrefs.GetInt(itemSetPrefsKey, 0);
@@ -219,8 +219,10 @@ public static class PlayerInfo
 		PlayerPrefs.SetString(outfitsPrefsKey, new string(outfits));
 	}
 
-	private static int GetSecureInt(string key, int defaultValue) {
+	// 0 when the key is not set
+	private static int GetSecureInt(string key) {
 		int value;
-		return int.TryParse(SecurePrefs.GetString(key, string.Empty), out value) ? value : defaultValue;
+		int.TryParse(SecurePrefs.GetString(key), out value);
+		return value;
 	}
 }

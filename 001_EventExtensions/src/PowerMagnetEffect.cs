@@ -1,20 +1,3 @@
-using UnityEngine;
-
-// What shows around the cap while the magnet is on: Play switches its object on and plays its
-// particles (child systems too), Stop does the reverse.
-public class PowerMagnetEffect : MonoBehaviour {
-	
-	public GameObject visual;
-	public ParticleSystem particles;
-	
-	public void Play() {
-		visual.SetActive(true);
-		particles.Play();
-	}
-	
-	// Particles already out are left to finish.
-	public void Stop() {
-		particles.Stop();
-		visual.SetActive(false);
-	}
+// The effect shown while the magnet is on.
+public class PowerMagnetEffect : PowerEffect {
 }

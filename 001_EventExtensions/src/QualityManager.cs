@@ -18,8 +18,7 @@ public static class QualityManager
 	public static Level currentLevel { get; private set; } = Level.Med;
 
 	public static void Load() {
-		int stored = PlayerPrefs.GetInt(prefsKey, (int)Level.Med);
-		currentLevel = (stored >= (int)Level.Low && stored <= (int)Level.High) ? (Level)stored : Level.Med;
+		currentLevel = (Level)PlayerPrefs.GetInt(prefsKey, (int)Level.Med);
 	}
 
 	public static void SetQuality(Level level) {

@@ -40,9 +40,9 @@ public class ShadowedTextMesh : MonoBehaviour {
 		shadowMesh.anchor = anchor;
 	}
 	
-	// World bounds of the main text. The engine stand-in has no font metrics, so this is a plain
-	// box: every character is characterSize wide and every line characterSize high, scaled by the
-	// transform, placed at the transform's position according to the anchor (rotation ignored).
+	// World bounds of the main text, as a plain box without font metrics: every character is
+	// characterSize wide and every line characterSize high, scaled by the transform, placed at the
+	// transform's position according to the anchor (rotation ignored).
 	public Bounds GetBounds() {
 		FindMeshes();
 		

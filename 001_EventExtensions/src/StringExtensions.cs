@@ -2,12 +2,10 @@ using System.Text;
 
 public static class StringExtensions
 {
-	/// <summary>
-	/// Wraps the text at spaces so that no line is longer than lineLength characters (a single
-	/// word that is longer gets a line of its own). With keepLineBreaks the text's own line
-	/// breaks stay and each line is wrapped on its own; without it they count as spaces and the
-	/// whole text is wrapped anew.
-	/// </summary>
+	// Wraps the text at spaces so that no line is longer than lineLength characters (a single
+	// word that is longer gets a line of its own). With keepLineBreaks the text's own line
+	// breaks stay and each line is wrapped on its own; without it they count as spaces and the
+	// whole text is wrapped anew.
 	public static string FitIn(this string text, int lineLength, bool keepLineBreaks = true) {
 		if (text == null) {
 			return text;

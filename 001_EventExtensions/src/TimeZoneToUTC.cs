@@ -2,11 +2,9 @@ using System;
 
 public static class TimeZoneToUTC
 {
-	/// <summary>
-	/// Turns a Central European wall-clock time into UTC: one hour behind in winter (CET), two
-	/// in summer (CEST, from the last Sunday of March to the last Sunday of October, switching
-	/// at 01:00 UTC).
-	/// </summary>
+	// Turns a Central European wall-clock time into UTC: one hour behind in winter (CET), two
+	// in summer (CEST, from the last Sunday of March to the last Sunday of October, switching
+	// at 01:00 UTC).
 	public static DateTime CETtoUTC(DateTime cet) {
 		DateTime utc = DateTime.SpecifyKind(cet.AddHours(-1), DateTimeKind.Utc);
 		DateTime summerStart = LastSunday(cet.Year, 3).AddHours(1);

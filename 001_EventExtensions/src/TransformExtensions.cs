@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Changes one or two components of a transform's position or rotation and keeps the others.
-/// </summary>
+// Changes one or two components of a transform's position or rotation and keeps the others.
 public static class TransformExtensions
 {
 	public static void SetLocalEulerX(this Transform t, float x) {

@@ -1,10 +1,9 @@
-// The game's own UI hub (GameController's ui, UIControl.instance); it was missing from the first
-// commit and is written from its callers. It holds the panes, popups and HUD parts of the UI scene
-// and passes the game's requests on to them; the buttons' actions reach it by name.
 using UnityEngine;
 
-public class UIControl : MonoBehaviour
-{
+// The UI hub (GameController's ui, UIControl.instance): it holds the panes, popups and HUD parts
+// of the UI scene and passes the game's requests on to them; the buttons' actions reach it by name.
+public class UIControl : MonoBehaviour {
+	
 	public static UIControl instance;
 	
 	private GameController controller;
@@ -59,8 +58,7 @@ public class UIControl : MonoBehaviour
 	public FBAcceptEULAPopup fbAcceptEULAPopup;
 	
 	// Called from GameController.Awake, after Global.Init has loaded the player's data.
-	public void Init(GameController control)
-	{
+	public void Init(GameController control) {
 		instance = this;
 		controller = control;
 		
@@ -84,8 +82,7 @@ public class UIControl : MonoBehaviour
 	}
 	
 	// Between runs: HUD values cleared, the run's parts hidden and the main menu shown.
-	public void Reset()
-	{
+	public void Reset() {
 		SetCoinCount(0);
 		SetDiamondCount(0);
 		SetDistanceCount(0);
@@ -109,58 +106,50 @@ public class UIControl : MonoBehaviour
 		hud.SetActive(false);
 		
 		ToggleMainOverlay(true);
+		HardwareBackHandler.Deregister(controller);
 	}
 	
 	// ####################################################################### //
 	// HUD
 	// ####################################################################### //
 	
-	public void SetCoinCount(int coins)
-	{
+	public void SetCoinCount(int coins) {
 		coinCountDisplay.Text = coins.ToString("n0", Helper.numberFormatter);
 	}
 	
-	public void SetDiamondCount(int diamonds)
-	{
+	public void SetDiamondCount(int diamonds) {
 		diamondCountDisplay.Text = diamonds.ToString("n0", Helper.numberFormatter);
 	}
 	
-	public void SetDistanceCount(int distance)
-	{
+	public void SetDistanceCount(int distance) {
 		distanceDisplay.Text = distance.ToString("n0", Helper.numberFormatter) + "m";
 	}
 	
 	// The cap counts are the player's stored totals; the menu's cap displays follow them too.
-	public void SetGoldCapCount(int caps)
-	{
+	public void SetGoldCapCount(int caps) {
 		goldCapCountDisplay.Text = caps.ToString();
 		SpecialCapDisplay.Refresh();
 	}
 	
-	public void SetPlatinumCapCount(int caps)
-	{
+	public void SetPlatinumCapCount(int caps) {
 		platinumCapCountDisplay.Text = caps.ToString();
 		SpecialCapDisplay.Refresh();
 	}
 	
-	public void ExperinceGained()
-	{
+	public void ExperinceGained() {
 		levelIndicator.ExperienceGained();
 	}
 	
-	public void SetSuperjumpProgress(float progress)
-	{
+	public void SetSuperjumpProgress(float progress) {
 		superJumpButton.SetValue(progress);
 	}
 	
-	public void TogglePauseButton(bool enable)
-	{
+	public void TogglePauseButton(bool enable) {
 		pauseButton.SetActive(enable);
 	}
 	
 	// The run is starting: the menu gives way to the HUD for this mode and the countdown plays.
-	public void PlayCountdown()
-	{
+	public void PlayCountdown() {
 		ToggleMainOverlay(false);
 		hud.SetActive(true);
 		levelIndicator.Toggle(true);
@@ -172,15 +161,16 @@ public class UIControl : MonoBehaviour
 		powerDisplay.Toggle(GameInfo.mode == GameInfo.GameMode.Kite);
 		
 		countdown.Play();
+		
+		// Until the run is over, the back key goes to the game: pause, resume, back to the menu.
+		HardwareBackHandler.Register(controller);
 	}
 	
-	public void ShowRecordBeaten(int distance)
-	{
+	public void ShowRecordBeaten(int distance) {
 		recordPopup.Play(distance);
 	}
 	
-	public void PopupCoins(int coins)
-	{
+	public void PopupCoins(int coins) {
 		minigameCoinsPopup.Play(coins);
 	}
 	
@@ -188,10 +178,8 @@ public class UIControl : MonoBehaviour
 	// Pause
 	// ####################################################################### //
 	
-	public void PauseAction()
-	{
-		if(controller.CanBePaused() && !controller.IsPaused())
-		{
+	public void PauseAction() {
+		if(controller.CanBePaused() && !controller.IsPaused()) {
 			controller.PauseGame();
 			TogglePauseButton(false);
 			
@@ -201,10 +189,8 @@ public class UIControl : MonoBehaviour
 	}
 	
 	// The game resumes when the countdown reaches its end, 1.5 s after the pane closes.
-	public void ResumeAction()
-	{
-		if(pausePane.IsVisible())
-		{
+	public void ResumeAction() {
+		if(pausePane.IsVisible()) {
 			pausePane.Hide();
 			countdown.Play();
 			controller.UnpauseGameAfterCountDown();
@@ -216,10 +202,8 @@ public class UIControl : MonoBehaviour
 	// ####################################################################### //
 	
 	// Offers to go on for the given number of extra lives; without enough of them the run ends.
-	public void ShowBailoutPrompt(int cost)
-	{
-		if(PowerupManager.ExtraLives < cost)
-		{
+	public void ShowBailoutPrompt(int cost) {
+		if(PowerupManager.ExtraLives < cost) {
 			controller.FinishRun();
 			return;
 		}
@@ -232,53 +216,44 @@ public class UIControl : MonoBehaviour
 		this.Reinvoke(GiveUpAction, bailoutTime);
 	}
 	
-	void HideBailoutPrompt()
-	{
+	void HideBailoutPrompt() {
 		this.CancelInvoke(GiveUpAction);
 		
-		if(bailoutPrompt.activeSelf)
-		{
+		if(bailoutPrompt.activeSelf) {
 			bailoutPrompt.SetActive(false);
 			controller.audioControl.StopBailoutCountdown();
 		}
 	}
 	
-	void ContinueAction()
-	{
+	void ContinueAction() {
 		HideBailoutPrompt();
 		controller.Continue();
 	}
 	
-	void GiveUpAction()
-	{
+	void GiveUpAction() {
 		HideBailoutPrompt();
 		controller.FinishRun();
 	}
 	
 	// With showCapSummary set and caps won in the run, the caps summary comes first; it shows
 	// the game-over pane when it closes.
-	public void ShowGameOverPane(int coins, int diamonds, int distance, int points, int platinum, int gold, bool showCapSummary)
-	{
-		if(showCapSummary && (platinum > 0 || gold > 0))
-		{
+	public void ShowGameOverPane(int coins, int diamonds, int distance, int points, int platinum, int gold, bool showCapSummary) {
+		if(showCapSummary && (platinum > 0 || gold > 0)) {
 			goldPlatinumSummaryPane.Show(this, coins, diamonds, distance, points, platinum, gold);
 		}
-		else
-		{
+		else {
 			gameOverPane.Show(coins, diamonds, distance, points);
 			PopupManager.ChangedLocation(PopupManager.MenuLocation.GameOver);
 		}
 	}
 	
-	public void HideGameOverPane()
-	{
+	public void HideGameOverPane() {
 		gameOverPane.Hide();
 		goldPlatinumSummaryPane.gameObject.SetActive(false);
 	}
 	
 	// Ends the finished run (its data is saved) and the UI returns to the main menu.
-	public void BackToMainAction()
-	{
+	public void BackToMainAction() {
 		controller.RestartGame(false);
 		PopupManager.ChangedLocation(PopupManager.MenuLocation.Main);
 	}
@@ -287,29 +262,25 @@ public class UIControl : MonoBehaviour
 	// Menus
 	// ####################################################################### //
 	
-	public void ToggleMainOverlay(bool enable)
-	{
+	public void ToggleMainOverlay(bool enable) {
 		mainOverlay.SetActive(enable);
 		mainMenu.Toggle(enable);
 	}
 	
-	public void InfoCloseAction()
-	{
+	public void InfoCloseAction() {
 		infoPane.Toggle(false);
 		mainMenu.Toggle(true);
 	}
 	
 	// The intro comic is shown once.
-	public void ShowComic()
-	{
+	public void ShowComic() {
 		comic.Play();
 		
 		PlayerInfo.comicShown = true;
 		PlayerInfo.Save();
 	}
 	
-	public void ShowAcceptEULAPopup()
-	{
+	public void ShowAcceptEULAPopup() {
 		fbAcceptEULAPopup.Toggle(true);
 	}
 }

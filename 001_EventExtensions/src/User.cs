@@ -92,9 +92,9 @@ public static class User
 	}
 
 	public static void Load() {
-		id = SecurePrefs.GetString(idPrefsKey, string.Empty);
-		nick = SecurePrefs.GetString(nickPrefsKey, string.Empty);
-		fbMail = SecurePrefs.GetString(fbMailPrefsKey, string.Empty);
+		id = SecurePrefs.GetString(idPrefsKey);
+		nick = SecurePrefs.GetString(nickPrefsKey);
+		fbMail = SecurePrefs.GetString(fbMailPrefsKey);
 		if(!int.TryParse(SecurePrefs.GetString(installIDPrefsKey, "-1"), out installID)) {
 			installID = -1;
 		}
@@ -102,7 +102,7 @@ public static class User
 		lastInvitedFriendsContestID = PlayerPrefs.GetInt(invitedContestPrefsKey, -1);
 	}
 
-	public static void Save() {
+	private static void Save() {
 		SecurePrefs.SetString(idPrefsKey, id);
 		SecurePrefs.SetString(nickPrefsKey, nick);
 		SecurePrefs.SetString(fbMailPrefsKey, fbMail);

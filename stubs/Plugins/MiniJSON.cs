@@ -1,7 +1,7 @@
-// Stand-in for the MiniJSON library (MiniJSON.Json): the game's scripts call only Serialize and
-// Deserialize. Both hand on to System.Text.Json. Deserialize gives Dictionary<string, object> for
-// objects, List<object> for arrays, long for whole numbers, double for other numbers, string, bool
-// and null; it returns null for null or invalid text.
+// Library stand-in: MiniJSON (MiniJSON.Json); the game's scripts call only Serialize and Deserialize.
+// Both hand on to System.Text.Json. Deserialize gives Dictionary<string, object> for objects,
+// List<object> for arrays, long for whole numbers, double for other numbers, string, bool and null;
+// it returns null for null or invalid text.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,102 +11,104 @@ using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 
-namespace MiniJSON {
-
-	public static class Json {
-
-		public static object Deserialize(string json) {
-			if(json == null)
+namespace MiniJSON
+{
+	public static class Json
+	{
+		public static object Deserialize(string json)
+		{
+			if(json == null) {
 				return null;
+			}
 			try {
-				using(JsonDocument doc = JsonDocument.Parse(json))
+				using(JsonDocument doc = JsonDocument.Parse(json)) {
 					return ToObject(doc.RootElement);
-			}
-			catch(JsonException) {
+				}
+			} catch(JsonException) {
 				return null;
 			}
 		}
 
-		static object ToObject(JsonElement e) {
+		private static object ToObject(JsonElement e)
+		{
 			switch(e.ValueKind) {
-			case JsonValueKind.Object:
-				var dict = new Dictionary<string, object>();
-				foreach(JsonProperty p in e.EnumerateObject())
-					dict[p.Name] = ToObject(p.Value);
-				return dict;
-			case JsonValueKind.Array:
-				var list = new List<object>();
-				foreach(JsonElement item in e.EnumerateArray())
-					list.Add(ToObject(item));
-				return list;
-			case JsonValueKind.String:
-				return e.GetString();
-			case JsonValueKind.Number:
-				long l;
-				if(e.TryGetInt64(out l))
-					return l;
-				return e.GetDouble();
-			case JsonValueKind.True:
-				return true;
-			case JsonValueKind.False:
-				return false;
-			default:
-				return null;
+				case JsonValueKind.Object:
+					var dict = new Dictionary<string, object>();
+					foreach(JsonProperty p in e.EnumerateObject()) {
+						dict[p.Name] = ToObject(p.Value);
+					}
+					return dict;
+				case JsonValueKind.Array:
+					var list = new List<object>();
+					foreach(JsonElement item in e.EnumerateArray()) {
+						list.Add(ToObject(item));
+					}
+					return list;
+				case JsonValueKind.String:
+					return e.GetString();
+				case JsonValueKind.Number:
+					long l;
+					if(e.TryGetInt64(out l)) {
+						return l;
+					}
+					return e.GetDouble();
+				case JsonValueKind.True:
+					return true;
+				case JsonValueKind.False:
+					return false;
+				default:
+					return null;
 			}
 		}
 
-		// Dictionaries (keys written with ToString), lists and arrays, strings, bools, numbers and null
-		// are written as JSON; anything else (enums, chars...) as the string of its ToString().
-		public static string Serialize(object obj) {
+		/// <summary>
+		/// Dictionaries (keys written with ToString), lists and arrays, strings, bools, numbers and null
+		/// are written as JSON; anything else (enums, chars...) as the string of its ToString().
+		/// </summary>
+		public static string Serialize(object obj)
+		{
 			var options = new JsonWriterOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 			using(var stream = new MemoryStream()) {
-				using(var writer = new Utf8JsonWriter(stream, options))
+				using(var writer = new Utf8JsonWriter(stream, options)) {
 					Write(writer, obj);
+				}
 				return Encoding.UTF8.GetString(stream.ToArray());
 			}
 		}
 
-		static void Write(Utf8JsonWriter w, object value) {
+		private static void Write(Utf8JsonWriter w, object value)
+		{
 			if(value == null) {
 				w.WriteNullValue();
-			}
-			else if(value is string s) {
+			} else if(value is string s) {
 				w.WriteStringValue(s);
-			}
-			else if(value is bool b) {
+			} else if(value is bool b) {
 				w.WriteBooleanValue(b);
-			}
-			else if(value is IDictionary dict) {
+			} else if(value is IDictionary dict) {
 				w.WriteStartObject();
 				foreach(DictionaryEntry entry in dict) {
 					w.WritePropertyName(entry.Key.ToString());
 					Write(w, entry.Value);
 				}
 				w.WriteEndObject();
-			}
-			else if(value is IList list) {
+			} else if(value is IList list) {
 				w.WriteStartArray();
-				foreach(object item in list)
+				foreach(object item in list) {
 					Write(w, item);
+				}
 				w.WriteEndArray();
-			}
-			else if(value is float f) {
+			} else if(value is float f) {
 				w.WriteNumberValue(f);
-			}
-			else if(value is double d) {
+			} else if(value is double d) {
 				w.WriteNumberValue(d);
-			}
-			else if(value is decimal m) {
+			} else if(value is decimal m) {
 				w.WriteNumberValue(m);
-			}
-			else if(value is ulong ul) {
+			} else if(value is ulong ul) {
 				w.WriteNumberValue(ul);
-			}
-			else if(value is int || value is long || value is short || value is sbyte
-			        || value is byte || value is ushort || value is uint) {
+			} else if(value is int || value is long || value is short || value is sbyte
+				|| value is byte || value is ushort || value is uint) {
 				w.WriteNumberValue(Convert.ToInt64(value, CultureInfo.InvariantCulture));
-			}
-			else {
+			} else {
 				w.WriteStringValue(value.ToString());
 			}
 		}

@@ -1,8 +1,8 @@
-// Stand-in for the Prime31 plugins' error type (Prime31.P31Error): the game's scripts read only
-// its message.
-namespace Prime31 {
-
-	public class P31Error {
+// Library stand-in: Prime31's error type (Prime31.P31Error); the game's scripts read only its message.
+namespace Prime31
+{
+	public class P31Error
+	{
 		public string message { get; set; }
 	}
 }

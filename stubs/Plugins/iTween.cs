@@ -1,84 +1,93 @@
-// Stand-in for the iTween animation library: only the calls the game's scripts make. Nothing
-// animates and nothing waits on it: each tween applies its end state at once ("time", "delay",
-// "easetype", "looptype" are ignored). The *From variants end on the current state, so they leave
-// it as it is; Punch, Shake, Stop, Pause and Resume change nothing. The scripts pass no
-// "oncomplete"/"onupdate" callbacks.
+// Library stand-in: iTween, only the calls the game's scripts make. Nothing animates and nothing
+// waits on it: each tween applies its end state at once ("time", "delay", "easetype", "looptype"
+// are ignored). The *From variants end on the current state, so they leave it as it is; Punch,
+// Shake, Stop, Pause and Resume change nothing. The scripts pass no "oncomplete"/"onupdate" callbacks.
 using System;
 using System.Collections;
 using UnityEngine;
 
-public class iTween {
-
-	public enum EaseType {
+public class iTween
+{
+	public enum EaseType
+	{
 		easeOutCubic,
 		easeInBack,
 		easeOutBack
 	}
 
-	public enum LoopType {
+	public enum LoopType
+	{
 		loop
 	}
 
-	// Pairs the arguments up as key, value, key, value...
-	public static Hashtable Hash(params object[] args) {
+	/// <summary>Pairs the arguments up as key, value, key, value...</summary>
+	public static Hashtable Hash(params object[] args)
+	{
 		var table = new Hashtable();
-		for(int i = 0; i + 1 < args.Length; i += 2)
+		for(int i = 0; i + 1 < args.Length; i += 2) {
 			table[args[i]] = args[i + 1];
+		}
 		return table;
 	}
 
-	// "position" (a Vector3 or a Transform's position) and/or "x", "y", "z"; local with "islocal".
-	public static void MoveTo(GameObject target, Hashtable args) {
+	/// <summary>"position" (a Vector3 or a Transform's position) and/or "x", "y", "z"; local with "islocal".</summary>
+	public static void MoveTo(GameObject target, Hashtable args)
+	{
 		Transform tf = target.transform;
 		bool local = IsLocal(args);
 		Vector3 start = local ? tf.localPosition : tf.position;
-		if(args["position"] is Transform)
+		if(args["position"] is Transform) {
 			start = ((Transform)args["position"]).position;
+		}
 		Vector3 end = Target(start, args, "position");
-		if(local)
+		if(local) {
 			tf.localPosition = end;
-		else
+		} else {
 			tf.position = end;
+		}
 	}
 
-	public static void MoveTo(GameObject target, Vector3 position, float time) {
-		MoveTo(target, Hash("position", position, "time", time));
-	}
+	public static void MoveTo(GameObject target, Vector3 position, float time) { MoveTo(target, Hash("position", position, "time", time)); }
 
-	public static void MoveFrom(GameObject target, Hashtable args) {
-	}
+	public static void MoveFrom(GameObject target, Hashtable args) {}
 
-	// "amount" and/or "x", "y", "z", added along the object's own axes (as Translate in self space
-	// does, iTween's default): position += rotation * amount. "islocal" plays no part here.
-	public static void MoveBy(GameObject target, Hashtable args) {
+	/// <summary>
+	/// "amount" and/or "x", "y", "z", added along the object's own axes (as Translate in self space
+	/// does, iTween's default): position += rotation * amount. "islocal" plays no part here.
+	/// </summary>
+	public static void MoveBy(GameObject target, Hashtable args)
+	{
 		Transform tf = target.transform;
 		tf.position += tf.rotation * Target(Vector3.zero, args, "amount");
 	}
 
-	public static void ScaleFrom(GameObject target, Hashtable args) {
-	}
+	public static void ScaleFrom(GameObject target, Hashtable args) {}
 
-	// Multiplies the local scale by "amount" (a Vector3).
-	public static void ScaleBy(GameObject target, Hashtable args) {
+	/// <summary>Multiplies the local scale by "amount" (a Vector3).</summary>
+	public static void ScaleBy(GameObject target, Hashtable args)
+	{
 		Transform tf = target.transform;
 		tf.localScale = Vector3.Scale(tf.localScale, Target(Vector3.one, args, "amount"));
 	}
 
-	// "rotation" (Euler angles) and/or "x", "y", "z"; local with "islocal".
-	public static void RotateTo(GameObject target, Hashtable args) {
+	/// <summary>"rotation" (Euler angles) and/or "x", "y", "z"; local with "islocal".</summary>
+	public static void RotateTo(GameObject target, Hashtable args)
+	{
 		Transform tf = target.transform;
-		if(IsLocal(args))
+		if(IsLocal(args)) {
 			tf.localEulerAngles = Target(tf.localEulerAngles, args, "rotation");
-		else
+		} else {
 			tf.eulerAngles = Target(tf.eulerAngles, args, "rotation");
+		}
 	}
 
-	// Sets the alpha ("alpha" or "amount") of the material of the object's and its active
-	// children's renderers.
-	public static void FadeTo(GameObject target, Hashtable args) {
+	/// <summary>Sets the alpha ("alpha" or "amount") of the material of the object's and its active children's renderers.</summary>
+	public static void FadeTo(GameObject target, Hashtable args)
+	{
 		object value = args.ContainsKey("alpha") ? args["alpha"] : args["amount"];
-		if(value == null)
+		if(value == null) {
 			return;
+		}
 		float alpha = Convert.ToSingle(value);
 		foreach(Renderer r in target.GetComponentsInChildren<Renderer>(false)) {
 			Color c = r.material.color;
@@ -87,41 +96,39 @@ public class iTween {
 		}
 	}
 
-	public static void FadeFrom(GameObject target, Hashtable args) {
-	}
+	public static void FadeFrom(GameObject target, Hashtable args) {}
 
-	public static void PunchRotation(GameObject target, Hashtable args) {
-	}
+	public static void PunchRotation(GameObject target, Hashtable args) {}
 
-	public static void ShakeRotation(GameObject target, Hashtable args) {
-	}
+	public static void ShakeRotation(GameObject target, Hashtable args) {}
 
-	public static void Stop() {
-	}
+	public static void Stop() {}
 
-	public static void Stop(GameObject target) {
-	}
+	public static void Stop(GameObject target) {}
 
-	public static void Pause() {
-	}
+	public static void Pause() {}
 
-	public static void Resume() {
-	}
+	public static void Resume() {}
 
-	static bool IsLocal(Hashtable args) {
+	private static bool IsLocal(Hashtable args)
+	{
 		object value = args["islocal"];
 		return value != null && (bool)value;
 	}
 
-	// The Vector3 under key (else start), then each of "x", "y", "z" the hash names.
-	static Vector3 Target(Vector3 start, Hashtable args, string key) {
+	/// <summary>The Vector3 under key (else start), then each of "x", "y", "z" the hash names.</summary>
+	private static Vector3 Target(Vector3 start, Hashtable args, string key)
+	{
 		Vector3 v = args[key] is Vector3 ? (Vector3)args[key] : start;
-		if(args.ContainsKey("x"))
+		if(args.ContainsKey("x")) {
 			v.x = Convert.ToSingle(args["x"]);
-		if(args.ContainsKey("y"))
+		}
+		if(args.ContainsKey("y")) {
 			v.y = Convert.ToSingle(args["y"]);
-		if(args.ContainsKey("z"))
+		}
+		if(args.ContainsKey("z")) {
 			v.z = Convert.ToSingle(args["z"]);
+		}
 		return v;
 	}
 }

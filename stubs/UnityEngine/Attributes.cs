@@ -1,16 +1,14 @@
 // Engine stand-in: the script attributes the editor reads (they only mark code here).
 using System;
 
-namespace UnityEngine {
+namespace UnityEngine
+{
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute {}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute {
-		public Type m_Type0;
-
-		public RequireComponent(Type requiredComponent) {
-			m_Type0 = requiredComponent;
-		}
+	public sealed class RequireComponent : Attribute
+	{
+		public RequireComponent(Type requiredComponent) {}
 	}
 }

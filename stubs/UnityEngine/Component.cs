@@ -1,6 +1,4 @@
 // Engine stand-in: Component and Behaviour, the parts attached to a GameObject.
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -17,17 +15,16 @@ namespace UnityEngine
 		internal virtual void OnCloned() {}
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
-		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
 
-		public void SendMessage(string methodName) { go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
+		public T GetComponentInChildren<T>()
+		{
+			T[] all = go.GetComponentsInChildren<T>(false);
+			return all.Length > 0 ? all[0] : default(T);
+		}
+
+		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
 	}
 
 	public class Behaviour : Component

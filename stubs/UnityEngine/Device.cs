@@ -3,23 +3,24 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-namespace UnityEngine {
-	public static class Application {
-		// From GAME_DATA_PATH, else "PersistentData" under the working directory; created when needed.
+namespace UnityEngine
+{
+	public static class Application
+	{
+		/// <summary>From GAME_DATA_PATH, else "PersistentData" under the working directory; created when needed.</summary>
 		public static string persistentDataPath {
 			get {
 				string path = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
-				if (string.IsNullOrEmpty(path))
+				if(string.IsNullOrEmpty(path)) {
 					path = Path.Combine(Directory.GetCurrentDirectory(), "PersistentData");
+				}
 				path = Path.GetFullPath(path);
 				Directory.CreateDirectory(path);
 				return path;
 			}
 		}
 
-		public static bool isEditor {
-			get { return false; }
-		}
+		public static bool isEditor { get { return false; } }
 
 		// Set by the host; the device starts online.
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -27,97 +28,94 @@ namespace UnityEngine {
 		// URLs the game asked to open, oldest first (read by the host).
 		public static readonly List<string> openedURLs = new List<string>();
 
-		// Set once the game asks to quit (read by the host).
-		public static bool quitRequested { get; private set; }
+		public static void OpenURL(string url) { openedURLs.Add(url); }
 
-		public static void OpenURL(string url) {
-			openedURLs.Add(url);
-		}
+		public static void Quit() {}
 
-		public static void Quit() {
-			quitRequested = true;
-		}
-
-		internal static void Reset() {
+		internal static void Reset()
+		{
 			openedURLs.Clear();
-			quitRequested = false;
 			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		}
 	}
 
-	public enum NetworkReachability {
+	public enum NetworkReachability
+	{
 		NotReachable,
-		ReachableViaCarrierDataNetwork,
 		ReachableViaLocalAreaNetwork
 	}
 
-	public static class Screen {
+	public static class Screen
+	{
 		public static int width { get; set; } = 720;
 		public static int height { get; set; } = 1280;
 		public static float dpi { get; set; }
 
-		internal static void Reset() {
+		internal static void Reset()
+		{
 			width = 720;
 			height = 1280;
 			dpi = 0f;
 		}
 	}
 
-	public static class SystemInfo {
+	public static class SystemInfo
+	{
 		public static bool supportsGyroscope { get; set; }
 		public static bool supportsAccelerometer { get; set; }
 		public static bool supportsShadows { get; set; }
 
-		internal static void Reset() {
+		internal static void Reset()
+		{
 			supportsGyroscope = false;
 			supportsAccelerometer = false;
 			supportsShadows = false;
 		}
 	}
 
-	public enum TouchScreenKeyboardType {
+	public enum TouchScreenKeyboardType
+	{
 		Default
 	}
 
-	// Open gives a keyboard whose text and state the host sets through current.
-	public class TouchScreenKeyboard {
+	/// <summary>Open gives a keyboard whose text and state the host sets through current.</summary>
+	public class TouchScreenKeyboard
+	{
 		// The keyboard opened last (null when none), for the host to type into.
 		public static TouchScreenKeyboard current { get; private set; }
 
-		public static bool visible {
-			get { return current != null && current.active && !current.done && !current.wasCanceled; }
-		}
+		public static bool visible { get { return current != null && current.active && !current.done && !current.wasCanceled; } }
 
 		public string text { get; set; }
 		public bool active { get; set; }
 		public bool done { get; set; }
 		public bool wasCanceled { get; set; }
 
-		TouchScreenKeyboard(string text) {
+		private TouchScreenKeyboard(string text)
+		{
 			this.text = text ?? "";
 			active = true;
 		}
 
-		public static TouchScreenKeyboard Open(string text) {
+		public static TouchScreenKeyboard Open(string text)
+		{
 			current = new TouchScreenKeyboard(text);
 			return current;
 		}
 
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure, bool alert) {
+		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure, bool alert)
+		{
 			return Open(text);
 		}
 
-		internal static void Reset() {
-			current = null;
-		}
+		internal static void Reset() { current = null; }
 	}
 
-	// No Java here: every call answers the type's default (null for objects and strings).
-	public class AndroidJavaClass {
+	/// <summary>No Java here: every call answers the type's default (null for objects and strings).</summary>
+	public class AndroidJavaClass
+	{
 		public AndroidJavaClass(string className) {}
 
-		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) {
-			return default(ReturnType);
-		}
+		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
 	}
 }

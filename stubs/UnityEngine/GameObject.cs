@@ -7,32 +7,22 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		private readonly Transform ownTransform;
 		private bool active = true;
 		// A prefab: held by the host for Resources.Load and Instantiate, never part of the running scene.
 		internal bool isAsset;
 
-		public GameObject() : this("New Game Object") {}
-
 		public GameObject(string name) : this(name, true, null) {}
-
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach(Type t in components) {
-				AddComponent(t);
-			}
-		}
 
 		internal GameObject(string name, bool active, Transform parent)
 		{
 			this.name = name;
 			this.active = active;
-			ownTransform = new Transform();
-			ownTransform.go = this;
-			components.Add(ownTransform);
+			transform = new Transform();
+			transform.go = this;
+			components.Add(transform);
 			if(parent != null) {
-				ownTransform.parentTransform = parent;
-				parent.children.Add(ownTransform);
+				transform.parentTransform = parent;
+				parent.children.Add(transform);
 				isAsset = parent.gameObject.isAsset;
 			}
 			if(!isAsset) {
@@ -40,9 +30,7 @@ namespace UnityEngine
 			}
 		}
 
-		public Transform transform { get { return ownTransform; } }
-
-		public GameObject gameObject { get { return this; } }
+		public Transform transform { get; }
 
 		public bool activeSelf { get { return active; } }
 
@@ -51,7 +39,7 @@ namespace UnityEngine
 				if(destroyed || isAsset || !active) {
 					return false;
 				}
-				Transform parent = ownTransform.parentTransform;
+				Transform parent = transform.parentTransform;
 				return parent == null || parent.gameObject.activeInHierarchy;
 			}
 		}
@@ -82,38 +70,15 @@ namespace UnityEngine
 			return c;
 		}
 
-		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-
-		public Component GetComponent(Type type)
+		public T GetComponent<T>()
 		{
-			foreach(Component c in components) {
-				if(type.IsInstanceOfType(c)) {
-					return c;
-				}
-			}
-			return null;
-		}
-
-		public T[] GetComponents<T>()
-		{
-			var found = new List<T>();
 			foreach(Component c in components) {
 				if(c is T) {
-					found.Add((T)(object)c);
+					return (T)(object)c;
 				}
 			}
-			return found.ToArray();
+			return default(T);
 		}
-
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			T[] all = GetComponentsInChildren<T>(includeInactive);
-			return all.Length > 0 ? all[0] : default(T);
-		}
-
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
@@ -135,7 +100,7 @@ namespace UnityEngine
 		{
 			var nodes = new List<GameObject> { this };
 			for(int i = 0; i < nodes.Count; i++) {
-				foreach(Transform child in nodes[i].ownTransform.children) {
+				foreach(Transform child in nodes[i].transform.children) {
 					nodes.Add(child.gameObject);
 				}
 			}
@@ -144,14 +109,8 @@ namespace UnityEngine
 
 		// ---- Messages ----
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
 		/// <summary>Calls the method of that name, private ones too, on every script of an active object.</summary>
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		public void SendMessage(string methodName)
 		{
 			if(!activeInHierarchy) {
 				return;
@@ -159,11 +118,11 @@ namespace UnityEngine
 			bool received = false;
 			foreach(Component c in components.ToArray()) {
 				MonoBehaviour mb = c as MonoBehaviour;
-				if(mb != null && !mb.destroyed && mb.CallMessage(methodName, value)) {
+				if(mb != null && !mb.destroyed && mb.CallMessage(methodName)) {
 					received = true;
 				}
 			}
-			if(!received && options == SendMessageOptions.RequireReceiver) {
+			if(!received) {
 				Host.LogError("SendMessage " + methodName + " has no receiver!");
 			}
 		}

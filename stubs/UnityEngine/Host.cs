@@ -10,7 +10,7 @@ namespace UnityEngine
 	{
 		internal static readonly List<GameObject> gameObjects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-		private static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
+		private static readonly List<Object> toDestroy = new List<Object>();
 		private static readonly List<Task> inFlight = new List<Task>();
 
 		/// <summary>Exceptions thrown by the scripts' callbacks; the engine logs them and goes on.</summary>
@@ -43,11 +43,11 @@ namespace UnityEngine
 			}
 			Call("LateUpdate");
 			Input.EndFrame();
-			foreach(var pending in toDestroy.ToArray()) {
-				if(pending.Value <= Time.time) {
-					toDestroy.Remove(pending);
-					Object.DestroyNow(pending.Key);
-				}
+			// Objects that OnDestroy asks to destroy go at the end of the next frame.
+			Object[] due = toDestroy.ToArray();
+			toDestroy.Clear();
+			foreach(Object obj in due) {
+				Object.DestroyNow(obj);
 			}
 		}
 
@@ -124,10 +124,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void QueueDestroy(Object obj, float delay)
-		{
-			toDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
-		}
+		internal static void QueueDestroy(Object obj) { toDestroy.Add(obj); }
 
 		internal static void MakeAsset(GameObject root)
 		{

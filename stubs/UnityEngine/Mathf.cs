@@ -11,20 +11,11 @@ namespace UnityEngine
 		public const float Epsilon = float.Epsilon;
 
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int i) { return Math.Abs(i); }
-		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
-		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
-		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
-		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-		public static float Asin(float f) { return (float)Math.Asin(f); }
-		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 
 		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }

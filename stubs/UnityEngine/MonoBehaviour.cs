@@ -32,33 +32,31 @@ namespace UnityEngine
 					return;
 				}
 			}
-			if(enabled && !live) {
-				live = true;
-				CallMessage("OnEnable");
+			if(enabled) {
+				SetLive(true);
 			}
 		}
 
 		/// <summary>The object became inactive: OnDisable if it was enabled; its coroutines end.</summary>
 		internal void Deactivate()
 		{
-			if(live) {
-				live = false;
-				CallMessage("OnDisable");
-			}
+			SetLive(false);
 			coroutines.Clear();
 		}
 
 		internal override void OnEnabledChanged()
 		{
-			if(!awoken || destroyed || !go.activeInHierarchy) {
-				return;
+			if(awoken && !destroyed && go.activeInHierarchy) {
+				SetLive(enabled);
 			}
-			if(enabled && !live) {
-				live = true;
-				CallMessage("OnEnable");
-			} else if(!enabled && live) {
-				live = false;
-				CallMessage("OnDisable");
+		}
+
+		/// <summary>OnEnable or OnDisable when the script starts or stops taking part in the frame.</summary>
+		private void SetLive(bool value)
+		{
+			if(live != value) {
+				live = value;
+				CallMessage(value ? "OnEnable" : "OnDisable");
 			}
 		}
 
@@ -89,17 +87,22 @@ namespace UnityEngine
 			if(m == null) {
 				return false;
 			}
-			object result = null;
-			try {
-				result = m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value });
-			} catch(TargetInvocationException e) {
-				Host.Report(e.InnerException);
-			}
-			IEnumerator routine = result as IEnumerator;
+			IEnumerator routine = Call(m, value) as IEnumerator;
 			if(routine != null) {
 				StartCoroutine(routine);
 			}
 			return true;
+		}
+
+		/// <summary>Calls the method with the value if it takes one; an exception it throws is reported and gives null.</summary>
+		private object Call(MethodInfo m, object value)
+		{
+			try {
+				return m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value });
+			} catch(TargetInvocationException e) {
+				Host.Report(e.InnerException);
+				return null;
+			}
 		}
 
 		// ---- Invoke ----
@@ -120,10 +123,6 @@ namespace UnityEngine
 		public void CancelInvoke() { invokes.Clear(); }
 
 		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
-
-		public bool IsInvoking() { return invokes.Count > 0; }
-
-		public bool IsInvoking(string methodName) { return invokes.Exists(i => i.method == methodName); }
 
 		internal void RunInvokes()
 		{
@@ -147,23 +146,15 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Begin(routine, null); }
 
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(string methodName)
 		{
 			MethodInfo m = FindMethod(GetType(), methodName);
 			if(m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) {
 				Host.LogError("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
-			IEnumerator routine;
-			try {
-				routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value });
-			} catch(TargetInvocationException e) {
-				Host.Report(e.InnerException);
-				return null;
-			}
-			return Begin(routine, methodName);
+			IEnumerator routine = (IEnumerator)Call(m, null);
+			return routine == null ? null : Begin(routine, methodName);
 		}
 
 		private Coroutine Begin(IEnumerator routine, string methodName)
@@ -175,15 +166,11 @@ namespace UnityEngine
 				Host.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine(this, routine, methodName);
+			Coroutine c = new Coroutine(routine, methodName);
 			coroutines.Add(c);
 			c.Step();
 			return c;
 		}
-
-		public void StopCoroutine(IEnumerator routine) { coroutines.RemoveAll(c => c.Stop(c.root == routine)); }
-
-		public void StopCoroutine(Coroutine routine) { coroutines.RemoveAll(c => c.Stop(c == routine)); }
 
 		public void StopCoroutine(string methodName) { coroutines.RemoveAll(c => c.Stop(c.methodName == methodName)); }
 

@@ -3,22 +3,15 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
 	public class Object
 	{
-		private static int lastInstanceID;
-
-		private int instanceID = ++lastInstanceID;
-		private string objectName = "";
 		internal bool destroyed;
 
-		public virtual string name { get { return objectName; } set { objectName = value; } }
-
-		public int GetInstanceID() { return instanceID; }
-
-		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+		public virtual string name { get; set; } = "";
 
 		// An object that was destroyed compares equal to null, as in the engine.
 		private static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
@@ -34,26 +27,17 @@ namespace UnityEngine
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public override bool Equals(object other) { return other is Object ? this == (Object)other : other == null && IsNull(this); }
-		public override int GetHashCode() { return instanceID; }
+		public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
 
 		// ---- Destroy ----
 
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-
-		/// <summary>Destroyed at the end of the current frame, or once t seconds of game time have passed.</summary>
-		public static void Destroy(Object obj, float t)
+		/// <summary>Destroyed at the end of the current frame.</summary>
+		public static void Destroy(Object obj)
 		{
 			if(IsNull(obj)) {
 				return;
 			}
-			Host.QueueDestroy(obj, t);
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			if(!IsNull(obj)) {
-				DestroyNow(obj);
-			}
+			Host.QueueDestroy(obj);
 		}
 
 		public static void DontDestroyOnLoad(Object target) {}
@@ -105,18 +89,14 @@ namespace UnityEngine
 
 		// ---- Find ----
 
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-
-		public static Object FindObjectOfType(Type type)
+		/// <summary>The first component of type T on an active object (a disabled script counts, as in the engine).</summary>
+		public static T FindObjectOfType<T>() where T : Object
 		{
 			foreach(GameObject go in Host.gameObjects) {
 				if(go.activeInHierarchy) {
-					if(type.IsInstanceOfType(go)) {
-						return go;
-					}
 					foreach(Component c in go.components) {
-						if(type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled)) {
-							return c;
+						if(c is T) {
+							return (T)(Object)c;
 						}
 					}
 				}
@@ -126,28 +106,11 @@ namespace UnityEngine
 
 		// ---- Instantiate ----
 
-		public static Object Instantiate(Object original) { return Clone(original, null); }
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Clone(original, go => { go.transform.position = position; go.transform.rotation = rotation; });
-		}
-
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			return Clone(original, go => go.transform.SetParent(parent, false));
-		}
-
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			return (T)Instantiate((Object)original, position, rotation);
-		}
+		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null); }
 
 		public static T Instantiate<T>(T original, Transform parent) where T : Object
 		{
-			return (T)Instantiate((Object)original, parent);
+			return (T)Clone(original, go => go.transform.SetParent(parent, false));
 		}
 
 		/// <summary>
@@ -163,19 +126,15 @@ namespace UnityEngine
 			GameObject sourceRoot = original is Component ? ((Component)original).gameObject : original as GameObject;
 			if(sourceRoot == null) {
 				Object copy = (Object)original.MemberwiseClone();
-				copy.instanceID = ++lastInstanceID;
-				copy.objectName = original.name + "(Clone)";
+				copy.name = original.name + "(Clone)";
 				return copy;
 			}
 
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-			var pairs = new List<KeyValuePair<Component, Component>>();
-			GameObject root = CopyStructure(sourceRoot, null, map, pairs);
+			var scripts = new List<KeyValuePair<Component, Component>>();
+			GameObject root = CopyStructure(sourceRoot, null, map, scripts);
 			root.name = sourceRoot.name + "(Clone)";
-			foreach(var pair in pairs) {
-				if(!(pair.Key is MonoBehaviour) || pair.Key.GetType().Assembly == typeof(Object).Assembly) {
-					continue;
-				}
+			foreach(var pair in scripts) {
 				for(Type t = pair.Key.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType) {
 					foreach(FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 						if(IsSerialized(f)) {
@@ -191,7 +150,8 @@ namespace UnityEngine
 			return map[original] as Object;
 		}
 
-		private static GameObject CopyStructure(GameObject source, Transform parent, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)
+		/// <summary>Copies the objects and their components; the game's scripts are created blank and listed in scripts.</summary>
+		private static GameObject CopyStructure(GameObject source, Transform parent, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> scripts)
 		{
 			GameObject copy = new GameObject(source.name, source.activeSelf, parent);
 			map[source] = copy;
@@ -207,25 +167,24 @@ namespace UnityEngine
 				Component cc;
 				if(c.GetType().Assembly == typeof(Object).Assembly) {
 					cc = (Component)c.MemberwiseClone();
-					cc.instanceID = ++lastInstanceID;
 					cc.OnCloned();
 				} else {
 					cc = (Component)Activator.CreateInstance(c.GetType(), true);
+					scripts.Add(new KeyValuePair<Component, Component>(c, cc));
 				}
 				cc.go = copy;
 				copy.components.Add(cc);
 				map[c] = cc;
-				pairs.Add(new KeyValuePair<Component, Component>(c, cc));
 			}
 			foreach(Transform child in source.transform.children) {
-				CopyStructure(child.gameObject, t, map, pairs);
+				CopyStructure(child.gameObject, t, map, scripts);
 			}
 			return copy;
 		}
 
 		private static bool IsSerialized(FieldInfo f)
 		{
-			if(f.IsInitOnly || f.IsNotSerialized || f.GetCustomAttribute<System.Runtime.CompilerServices.CompilerGeneratedAttribute>() != null) {
+			if(f.IsInitOnly || f.IsNotSerialized || f.GetCustomAttribute<CompilerGeneratedAttribute>() != null) {
 				return false;
 			}
 			if(!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) {
@@ -277,12 +236,6 @@ namespace UnityEngine
 			}
 			return plain;
 		}
-	}
-
-	public enum SendMessageOptions
-	{
-		RequireReceiver,
-		DontRequireReceiver
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]

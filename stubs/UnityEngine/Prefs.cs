@@ -4,27 +4,30 @@ using System.IO;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 
-namespace UnityEngine {
-	public static class PlayerPrefs {
-		const string FileName = "PlayerPrefs.json";
+namespace UnityEngine
+{
+	public static class PlayerPrefs
+	{
+		private const string FileName = "PlayerPrefs.json";
 
 		// One map per stored type, so a typed getter misses a key stored with another type.
-		class Store {
+		private class Store
+		{
 			public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
 			public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
 			public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
 		}
 
-		static readonly JsonSerializerOptions options = new JsonSerializerOptions {
+		private static readonly JsonSerializerOptions options = new JsonSerializerOptions {
 			NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals
 		};
 
-		static Store store;
+		private static Store store;
 
-		// Read lazily from the file on first access.
-		static Store Data {
+		/// <summary>Read from the file on first access.</summary>
+		private static Store Data {
 			get {
-				if (store == null) {
+				if(store == null) {
 					string path = Path.Combine(Application.persistentDataPath, FileName);
 					store = File.Exists(path) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(path), options) : new Store();
 				}
@@ -33,47 +36,60 @@ namespace UnityEngine {
 		}
 
 		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int defaultValue) {
+
+		public static int GetInt(string key, int defaultValue)
+		{
 			int value;
 			return Data.ints.TryGetValue(key, out value) ? value : defaultValue;
 		}
 
-		public static float GetFloat(string key, float defaultValue) {
+		public static float GetFloat(string key, float defaultValue)
+		{
 			float value;
 			return Data.floats.TryGetValue(key, out value) ? value : defaultValue;
 		}
 
 		public static string GetString(string key) { return GetString(key, ""); }
-		public static string GetString(string key, string defaultValue) {
+
+		public static string GetString(string key, string defaultValue)
+		{
 			string value;
 			return Data.strings.TryGetValue(key, out value) ? value : defaultValue;
 		}
 
-		public static void SetInt(string key, int value) { DeleteKey(key); Data.ints[key] = value; }
-		public static void SetFloat(string key, float value) { DeleteKey(key); Data.floats[key] = value; }
-		public static void SetString(string key, string value) { DeleteKey(key); Data.strings[key] = value; }
-
-		public static bool HasKey(string key) {
-			return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
+		public static void SetInt(string key, int value)
+		{
+			DeleteKey(key);
+			Data.ints[key] = value;
 		}
 
-		public static void DeleteKey(string key) {
+		public static void SetFloat(string key, float value)
+		{
+			DeleteKey(key);
+			Data.floats[key] = value;
+		}
+
+		public static void SetString(string key, string value)
+		{
+			DeleteKey(key);
+			Data.strings[key] = value;
+		}
+
+		public static void DeleteKey(string key)
+		{
 			Data.ints.Remove(key);
 			Data.floats.Remove(key);
 			Data.strings.Remove(key);
 		}
 
-		public static void DeleteAll() {
-			store = new Store();
-		}
+		public static void DeleteAll() { store = new Store(); }
 
-		public static void Save() {
+		public static void Save()
+		{
 			File.WriteAllText(Path.Combine(Application.persistentDataPath, FileName), JsonSerializer.Serialize(Data, options));
 		}
 
-		// Drops the in-memory copy; the next access reads the file again (a simulated restart).
-		internal static void Reset() {
-			store = null;
-		}
+		/// <summary>Drops the in-memory copy; the next access reads the file again (a simulated restart).</summary>
+		internal static void Reset() { store = null; }
 	}
 }

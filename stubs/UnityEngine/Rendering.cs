@@ -1,50 +1,52 @@
 // Engine stand-in: renderers, materials, shaders, textures, meshes, text meshes, cameras and lights (they keep their values and draw nothing).
 using System.Collections.Generic;
 
-namespace UnityEngine {
-	public class Renderer : Component {
+namespace UnityEngine
+{
+	public class Renderer : Component
+	{
 		// Every renderer of the stand-in's scene starts with a blank material of its own.
-		Material m_Material = new Material();
+		private Material current = new Material();
 
 		public bool enabled { get; set; } = true;
 
-		public Material sharedMaterial {
-			get { return m_Material; }
-			set { m_Material = value; }
-		}
+		public Material sharedMaterial { get { return current; } }
 
-		// On first access the shared material is replaced by this renderer's own copy; later accesses return that copy.
+		/// <summary>On first access the shared material is replaced by this renderer's own copy; later accesses return that copy.</summary>
 		public Material material {
 			get {
-				if (m_Material != null && m_Material.instanceOwner != this) {
-					Material copy = new Material(m_Material);
-					copy.name = m_Material.name + " (Instance)";
+				if(current != null && current.instanceOwner != this) {
+					Material copy = new Material(current);
+					copy.name = current.name + " (Instance)";
 					copy.instanceOwner = this;
-					m_Material = copy;
+					current = copy;
 				}
-				return m_Material;
+				return current;
 			}
-			set { m_Material = value; }
+			set { current = value; }
 		}
 	}
 
-	public class SpriteRenderer : Renderer {
+	public class SpriteRenderer : Renderer
+	{
 		public Color color { get; set; } = Color.white;
 	}
 
-	public class Material : Object {
+	public class Material : Object
+	{
 		// The renderer whose Renderer.material made this copy.
 		internal Renderer instanceOwner;
 
-		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-		readonly Dictionary<string, Vector2> textureScales = new Dictionary<string, Vector2>();
-		readonly Dictionary<string, Vector2> textureOffsets = new Dictionary<string, Vector2>();
+		private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
+		private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+		private readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+		private readonly Dictionary<string, Vector2> textureScales = new Dictionary<string, Vector2>();
+		private readonly Dictionary<string, Vector2> textureOffsets = new Dictionary<string, Vector2>();
 
 		public Material() {}
 
-		public Material(Material source) {
+		public Material(Material source)
+		{
 			name = source.name;
 			shader = source.shader;
 			CopyPropertiesFromMaterial(source);
@@ -72,11 +74,10 @@ namespace UnityEngine {
 			set { textureOffsets["_MainTex"] = value; }
 		}
 
-		public void SetFloat(string name, float value) {
-			floats[name] = value;
-		}
+		public void SetFloat(string name, float value) { floats[name] = value; }
 
-		public void CopyPropertiesFromMaterial(Material mat) {
+		public void CopyPropertiesFromMaterial(Material mat)
+		{
 			Copy(mat.colors, colors);
 			Copy(mat.floats, floats);
 			Copy(mat.textures, textures);
@@ -84,16 +85,20 @@ namespace UnityEngine {
 			Copy(mat.textureOffsets, textureOffsets);
 		}
 
-		static void Copy<T>(Dictionary<string, T> from, Dictionary<string, T> to) {
+		private static void Copy<T>(Dictionary<string, T> from, Dictionary<string, T> to)
+		{
 			to.Clear();
-			foreach (KeyValuePair<string, T> p in from)
+			foreach(KeyValuePair<string, T> p in from) {
 				to[p.Key] = p.Value;
+			}
 		}
 	}
 
-	public class Shader : Object {
-		// A blank shader with that name.
-		public static Shader Find(string name) {
+	public class Shader : Object
+	{
+		/// <summary>A blank shader with that name.</summary>
+		public static Shader Find(string name)
+		{
 			Shader shader = new Shader();
 			shader.name = name;
 			return shader;
@@ -102,9 +107,10 @@ namespace UnityEngine {
 
 	public class Texture : Object {}
 
-	public class Texture2D : Texture {
+	public class Texture2D : Texture
+	{
 		// A 1x1 transparent PNG: what a texture that was never loaded encodes to.
-		static readonly byte[] blankPng = {
+		private static readonly byte[] blankPng = {
 			0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0x00, 0x00, 0x00, 0x0D, 0x49, 0x48, 0x44, 0x52,
 			0x00, 0x00, 0x00, 0x01, 0x00, 0x00, 0x00, 0x01, 0x08, 0x06, 0x00, 0x00, 0x00, 0x1F, 0x15, 0xC4,
 			0x89, 0x00, 0x00, 0x00, 0x0B, 0x49, 0x44, 0x41, 0x54, 0x78, 0x9C, 0x63, 0x60, 0x00, 0x02, 0x00,
@@ -113,33 +119,35 @@ namespace UnityEngine {
 		};
 
 		// The image file last loaded; the stand-in keeps it without decoding it.
-		byte[] m_Data;
+		private byte[] image;
 
 		public Texture2D() {}
 
 		public Texture2D(int width, int height) {}
 
-		public bool LoadImage(byte[] data) {
-			if (data == null || data.Length == 0)
+		public bool LoadImage(byte[] data)
+		{
+			if(data == null || data.Length == 0) {
 				return false;
-			m_Data = (byte[])data.Clone();
+			}
+			image = (byte[])data.Clone();
 			return true;
 		}
 
-		public byte[] EncodeToPNG() {
-			return (byte[])(m_Data ?? blankPng).Clone();
-		}
+		public byte[] EncodeToPNG() { return (byte[])(image ?? blankPng).Clone(); }
 
 		public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) {}
 	}
 
 	public class Mesh : Object {}
 
-	public class MeshFilter : Component {
+	public class MeshFilter : Component
+	{
 		public Mesh sharedMesh { get; set; }
 	}
 
-	public enum TextAnchor {
+	public enum TextAnchor
+	{
 		UpperLeft,
 		UpperCenter,
 		UpperRight,
@@ -151,23 +159,28 @@ namespace UnityEngine {
 		LowerRight
 	}
 
-	public class TextMesh : Component {
+	public class TextMesh : Component
+	{
 		public string text { get; set; } = "";
 		public TextAnchor anchor { get; set; } = TextAnchor.UpperLeft;
 		public float characterSize { get; set; } = 1f;
 		public Color color { get; set; } = Color.white;
 	}
 
-	public class Camera : Behaviour {
+	public class Camera : Behaviour
+	{
 		public float orthographicSize { get; set; } = 5f;
 
 		// Draws nothing.
 		public void Render() {}
 
-		// The stand-in's mapping: an orthographic view along the camera's forward, orthographicSize
-		// world units from the centre to the top edge, the width from Screen's aspect; z is the
-		// distance in front of the camera.
-		public Vector3 ScreenToWorldPoint(Vector3 position) {
+		/// <summary>
+		/// The stand-in's mapping: an orthographic view along the camera's forward, orthographicSize
+		/// world units from the centre to the top edge, the width from Screen's aspect; z is the
+		/// distance in front of the camera.
+		/// </summary>
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
 			float halfHeight = orthographicSize;
 			float halfWidth = halfHeight * Screen.width / Screen.height;
 			Vector3 local = new Vector3((position.x / Screen.width * 2f - 1f) * halfWidth,
@@ -175,10 +188,8 @@ namespace UnityEngine {
 			return transform.position + transform.rotation * local;
 		}
 
-		// The same mapping: from the screen point on the camera's plane along the camera's forward.
-		public Ray ScreenPointToRay(Vector3 position) {
-			return new Ray(ScreenToWorldPoint(new Vector3(position.x, position.y, 0f)), transform.forward);
-		}
+		// No geometry: Physics.Raycast answers with the collider the host put under the pointer.
+		public Ray ScreenPointToRay(Vector3 position) { return new Ray(); }
 	}
 
 	public class Light : Behaviour {}

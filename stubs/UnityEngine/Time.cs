@@ -10,14 +10,12 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
 		public static float smoothDeltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
 		public static int frameCount { get; internal set; }
 		public static float timeScale { get; set; } = 1f;
 
 		internal static void Advance(float dt)
 		{
-			unscaledDeltaTime = dt;
 			deltaTime = dt * timeScale;
 			smoothDeltaTime = frameCount == 0 ? deltaTime : smoothDeltaTime + (deltaTime - smoothDeltaTime) * 0.2f;
 			time += deltaTime;
@@ -27,7 +25,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			time = deltaTime = smoothDeltaTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
+			time = deltaTime = smoothDeltaTime = realtimeSinceStartup = 0f;
 			frameCount = 0;
 			timeScale = 1f;
 		}
@@ -55,8 +53,6 @@ namespace UnityEngine
 	/// <summary>A running coroutine: a stack of enumerators, so that a yielded IEnumerator runs inside it.</summary>
 	public sealed class Coroutine : YieldInstruction
 	{
-		internal readonly MonoBehaviour owner;
-		internal readonly IEnumerator root;
 		internal readonly string methodName;
 		internal bool done;
 		private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -64,10 +60,8 @@ namespace UnityEngine
 		private int yieldFrame;
 		private float resumeTime;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator root, string methodName)
+		internal Coroutine(IEnumerator root, string methodName)
 		{
-			this.owner = owner;
-			this.root = root;
 			this.methodName = methodName;
 			stack.Push(root);
 		}
@@ -82,9 +76,6 @@ namespace UnityEngine
 
 		internal bool Ready()
 		{
-			if(waitingOn == null) {
-				return Time.frameCount > yieldFrame;
-			}
 			if(waitingOn is WaitForSeconds) {
 				return Time.time >= resumeTime;
 			}

@@ -13,23 +13,11 @@ namespace UnityEngine
 		public static Vector2 one { get { return new Vector2(1f, 1f); } }
 
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
-		public float sqrMagnitude { get { return x * x + y * y; } }
 
 		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
 
-		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-		public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
-		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-		public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
-		public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
-
-		public override bool Equals(object other) { return other is Vector2 && this == (Vector2)other; }
-		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
-		public override string ToString() { return string.Format("({0:F1}, {1:F1})", x, y); }
 	}
 
 	public struct Vector3
@@ -37,24 +25,14 @@ namespace UnityEngine
 		public float x, y, z;
 
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
 
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
 		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-		public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
 		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
-		public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
 		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
-
-		public float this[int index] {
-			get { return index == 0 ? x : index == 1 ? y : z; }
-			set { if(index == 0) x = value; else if(index == 1) y = value; else z = value; }
-		}
 
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
-		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public Vector3 normalized {
 			get {
 				float m = magnitude;
@@ -67,7 +45,6 @@ namespace UnityEngine
 			t = Mathf.Clamp01(t);
 			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
 		}
-		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 		public static Vector3 Cross(Vector3 a, Vector3 b)
 		{
@@ -77,15 +54,8 @@ namespace UnityEngine
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
-		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
-		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
-
-		public override bool Equals(object other) { return other is Vector3 && this == (Vector3)other; }
-		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
-		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 	}
 }

@@ -1,8 +1,6 @@
 namespace EventExtensions
 {
-	/// <summary>
-	/// Raises an event; an event with no listeners is null, and firing it does nothing.
-	/// </summary>
+	// Raises an event; an event with no listeners is null, and firing it does nothing.
 	public static class EventExtensions
 	{
 		public static void Fire(this EventDelegate ev) {
