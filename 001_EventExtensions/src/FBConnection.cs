@@ -33,6 +33,30 @@ public class FBConnection : MonoBehaviour {
 	private void Awake() {
 
 		instance = this;
+		this.Load();
+
+		// The plugin answers through these
+		FacebookSignIn.SessionOpened += this.SessionOpened;
+		FacebookSignIn.LoginFailed += this.LoginFailed;
+		FacebookSignIn.ReauthSucceeded += this.ReauthSucceeded;
+		FacebookSignIn.ReauthFailed += this.ReauthFailed;
+		FacebookSignIn.GraphRequestCompleted += this.GraphRequestCompleted;
+		FacebookSignIn.GraphRequestFailed += this.GraphRequestFailed;
+		FacebookSignIn.DialogCompleted += this.DialogCompleted;
+		FacebookSignIn.DialogFailed += this.DialogFailed;
+
+	}
+
+	private void OnDestroy() {
+
+		FacebookSignIn.SessionOpened -= this.SessionOpened;
+		FacebookSignIn.LoginFailed -= this.LoginFailed;
+		FacebookSignIn.ReauthSucceeded -= this.ReauthSucceeded;
+		FacebookSignIn.ReauthFailed -= this.ReauthFailed;
+		FacebookSignIn.GraphRequestCompleted -= this.GraphRequestCompleted;
+		FacebookSignIn.GraphRequestFailed -= this.GraphRequestFailed;
+		FacebookSignIn.DialogCompleted -= this.DialogCompleted;
+		FacebookSignIn.DialogFailed -= this.DialogFailed;
 
 	}
 
@@ -55,27 +79,47 @@ public class FBConnection : MonoBehaviour {
 
 	public static void Login(bool initiatedByUser = true) {
 
-		
+		// A login under way answers through the same events
+		if (FBConnection.isWorking) {
+			return;
+		}
+		FBConnection.loginInitiatedByUser = initiatedByUser;
+
+		// The mail and id are known already
+		if (FBConnection.isReady) {
+			EventExtensions.EventExtensions.Fire(FBConnection.SuccessEvent);
+			return;
+		}
+
+		// Set before the call: the plugin may answer at once.
+		FBConnection.isWorking = true;
+		// An open session (its mail lookup failed) asks again for the permissions.
+		if (FacebookSignIn.IsSessionOpen) {
+			FacebookSignIn.Reauthorize();
+		}
+		else {
+			FacebookSignIn.Login();
+		}
 	}
 
 	private void SessionOpened() {
 
-		
+		this.LookupMail();
 	}
 
 	private void LoginFailed(P31Error error) {
 
-		
+		this.LoginFailed(error.message);
 	}
 
 	private void LoginFailed(string reason) {
 
-		
+		this.ReauthFailed(reason);
 	}
 	
 	private void ReauthSucceeded() {
 
-		
+		this.LookupMail();
 	}
 
 	/// <summary>
@@ -113,12 +157,13 @@ public class FBConnection : MonoBehaviour {
 
 	public static string GetToken() {
 
-		return string.Empty;
+		return FacebookSignIn.AccessToken;
 
 	}
 
 	private void LookupMail() {
-		
+		FBConnection.isLookingUpMail = true;
+		FacebookSignIn.RequestUser();
 	}
 
 	private void GraphRequestCompleted(object response) {
@@ -171,13 +216,19 @@ public class FBConnection : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only the static flags are cleared; the stored invite flag is left as it was.
+	/// Only the static flags are cleared (a full reset also ends the session); the stored invite flag
+	/// is left as it was.
 	/// </summary>
 	public static void Reset(bool fullReset) {
 
 		FBConnection.isReady = false;
 		FBConnection.isWorking = false;
 		FBConnection.isLookingUpMail = false;
+
+		// A full reset (logout) ends the Facebook session too.
+		if (fullReset) {
+			FacebookSignIn.Logout();
+		}
 
 	}
 
@@ -187,11 +238,20 @@ public class FBConnection : MonoBehaviour {
 
 	public static void InviteFriends(System.Action successAction) {
 
-		
+		FBConnection.FriendInviteSuccessAction = successAction;
+		FacebookSignIn.ShowInviteDialog();
 	}
 
 	private void DialogCompleted(string url) {
 
+		// A dialog closed without inviting anyone names no one and earns nothing.
+		if (FBInviteParser.GetInvitedPeople(url).Count > 0) {
+			this.hasInvitedFriends = true;
+			this.Save();
+			if (FBConnection.FriendInviteSuccessAction != null) {
+				FBConnection.FriendInviteSuccessAction();
+			}
+		}
 	}
 
 

@@ -55,6 +55,8 @@ public static class Global
 		InstallIDChecker.Create();
 		InstallIDChanger.Create();
 		FBTokenChanger.Create();
+		// Hooks the Facebook plugin's answers (instance set in its Awake; no file creates it)
+		CreationHelper.SpawnScriptInstance<FBConnection>(PersistentAnchor.Get());
 		BillboardGetter.Create();
 		GPCapManager.Create();
 	}

@@ -188,7 +188,7 @@ public class NickRegistration : MonoBehaviour
 	private void Timeout()
 	{
 		this.StopCoroutine(Send);
-		EventExtensions.EventExtensions.Fire(FailEvent, "NIE OTRZYMANO ODPOWIEDZI W ROZSĄDNYM CZASIE. SPRÓBUJ PÓŻNIEJ");
+		EventExtensions.EventExtensions.Fire(FailEvent, "NIE OTRZYMANO ODPOWIEDZI W ROZSĄDNYM CZASIE. SPRÓBUJ PÓŹNIEJ");
 	}
 
 	private void ParseResponse(string response)

@@ -15,6 +15,15 @@ public class UIControl : MonoBehaviour {
 	public InfoPane infoPane;
 	public Comic comic;
 	
+	//menu panes
+	public ShopPane shopPane;
+	public RankingPane rankingPane;
+	public StatsPane statsPane;
+	public SettingsPane settingsPane;
+	public CodeRedeemPane codeRedeemPane;
+	public ContestMenuPane contestMenuPane;
+	public RegisterPane registerPane;
+	
 	//run HUD
 	public GameObject hud;
 	public GameObject pauseButton;
@@ -77,8 +86,20 @@ public class UIControl : MonoBehaviour {
 		powerDisplay.Init();
 		recordPopup.Init();
 		
-		// The UI starts as it is between runs.
+		// The pane handles the answers of every registration, also those started outside it (a
+		// Facebook login elsewhere).
+		registerPane.Init();
+		LogoutRequestor.LogoutSuccessfulEvent += LoggedOut;
+		
+		// The UI starts as it is between runs; a player without an account registers first.
 		Reset();
+		if(!User.IsRegistered()) {
+			ShowRegisterPane();
+		}
+	}
+	
+	void OnDestroy() {
+		LogoutRequestor.LogoutSuccessfulEvent -= LoggedOut;
 	}
 	
 	// Between runs: HUD values cleared, the run's parts hidden and the main menu shown.
@@ -105,7 +126,9 @@ public class UIControl : MonoBehaviour {
 		TogglePauseButton(false);
 		hud.SetActive(false);
 		
-		ToggleMainOverlay(true);
+		// The menu stays hidden under the registration pane (a logout found while loading opens
+		// the pane before the game restarts).
+		ToggleMainOverlay(!registerPane.gameObject.activeSelf);
 		HardwareBackHandler.Deregister(controller);
 	}
 	
@@ -252,10 +275,17 @@ public class UIControl : MonoBehaviour {
 		goldPlatinumSummaryPane.gameObject.SetActive(false);
 	}
 	
-	// Ends the finished run (its data is saved) and the UI returns to the main menu.
+	// Ends the run (a finished one has its data saved) and the UI returns to the main menu: the
+	// game-over pane's menu button, and the paused run's.
 	public void BackToMainAction() {
 		controller.RestartGame(false);
 		PopupManager.ChangedLocation(PopupManager.MenuLocation.Main);
+	}
+	
+	// A new normal run at once (the game-over pane shows the button only after a normal run, since
+	// the restart goes back to the normal mode).
+	void PlayAgainAction() {
+		controller.RestartGame(true);
 	}
 	
 	// ####################################################################### //
@@ -267,9 +297,78 @@ public class UIControl : MonoBehaviour {
 		mainMenu.Toggle(enable);
 	}
 	
+	// The shop, rankings, stats, settings and code panes open over the main menu: each one closes
+	// itself (back key) and leaves the menu as it was.
+	void ShopAction() {
+		shopPane.Toggle(true);
+		PopupManager.ChangedLocation(PopupManager.MenuLocation.Shop);
+	}
+	
+	void RankingsAction() {
+		rankingPane.Show();
+	}
+	
+	void StatsAction() {
+		statsPane.Toggle(true);
+	}
+	
+	// Also from the pause pane: during a run the pane hides the account settings.
+	void SettingsAction() {
+		settingsPane.Toggle(true);
+	}
+	
+	void CodeRedeemAction() {
+		codeRedeemPane.Toggle(true);
+	}
+	
+	// The help pages take the menu's place until InfoCloseAction.
+	void InfoAction() {
+		mainMenu.Toggle(false);
+		infoPane.Toggle(true);
+	}
+	
 	public void InfoCloseAction() {
 		infoPane.Toggle(false);
 		mainMenu.Toggle(true);
+	}
+	
+	// The contest menu hides the main menu itself and shows it again when it closes.
+	void ContestAction() {
+		contestMenuPane.Toggle(true);
+	}
+	
+	void BridgesAction() {
+		StartContest(GameInfo.GameMode.Bridges);
+	}
+	
+	void KiteAction() {
+		StartContest(GameInfo.GameMode.Kite);
+	}
+	
+	// The run starts in the contest's mode (its tutorial popup first, the first time); the mode
+	// goes back to normal when the run ends (GameController.Reset).
+	void StartContest(GameInfo.GameMode mode) {
+		GameInfo.mode = mode;
+		contestMenuPane.Toggle(false);
+		controller.StartGame();
+	}
+	
+	// ####################################################################### //
+	// Registration
+	// ####################################################################### //
+	
+	// The pane takes the whole screen and cannot be left with the back key; it shows the menu
+	// again when the registration succeeds.
+	void ShowRegisterPane() {
+		ToggleMainOverlay(false);
+		registerPane.Toggle(true);
+	}
+	
+	// The account's data is gone (logout in the settings, or the server's when this install is no
+	// longer the account's): the player registers again and is told about the logout.
+	void LoggedOut() {
+		ShowRegisterPane();
+		registerPane.forceLoggedOutPopup.SetActive(true);
 	}
 	
 	// The intro comic is shown once.
@@ -280,7 +379,18 @@ public class UIControl : MonoBehaviour {
 		PlayerInfo.Save();
 	}
 	
+	// Asked before a share needs a Facebook account: accepting the rules starts the login, whose
+	// answer the registration pane takes (and the share waits for it); the back key does nothing.
 	public void ShowAcceptEULAPopup() {
 		fbAcceptEULAPopup.Toggle(true);
+	}
+	
+	void AcceptEULAAction() {
+		fbAcceptEULAPopup.Toggle(false);
+		FBConnection.Login(true);
+	}
+	
+	void CloseEULAAction() {
+		fbAcceptEULAPopup.Toggle(false);
 	}
 }

@@ -63,7 +63,7 @@ namespace UnityEngine
 			MonoBehaviour mb = c as MonoBehaviour;
 			if(mb != null && !isAsset) {
 				Host.behaviours.Add(mb);
-				if(activeInHierarchy) {
+				if(activeInHierarchy && !Host.loading) {
 					mb.Activate();
 				}
 			}

@@ -2,6 +2,8 @@
 // call in place of the engine's player loop: frames, application pause, prefabs and a clean reset.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -12,6 +14,8 @@ namespace UnityEngine
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		private static readonly List<Object> toDestroy = new List<Object>();
 		private static readonly List<Task> inFlight = new List<Task>();
+		// While a scene loads, nothing wakes: objects and their fields are set first.
+		internal static bool loading;
 
 		/// <summary>Exceptions thrown by the scripts' callbacks; the engine logs them and goes on.</summary>
 		public static readonly List<Exception> exceptions = new List<Exception>();
@@ -75,6 +79,91 @@ namespace UnityEngine
 			GameObject prefab = new GameObject(name, true, null);
 			MakeAsset(prefab);
 			return prefab;
+		}
+
+		/// <summary>
+		/// Builds a scene as the engine loads one: everything that build makes, and the fields it sets,
+		/// is in place before any script wakes; then each active script gets Awake and OnEnable, and
+		/// Start comes before its first Update.
+		/// </summary>
+		public static void LoadScene(Action build)
+		{
+			loading = true;
+			try {
+				build();
+			} finally {
+				loading = false;
+			}
+			foreach(GameObject go in gameObjects.ToArray()) {
+				if(go.activeInHierarchy) {
+					foreach(Component c in go.components.ToArray()) {
+						MonoBehaviour mb = c as MonoBehaviour;
+						if(mb != null && !mb.destroyed) {
+							mb.Activate();
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Fills a script's empty serialized fields (public or [SerializeField]) with blank placeholders, as
+		/// a scene would hold them: one of the shared scripts of that type, else the script being filled
+		/// further up, else a new child object holding that component (filled the same way), a new child
+		/// GameObject, a blank asset, an empty array, list or string.
+		/// </summary>
+		public static void Fill(Component script, params Component[] shared)
+		{
+			Fill(script, shared, new List<Component>());
+		}
+
+		private static void Fill(Component script, Component[] shared, List<Component> chain)
+		{
+			chain.Add(script);
+			for(Type t = script.GetType(); t.Assembly != typeof(Object).Assembly; t = t.BaseType) {
+				foreach(FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					if(Object.IsSerialized(f) && f.GetValue(script) == null) {
+						f.SetValue(script, Placeholder(f.FieldType, f.Name, script, shared, chain));
+					}
+				}
+			}
+			chain.Remove(script);
+		}
+
+		private static object Placeholder(Type type, string name, Component owner, Component[] shared, List<Component> chain)
+		{
+			if(type == typeof(string)) {
+				return "";
+			}
+			if(type.IsArray) {
+				return Array.CreateInstance(type.GetElementType(), 0);
+			}
+			if(type.IsAbstract) {
+				return null;
+			}
+			if(!typeof(Object).IsAssignableFrom(type)) {
+				return Activator.CreateInstance(type, true);
+			}
+			Component found = shared.Concat(chain).FirstOrDefault(c => type.IsInstanceOfType(c));
+			if(found != null) {
+				return found;
+			}
+			if(type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type)) {
+				Object asset = (Object)Activator.CreateInstance(type, true);
+				asset.name = name;
+				return asset;
+			}
+			GameObject go = new GameObject(name);
+			go.transform.SetParent(owner.transform, false);
+			if(type == typeof(GameObject)) {
+				return go;
+			}
+			if(type == typeof(Transform)) {
+				return go.transform;
+			}
+			Component component = go.AddComponent(type);
+			Fill(component, shared, chain);
+			return component;
 		}
 
 		/// <summary>Destroys every object (their OnDisable/OnDestroy run) and clears the engine's state, as a fresh start.</summary>
@@ -148,12 +237,14 @@ namespace UnityEngine
 					}
 				}
 			}
-			foreach(GameObject node in nodes) {
-				if(node.activeInHierarchy) {
-					foreach(Component c in node.components.ToArray()) {
-						MonoBehaviour mb = c as MonoBehaviour;
-						if(mb != null && !mb.destroyed) {
-							mb.Activate();
+			if(!loading) {
+				foreach(GameObject node in nodes) {
+					if(node.activeInHierarchy) {
+						foreach(Component c in node.components.ToArray()) {
+							MonoBehaviour mb = c as MonoBehaviour;
+							if(mb != null && !mb.destroyed) {
+								mb.Activate();
+							}
 						}
 					}
 				}
@@ -169,7 +260,7 @@ namespace UnityEngine
 				was[i] = nodes[i].activeInHierarchy;
 			}
 			change();
-			for(int i = 0; i < nodes.Count; i++) {
+			for(int i = 0; i < nodes.Count && !loading; i++) {
 				bool now = nodes[i].activeInHierarchy;
 				if(now == was[i]) {
 					continue;

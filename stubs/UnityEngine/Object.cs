@@ -182,7 +182,7 @@ namespace UnityEngine
 			return copy;
 		}
 
-		private static bool IsSerialized(FieldInfo f)
+		internal static bool IsSerialized(FieldInfo f)
 		{
 			if(f.IsInitOnly || f.IsNotSerialized || f.GetCustomAttribute<CompilerGeneratedAttribute>() != null) {
 				return false;
