@@ -110,7 +110,10 @@ namespace UnityEngine
 		// ---- Messages ----
 
 		/// <summary>Calls the method of that name, private ones too, on every script of an active object.</summary>
-		public void SendMessage(string methodName)
+		public void SendMessage(string methodName) { SendMessage(methodName, null); }
+
+		/// <summary>The same, passing value to a method that takes a parameter (as the engine's physics sends OnTriggerEnter).</summary>
+		public void SendMessage(string methodName, object value)
 		{
 			if(!activeInHierarchy) {
 				return;
@@ -118,7 +121,7 @@ namespace UnityEngine
 			bool received = false;
 			foreach(Component c in components.ToArray()) {
 				MonoBehaviour mb = c as MonoBehaviour;
-				if(mb != null && !mb.destroyed && mb.CallMessage(methodName)) {
+				if(mb != null && !mb.destroyed && mb.CallMessage(methodName, value)) {
 					received = true;
 				}
 			}
