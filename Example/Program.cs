@@ -12,9 +12,9 @@ public static class Program
 		GameServer server = new GameServer();
 		server.AddCode("LATO2024", 10);
 		server.AddShopItem((int)ShopItemID.DoublePoints, 5, 1);
-		server.AddPopup((int)PopupManager.MenuLocation.Main, (int)PopupData.Type.Happy, "WITAJ!", "Zbieraj gwiazdki i diamenty.", "", 0);
+		server.AddPopup((int)PopupManager.MenuLocation.Main, (int)PopupData.Type.Happy, "WITAJ!", "Zbieraj gwiazdki i diamenty.");
 		server.AddBanner("http://example.invalid/baner.png");
-		server.SetCompetition(1, "KONKURS", "Najdłuższy bieg wygrywa.", "http://example.invalid/konkurs", "http://example.invalid/nagroda.png", true);
+		server.SetCompetition(1, "KONKURS", "Najdłuższy bieg wygrywa.", "http://example.invalid/konkurs", "http://example.invalid/nagroda.png");
 		server.Start();
 		// The game's hosts lead to the server here; the saved data goes to a fresh folder; Facebook
 		// signs in this account.

@@ -160,13 +160,13 @@ public static class Scene
 		Stock(roads.finalTurnBridgePool, Turn(RoadSegment.Type.Intersection, true, true));
 
 		RoadItemSpawner spawner = builder.roadItemSpawner;
-		Stock(spawner.coinPile, MakeCoin(global::Coin.Type.Normal));
-		Stock(spawner.diamondPile, MakeCoin(global::Coin.Type.Diamond));
-		Stock(spawner.specialCoinPile, MakeCoin(global::Coin.Type.Rocket), MakeCoin(global::Coin.Type.DoubleCoins), MakeCoin(global::Coin.Type.Minigame));
-		Stock(spawner.magnetCoinPool, MakeCoin(global::Coin.Type.Magnet));
-		Stock(spawner.letterCoinPool, MakeCoin(global::Coin.Type.Letter));
-		Stock(spawner.goldCapPool, MakeCoin(global::Coin.Type.GoldCap));
-		Stock(spawner.platinumCapPool, MakeCoin(global::Coin.Type.PlatinumCap));
+		Stock(spawner.coinPile, MakeCoin(Coin.Type.Normal));
+		Stock(spawner.diamondPile, MakeCoin(Coin.Type.Diamond));
+		Stock(spawner.specialCoinPile, MakeCoin(Coin.Type.Rocket), MakeCoin(Coin.Type.DoubleCoins), MakeCoin(Coin.Type.Minigame));
+		Stock(spawner.magnetCoinPool, MakeCoin(Coin.Type.Magnet));
+		Stock(spawner.letterCoinPool, MakeCoin(Coin.Type.Letter));
+		Stock(spawner.goldCapPool, MakeCoin(Coin.Type.GoldCap));
+		Stock(spawner.platinumCapPool, MakeCoin(Coin.Type.PlatinumCap));
 		foreach(Pool pool in new[] { spawner.smallObstaclePile, spawner.smallWaterObstaclePool, spawner.smallTownObstaclePool,
 				spawner.sideObstaclePile, spawner.sideWaterObstaclePool, spawner.sideTownObstaclePool, spawner.bridgeObstaclePool,
 				spawner.wideObstaclePool, spawner.wideWaterObstaclePool }) {

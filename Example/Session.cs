@@ -9,7 +9,7 @@ public static class Session
 	// The turn the cap is in (the game tells through TurnRoadSegment.EnteredEvent)
 	static TurnRoadSegment turn;
 	// Whether the player jumps the obstacles in the cap's lane
-	public static bool dodging = true;
+	static bool dodging = true;
 
 	// The scene as the engine loads it at the start, with the randomness of the session fixed
 	public static void Load(int seed)

@@ -225,7 +225,6 @@ public class FBConnection : MonoBehaviour {
 		FBConnection.isWorking = false;
 		FBConnection.isLookingUpMail = false;
 
-		// A full reset (logout) ends the Facebook session too.
 		if (fullReset) {
 			FacebookSignIn.Logout();
 		}

@@ -55,7 +55,7 @@ public static class Global
 		InstallIDChecker.Create();
 		InstallIDChanger.Create();
 		FBTokenChanger.Create();
-		// Hooks the Facebook plugin's answers (instance set in its Awake; no file creates it)
+		// The Facebook plugin answers through this instance (it hooks the events in Awake).
 		CreationHelper.SpawnScriptInstance<FBConnection>(PersistentAnchor.Get());
 		BillboardGetter.Create();
 		GPCapManager.Create();

@@ -10,7 +10,7 @@ public partial class GameServer
 {
 	private class Player
 	{
-		public string id, nick, fbID = "", fbMail = "", fbToken = "";
+		public string id, nick, fbID = "";
 		// The install the account is logged in on; -1 when logged out
 		public int install = -1;
 		public int diamonds, goldCaps, platinumCaps, level = 1;
@@ -89,11 +89,10 @@ public partial class GameServer
 				player = fbID == "" ? null : users.Values.FirstOrDefault(u => u.fbID == fbID);
 				bool found = player != null;
 				if(!found) {
-					player = new Player { id = (users.Count + 1).ToString(), nick = Text(request, "nick"), fbID = fbID, fbMail = Text(request, "facebook_login") };
+					player = new Player { id = (users.Count + 1).ToString(), nick = Text(request, "nick"), fbID = fbID };
 					player.nick = player.nick != "" ? player.nick : "Gracz " + player.id;
 					users[player.id] = player;
 				}
-				player.fbToken = Text(request, "facebook_token");
 				return Join(player, found, reply);
 			}
 			case "fbAddAccount": {
@@ -104,8 +103,6 @@ public partial class GameServer
 					return Join(owner, true, reply);
 				}
 				player.fbID = fbID;
-				player.fbMail = Text(sent, "facebook_login");
-				player.fbToken = Text(sent, "access_token");
 				return data;
 			}
 			case "setInstallationId": {
@@ -242,7 +239,7 @@ public partial class GameServer
 				}
 				return data;
 			case "getCompetition":
-				if(competition != null && competitionActive) {
+				if(competition != null) {
 					data["id"] = competition["id"].ToString();
 				}
 				return data;
@@ -255,20 +252,12 @@ public partial class GameServer
 				Find(request);
 				return data;
 			case "fbUpdateAccessToken":
-				player = Find(request);
-				if(player.fbID == "") {
+				if(Find(request).fbID == "") {
 					throw new Refusal("no_facebook", "KONTO NIE MA POŁĄCZENIA Z FACEBOOKIEM");
 				}
-				player.fbToken = Text(sent, "access_token");
 				return data;
 			case "getGameData":
 				data["version"] = Version;
-				if(CodeFormLink != null) {
-					data["enter_code_form_link"] = CodeFormLink;
-				}
-				if(CodeFormText != null) {
-					data["enter_code_form_text"] = CodeFormText;
-				}
 				return data;
 		}
 		return null;
@@ -356,7 +345,7 @@ public partial class GameServer
 				{ "is_fb", ranked[i].fbID != "" ? 1 : 0 }
 			});
 		}
-		var data = new Dictionary<string, object> { { "rank", rows }, { "rank_competition", competitionActive ? 1 : 0 } };
+		var data = new Dictionary<string, object> { { "rank", rows }, { "rank_competition", competition != null ? 1 : 0 } };
 		foreach(string key in new[] { "rank_title", "rank_message", "rank_url" }) {
 			data[key] = competition != null ? competition[key] : "";
 		}

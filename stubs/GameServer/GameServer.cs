@@ -22,7 +22,6 @@ public partial class GameServer
 	private readonly List<Dictionary<string, object>> popups = new List<Dictionary<string, object>>();
 	private readonly List<string> banners = new List<string>();
 	private Dictionary<string, object> competition;
-	private bool competitionActive;
 
 	/// <summary>The base address ("http://127.0.0.1:port/") once started.</summary>
 	public string Url { get; private set; }
@@ -30,20 +29,16 @@ public partial class GameServer
 	/// <summary>The time the root page's Date header gives; null for the clock's.</summary>
 	public DateTime? Now { get; set; }
 
-	/// <summary>The game data: the newest version of the game (above 3 asks for an update) and the code form.</summary>
+	/// <summary>The newest version of the game (above 3 asks for an update).</summary>
 	public int Version { get; set; } = 3;
-	public string CodeFormLink { get; set; }
-	public string CodeFormText { get; set; }
 
-	/// <summary>Listens on 127.0.0.1 at the port, or at a free one when it is 0.</summary>
-	public void Start(int port = 0)
+	/// <summary>Listens on 127.0.0.1 at a free port.</summary>
+	public void Start()
 	{
-		if(port == 0) {
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-		}
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
 		Url = "http://127.0.0.1:" + port + "/";
 		listener = new HttpListener();
 		listener.Prefixes.Add(Url);
@@ -69,13 +64,13 @@ public partial class GameServer
 		lock(gate) { shopItems[itemID.ToString()] = new[] { diamondPrice, count }; }
 	}
 
-	/// <summary>A popup for a menu location (PopupManager.MenuLocation) of a type (PopupData.Type); later popups get higher ids.</summary>
-	public void AddPopup(int location, int type, string title, string message, string link, int fbShareID)
+	/// <summary>A popup for a menu location (PopupManager.MenuLocation) of a type (PopupData.Type), without link or share; later popups get higher ids.</summary>
+	public void AddPopup(int location, int type, string title, string message)
 	{
 		lock(gate) {
 			popups.Add(new Dictionary<string, object> {
 				{ "popup_id", popups.Count + 1 }, { "popup_type", type }, { "popup_location", location },
-				{ "popup_title", title }, { "popup_message", message }, { "popup_link", link }, { "popup_fb_share_id", fbShareID }
+				{ "popup_title", title }, { "popup_message", message }, { "popup_link", "" }, { "popup_fb_share_id", 0 }
 			});
 		}
 	}
@@ -86,14 +81,13 @@ public partial class GameServer
 		lock(gate) { banners.Add(imageUrl); }
 	}
 
-	/// <summary>The contest: its id, the texts of the ranking's notice, its page and its prize image; active or ended.</summary>
-	public void SetCompetition(int id, string title, string message, string url, string imageUrl, bool active)
+	/// <summary>The running contest: its id, the texts of the ranking's notice, its page and its prize image.</summary>
+	public void SetCompetition(int id, string title, string message, string url, string imageUrl)
 	{
 		lock(gate) {
 			competition = new Dictionary<string, object> {
 				{ "id", id }, { "rank_title", title }, { "rank_message", message }, { "rank_url", url }, { "image", imageUrl }
 			};
-			competitionActive = active;
 		}
 	}
 

@@ -25,31 +25,22 @@ public static class FacebookSignIn
 	/// <summary>Empty while no session is open.</summary>
 	public static string AccessToken { get { return account == null ? string.Empty : "token-" + account[0]; } }
 
-	public static void Login()
-	{
-		account = ReadSetting();
-		if(account == null) {
-			LoginFailed?.Invoke(NoAccount());
-		} else {
-			SessionOpened?.Invoke();
-		}
-	}
+	public static void Login() { SignIn(SessionOpened, LoginFailed); }
 
 	/// <summary>Asks again for the open session's permissions; the account is read from the setting again.</summary>
-	public static void Reauthorize()
+	public static void Reauthorize() { SignIn(ReauthSucceeded, ReauthFailed); }
+
+	private static void SignIn(Action succeeded, Action<P31Error> failed)
 	{
 		account = ReadSetting();
 		if(account == null) {
-			ReauthFailed?.Invoke(NoAccount());
+			failed?.Invoke(NoAccount());
 		} else {
-			ReauthSucceeded?.Invoke();
+			succeeded?.Invoke();
 		}
 	}
 
-	public static void Logout()
-	{
-		account = null;
-	}
+	public static void Logout() { account = null; }
 
 	/// <summary>The signed-in user, answered as a dictionary with "id" and "email".</summary>
 	public static void RequestUser()

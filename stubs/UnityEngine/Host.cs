@@ -94,16 +94,7 @@ namespace UnityEngine
 			} finally {
 				loading = false;
 			}
-			foreach(GameObject go in gameObjects.ToArray()) {
-				if(go.activeInHierarchy) {
-					foreach(Component c in go.components.ToArray()) {
-						MonoBehaviour mb = c as MonoBehaviour;
-						if(mb != null && !mb.destroyed) {
-							mb.Activate();
-						}
-					}
-				}
-			}
+			Activate(gameObjects.ToArray());
 		}
 
 		/// <summary>
@@ -238,13 +229,19 @@ namespace UnityEngine
 				}
 			}
 			if(!loading) {
-				foreach(GameObject node in nodes) {
-					if(node.activeInHierarchy) {
-						foreach(Component c in node.components.ToArray()) {
-							MonoBehaviour mb = c as MonoBehaviour;
-							if(mb != null && !mb.destroyed) {
-								mb.Activate();
-							}
+				Activate(nodes);
+			}
+		}
+
+		/// <summary>Awake and OnEnable for the scripts of the objects that are active in the hierarchy.</summary>
+		private static void Activate(IEnumerable<GameObject> nodes)
+		{
+			foreach(GameObject node in nodes) {
+				if(node.activeInHierarchy) {
+					foreach(Component c in node.components.ToArray()) {
+						MonoBehaviour mb = c as MonoBehaviour;
+						if(mb != null && !mb.destroyed) {
+							mb.Activate();
 						}
 					}
 				}

@@ -136,7 +136,7 @@ namespace UnityEngine
 
 		public byte[] EncodeToPNG() { return (byte[])(image ?? blankPng).Clone(); }
 
-		public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) {}
+		public void Apply(bool updateMipmaps) {}
 	}
 
 	public class Mesh : Object {}

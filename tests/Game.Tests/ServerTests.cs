@@ -143,7 +143,7 @@ public class ServerTests : GameTest, IDisposable
 	[Fact]
 	public void RunsSentAreRankedByPointsAndAddUpToTheDistanceOfAllPlayers()
 	{
-		server.SetCompetition(7, "Konkurs", "Wygraj nagrodę", "http://konkurs.example/", "http://konkurs.example/nagroda.png", true);
+		server.SetCompetition(7, "Konkurs", "Wygraj nagrodę", "http://konkurs.example/", "http://konkurs.example/nagroda.png");
 		Register("Ola");
 		Send(NewRun(10, 200));
 		Register("Ala");
@@ -335,8 +335,8 @@ public class ServerTests : GameTest, IDisposable
 	[Fact]
 	public void APopupForTheScreenThePlayerLeftIsKeptForLater()
 	{
-		server.AddPopup((int)PopupManager.MenuLocation.Shop, (int)PopupData.Type.Small, "Promocja", "Wszystko taniej", "", 0);
-		server.AddPopup((int)PopupManager.MenuLocation.Main, (int)PopupData.Type.Happy, "Witaj", "Miłej gry", "", 0);
+		server.AddPopup((int)PopupManager.MenuLocation.Shop, (int)PopupData.Type.Small, "Promocja", "Wszystko taniej");
+		server.AddPopup((int)PopupManager.MenuLocation.Main, (int)PopupData.Type.Happy, "Witaj", "Miłej gry");
 		Register("Ala");
 		Recreate<PopupGetter>(PopupGetter.Create);
 		PopupManager.Reset();
@@ -357,7 +357,7 @@ public class ServerTests : GameTest, IDisposable
 	[Fact]
 	public void ARunningContestIsActiveAndItsPrizeImageShown()
 	{
-		server.SetCompetition(7, "Konkurs", "Wygraj nagrodę", "http://konkurs.example/", "http://konkurs.example/nagroda.png", true);
+		server.SetCompetition(7, "Konkurs", "Wygraj nagrodę", "http://konkurs.example/", "http://konkurs.example/nagroda.png");
 		Register("Ala");
 		FBAskConnectPopup popup = Spawn<FBAskConnectPopup>();
 		popup.rewardsRenderer = Spawn<Renderer>();
