@@ -14,7 +14,12 @@ public static class Program
 		server.AddShopItem((int)ShopItemID.DoublePoints, 5, 1);
 		server.AddPopup((int)PopupManager.MenuLocation.Main, (int)PopupData.Type.Happy, "WITAJ!", "Zbieraj gwiazdki i diamenty.");
 		server.AddBanner("http://example.invalid/baner.png");
+		server.CodeFormLink = "http://example.invalid/formularz";
+		server.CodeFormText = "Wpisz kod w formularzu\nna naszej stronie.";
 		server.SetCompetition(1, "KONKURS", "Najdłuższy bieg wygrywa.", "http://example.invalid/konkurs", "http://example.invalid/nagroda.png");
+		// The server's clock (the game's trusted time) says a day of the game's event list when the
+		// bridges contest is free to enter (SpecialEventList: FreeBridgeEntry, 16 June 2016, 12-18 h).
+		server.Now = new DateTime(2016, 6, 16, 15, 0, 0, DateTimeKind.Utc);
 		server.Start();
 		// The game's hosts lead to the server here; the saved data goes to a fresh folder; Facebook
 		// signs in this account.
@@ -33,10 +38,12 @@ public static class Program
 			Step("tutorial: swipe " + way, () => {});
 		}
 		Step("run 10 s", () => Session.Run(10f));
+		Step("pause button", () => Session.Press(ui.pauseButton.transform, "PauseAction"));
+		Step("resume, countdown", () => { Session.Press(ui.pausePane, "ResumeAction"); Session.Run(1f); });
 		Step("swipe right", () => Session.Swipe(Direction.Right));
 		Step("swipe down", () => Session.Swipe(Direction.Backward));
 		Step("run 5 s", () => Session.Run(5f));
-		Step("run into an obstacle", Session.Crash);
+		Crash("run into an obstacle");
 		Step("menu button", () => Session.Press(ui.gameOverPane, "BackToMainAction"));
 		Step("close popup", () => Session.Press(Popup.instance, "CloseAction"));
 		Step("shop", () => Session.Press(ui.mainMenu, "ShopAction"));
@@ -54,19 +61,29 @@ public static class Program
 		Step("back key, rankings", () => { Session.Back(); Session.Press(ui.mainMenu, "RankingsAction"); });
 		Step("back key", Session.Back);
 		Step("tap: run 2", Session.StartRun);
-		Step("run into an obstacle", Session.Crash);
+		Crash("run into an obstacle");
 		Step("continue (a life)", () => Session.Press(ui.bailoutPrompt.transform, "ContinueAction"));
 		Step("run 5 s", () => Session.Run(5f));
-		Step("run into an obstacle", Session.Crash);
+		Crash("run into an obstacle");
 		Step("play again", () => Session.Press(ui.gameOverPane, "PlayAgainAction"));
-		Step("run into an obstacle", Session.Crash);
+		Crash("run into an obstacle");
 		Step("menu button", () => Session.Press(ui.gameOverPane, "BackToMainAction"));
 		Step("contests", () => Session.Press(ui.mainMenu, "ContestAction"));
 		Step("bridges", () => Session.Press(ui.contestMenuPane, "BridgesAction"));
 		Step("close its tutorial", () => Session.Press(ui.popupBridgesTutorial, "Close"));
 		Step("run 5 s", () => Session.Run(5f));
-		Step("run into the water", Session.Crash);
+		Crash("run into the water");
 		Step("menu button", () => Session.Press(ui.gameOverPane, "BackToMainAction"));
+		Step("back key: quit", Session.Back);
+
+		// A run that won caps shows them first; the back key goes on to the game-over pane.
+		void Crash(string name)
+		{
+			Step(name, Session.Crash);
+			if(ui.goldPlatinumSummaryPane.gameObject.activeSelf) {
+				Step("back key", Session.Back);
+			}
+		}
 
 		Console.WriteLine("exceptions: " + Host.exceptions.Count);
 		foreach(Exception e in Host.exceptions) {

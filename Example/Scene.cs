@@ -2,6 +2,8 @@
 // the cap, cameras, pools and their prefabs) built from blank placeholders, with the numbers and
 // parts the scene would hold where the game's code needs them.
 using System;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static class Scene
@@ -11,9 +13,13 @@ public static class Scene
 	public static Town town;
 	public static Cap cap;
 	public static Collider swipeArea;
+	// The scene's main scripts, which the placeholders' fields of their types point to
+	static Component[] shared;
 
 	// A straight road segment's length, and the distance from a turn's start to its turning point
-	const float segmentLength = 60f, turnLength = 20f;
+	const float segmentLength = 120f, turnLength = 20f;
+	// The boxes of the colliders: one lane (the lanes are 10 apart), and the whole road
+	static readonly Vector3 lane = new Vector3(4f, 4f, 2f), road = new Vector3(30f, 4f, 2f);
 
 	public static void BuildScene()
 	{
@@ -30,6 +36,13 @@ public static class Scene
 		New<UICam>("UICamera", typeof(Camera), typeof(STouchSCamController));
 		MainCam mainCam = New<MainCam>("MainCamera", typeof(Camera), typeof(STouchSCamController));
 		cap = New<Cap>("Cap", typeof(Animator), typeof(CapBlinker), typeof(CapTimer), typeof(Collider));
+		// The cap sits on its anchor, which moves it between the lanes; its body and its coin collider take a lane.
+		cap.anchor = new GameObject("CapAnchor").transform;
+		cap.transform.SetParent(cap.anchor, false);
+		cap.coinCollider = Point(cap.transform, "CoinCollider", 0f);
+		cap.GetComponent<Collider>().size = cap.coinCollider.gameObject.AddComponent<Collider>().size = lane;
+		// (the UI's coins popup hides itself as it wakes, before the controller sets up the UI)
+		MinigameCoinsPopup coinsPopup = New<MinigameCoinsPopup>("MinigameCoinsPopup");
 		controller = New<GameController>("GameController");
 		Powerups powerups = Child<Powerups>(controller);
 		CapItemManager items = Child<CapItemManager>(controller);
@@ -37,6 +50,8 @@ public static class Scene
 		Child<RunTimer>(controller);
 		Child<CoinRotator>(controller);
 		ui = New<UIControl>("UI");
+		ui.minigameCoinsPopup = coinsPopup;
+		coinsPopup.transform.SetParent(ui.transform, false);
 		town = New<Town>("Town");
 		TownBuilder builder = New<TownBuilder>("TownBuilder");
 		NickRegistration registration = New<NickRegistration>("Registration");
@@ -48,7 +63,7 @@ public static class Scene
 		controller.minigameTouchControl.enabled = false;
 
 		Component[] mains = { baker, audio, mainCam, cap, controller, ui, town, builder, registration, swipe };
-		Component[] shared = { controller, ui, cap, town, builder, audio, baker, powerups, items, registration };
+		shared = new Component[] { controller, ui, cap, town, builder, audio, baker, powerups, items, registration };
 		foreach(Component main in mains) {
 			foreach(MonoBehaviour script in main.GetComponentsInChildren<MonoBehaviour>(true)) {
 				Host.Fill(script, shared);
@@ -77,13 +92,14 @@ public static class Scene
 		for(int i = 0; i < 15; i++) {
 			audio.coinAudio.coinClips[i] = new AudioClip();
 		}
-		// The run's displays are parts of the HUD; the panes, popups and overlays start hidden.
+		// The run's displays are parts of the HUD; the panes, popups and overlays start hidden (but the
+		// coins popup, which hides itself).
 		foreach(Component part in new Component[] { ui.coinCountDisplay, ui.diamondCountDisplay, ui.distanceDisplay, ui.goldCapCountDisplay,
 				ui.platinumCapCountDisplay, ui.levelIndicator, ui.powerupDisplay, ui.powerDisplay, ui.superJumpButton, ui.pauseButton.transform }) {
 			part.transform.SetParent(ui.hud.transform, false);
 		}
 		foreach(Transform part in ui.transform) {
-			part.gameObject.SetActive(false);
+			part.gameObject.SetActive(part == coinsPopup.transform);
 		}
 		ui.popupKiteTutorial.PREFS_KEY = "ShowKiteTutorial";
 		// The shop's outfit page is hidden until the shop has set it up.
@@ -99,7 +115,7 @@ public static class Scene
 		list.itemHeight = 0.1f;
 
 		BuildTown(builder);
-		BuildButtons();
+		BuildUI();
 		RegisterResources();
 
 		// Every part of the scene is drawn (blank).
@@ -139,6 +155,7 @@ public static class Scene
 			step.control = controller;
 			step.stepToChangeTo = 2 * i + 1;
 			controller.tutorialColliders[i] = step.gameObject.AddComponent<Collider>();
+			controller.tutorialColliders[i].size = road;
 			controller.tutorialColliders[i].enabled = false;
 		}
 
@@ -194,19 +211,22 @@ public static class Scene
 	{
 		RoadSegment segment = Prefab<RoadSegment>("Straight" + ground);
 		segment.nextStraightSegmentAnchor = Point(segment.transform, "Next", segmentLength);
-		segment.itemAnchors = new RoadSegmentItemAnchor[2];
-		for(int i = 0; i < 2; i++) {
-			segment.itemAnchors[i] = Point(segment.transform, "Items", segmentLength * (i + 3) / 6).gameObject.AddComponent<RoadSegmentItemAnchor>();
+		// Its items go on anchors in pairs, the second of each without obstacles (a word minigame's
+		// street puts its word sets on the first of each pair from the second pair on).
+		segment.itemAnchors = new RoadSegmentItemAnchor[8];
+		for(int i = 0; i < 8; i++) {
+			segment.itemAnchors[i] = Point(segment.transform, "Items", segmentLength * (i + 0.5f) / 8).gameObject.AddComponent<RoadSegmentItemAnchor>();
 			segment.itemAnchors[i].groundType = ground;
+			segment.itemAnchors[i].obstaclesDisabled = i % 2 == 1;
 		}
 		if(groundChange) {
-			Trigger<GroundChangeTrigger>(segment.transform, 1f).type = ground;
+			Trigger<GroundChangeTrigger>(segment.transform, 1f, road).type = ground;
 		}
 		// A bridge has a gap over the water in its middle lane.
 		if(ground == GroundType.Bridges) {
 			Obstacle gap = Point(segment.transform, "Gap", segmentLength * 3 / 4).gameObject.AddComponent<Obstacle>();
 			gap.groundOverride = GroundOverride.Water;
-			Trigger<ObstacleTrigger>(gap.transform, 0f).parent = gap;
+			Trigger<ObstacleTrigger>(gap.transform, 0f, lane).parent = gap;
 		}
 		Host.Fill(segment);
 		return segment;
@@ -225,8 +245,9 @@ public static class Scene
 		turn.nextStraightSegmentAnchor = null;
 		turn.nextLeftSegmentAnchor = left ? turn.nextLeftSegmentAnchor : null;
 		turn.nextRightSegmentAnchor = right ? turn.nextRightSegmentAnchor : null;
-		Trigger<TurnRoadSegmentTrigger>(turn.transform, 1f).control = turn;
-		TurnRoadSegmentTrigger threshold = Trigger<TurnRoadSegmentTrigger>(turn.transform, turnLength);
+		// (its inside spans the turn up to the turning point)
+		Trigger<TurnRoadSegmentTrigger>(turn.transform, turnLength / 2, new Vector3(road.x, road.y, turnLength)).control = turn;
+		TurnRoadSegmentTrigger threshold = Trigger<TurnRoadSegmentTrigger>(turn.transform, turnLength, road);
 		threshold.control = turn;
 		threshold.type = TurnRoadSegmentTrigger.Type.TurnThreshold;
 		return turn;
@@ -234,7 +255,9 @@ public static class Scene
 
 	static Coin MakeCoin(Coin.Type type)
 	{
-		Coin coin = Prefab<Coin>("Coin" + type, typeof(Collider));
+		// (the minigame's coin tells the controller when it shows)
+		Coin coin = type == Coin.Type.Minigame ? Prefab<MinigameCoin>("Coin" + type, typeof(Collider)) : Prefab<Coin>("Coin" + type, typeof(Collider));
+		coin.GetComponent<Collider>().size = lane;
 		coin.type = type;
 		Host.Fill(coin);
 		return coin;
@@ -243,7 +266,7 @@ public static class Scene
 	static Obstacle MakeObstacle()
 	{
 		Obstacle obstacle = Prefab<Obstacle>("Obstacle");
-		Trigger<ObstacleTrigger>(obstacle.transform, 0f).parent = obstacle;
+		Trigger<ObstacleTrigger>(obstacle.transform, 0f, lane).parent = obstacle;
 		Host.Fill(obstacle);
 		return obstacle;
 	}
@@ -252,11 +275,12 @@ public static class Scene
 	static MinigameTextSet TextSet()
 	{
 		MinigameTextSet set = Prefab<MinigameTextSet>("TextSet", typeof(Collider));
+		set.GetComponent<Collider>().size = road;
 		set.colliders = new MinigameTextSetCollider[3];
 		set.wordDisplays = new TextMesh[3];
 		set.obstacles = new GameObject[3];
 		for(int i = 0; i < 3; i++) {
-			set.colliders[i] = Trigger<MinigameTextSetCollider>(set.transform, 0f);
+			set.colliders[i] = Trigger<MinigameTextSetCollider>(set.transform, 0f, lane);
 			set.colliders[i].transform.localPosition = new Vector3(10f * (i - 1), 0f, 0f);
 			set.colliders[i].control = set;
 			set.colliders[i].number = i;
@@ -268,33 +292,105 @@ public static class Scene
 		return set;
 	}
 
-	// ---- The buttons ----
+	// ---- The UI's parts and buttons ----
 
-	static void BuildButtons()
+	static void BuildUI()
 	{
-		CodeRedeemPane codes = ui.codeRedeemPane;
 		ShopPane shop = ui.shopPane;
-		// Bought with coins, and with diamonds through the server
-		LifePowerupItem life = Child<LifePowerupItem>(shop.powerupPane);
+		ItemSetPane outfits = shop.itemSetPane;
+		RegisterPane register = ui.registerPane;
+		SettingsPane settings = ui.settingsPane;
+		StatsPane stats = ui.statsPane;
+		// The shop's items: bought with coins, and with diamonds through the server; the upgrades have six levels.
+		LifePowerupItem life = Add<LifePowerupItem>(shop.powerupPane.transform);
 		life.price = 40;
-		NormalPowerupItem doublePoints = Child<NormalPowerupItem>(shop.powerupPane);
+		NormalPowerupItem doublePoints = Add<NormalPowerupItem>(shop.powerupPane.transform);
 		doublePoints.shopItemID = ShopItemID.DoublePoints;
 		doublePoints.diamondPrice = 5;
-		Host.Fill(life);
-		Host.Fill(doublePoints);
-		GameObject fbButton = Child<ConnectFBButton>(codes.fbNotConnectedGroup.transform).gameObject;
+		foreach(Type kind in new[] { typeof(DoubleCoinsPowerupItem), typeof(ExtraTimePowerupItem), typeof(MagnetPowerupItem), typeof(TurboPowerupItem), typeof(LevelPowerupItem) }) {
+			PowerupItem item = (PowerupItem)Add(kind, shop.powerupPane.transform);
+			item.price = 5000;
+			if(item is UpgradablePowerupItem upgrade) {
+				upgrade.levelIndicators = new GameObject[6];
+				upgrade.priceTiers = new int[6];
+				for(int i = 0; i < 6; i++) {
+					upgrade.levelIndicators[i] = Part(item);
+					upgrade.priceTiers[i] = 500 * (i + 1);
+				}
+			}
+		}
+		outfits.nameDisplay = new[] { Point(outfits.transform, "Name", 0f).gameObject.AddComponent<TextMesh>(), Point(outfits.transform, "Name", 0f).gameObject.AddComponent<TextMesh>() };
+		// The coin display flashes when the coins run short.
+		Add<CoinDisplayRefresh>(shop.transform);
+		// The rows of the stats (the records on the single-run page) and of the achievements, tier by tier
+		StatsPage page = stats.statsPage.AddComponent<StatsPage>();
+		Host.Fill(page, shared);
+		foreach(Stats.Stat stat in Enum.GetValues(typeof(Stats.Stat))) {
+			Add<StatsItem>((stat <= Stats.Stat.RecordRunTime ? page.singleRunPage : page.totalPage).transform).currentType = stat;
+		}
+		foreach(Achievements.Type type in Enum.GetValues(typeof(Achievements.Type))) {
+			for(int tier = 1; tier <= 3; tier++) {
+				AchievItem row = Add<AchievItem>(stats.achievPage.transform);
+				row.achievType = type;
+				row.achievTier = tier;
+				row.shareID = (int)type * 10 + tier;
+				Button(row.shareButton, row, "ShareAction");
+			}
+		}
+		// The settings: the quality buttons, the volume sliders and the toggles
+		Host.Fill(settings.qualitySettings.AddComponent<SettingsDetails>(), shared);
+		VolumeSlider music = Add<VolumeSlider>(settings.transform);
+		music.isMusic = true;
+		foreach(Touchable control in new Touchable[] { music, Add<VolumeSlider>(settings.transform),
+				Add<SettingsShareToggle>(settings.fbSettingsConnectedGroup.transform), Add<SettingsSteeringChange>(settings.steeringSettings.transform) }) {
+			control.gameObject.AddComponent<Collider>();
+		}
+		ui.infoPane.pages = Blanks(6);
+		// The order minigame's words and their slots
+		OrderMinigameWordGroup words = controller.orderMinigame.wordGroup;
+		words.slots = new Transform[4];
+		words.unorderedSlots = new Transform[4];
+		words.unorderedWords = new OrderMinigameWord[4];
+		for(int i = 0; i < 4; i++) {
+			words.slots[i] = Point(words.transform, "Slot", 1f);
+			words.unorderedSlots[i] = Point(words.transform, "Place", 0f);
+			words.unorderedSlots[i].localPosition = new Vector3(2f * i - 3f, -1f, 0f);
+			(words.unorderedWords[i] = Add<OrderMinigameWord>(words.transform)).gameObject.AddComponent<Collider>();
+		}
+		ui.rankingPane.secondRanking.rankNum = 1;
+		// The rating prompt, its popup hidden, and the count of days in a row the game was opened
+		Rating rating = New<Rating>("Rating");
+		Host.Fill(rating, shared);
+		New<ConsecutiveLaunchChecker>("ConsecutiveLaunchChecker");
+
+		// The panes' inner popups start hidden.
+		foreach(GameObject popup in new[] { rating.popup, register.error, register.regWithLogoutPopup, register.forceLoggedOutPopup,
+				register.allowPostingPopup.gameObject, settings.logoutPopup, stats.loadingOverlay, ui.rankingPane.loadingLabel, ui.rankingPane.errorLabel }) {
+			popup.SetActive(false);
+		}
+		foreach(PowerupItem item in shop.GetComponentsInChildren<PowerupItem>(true)) {
+			item.infoPane.SetActive(false);
+		}
+
+		GameObject fbButton = Child<ConnectFBButton>(ui.codeRedeemPane.fbNotConnectedGroup.transform).gameObject;
+		GameObject survey = Child<SurveyButton>(ui.mainMenu).gameObject;
 		var table = new (GameObject at, Component target, string action)[] {
-			(Part(ui.registerPane.nickChooser), ui.registerPane.nickChooser, "InputAction"),
 			(Part(ui.mainMenu), ui, "ShopAction"),
 			(Part(ui.mainMenu), ui, "RankingsAction"),
+			(Part(ui.mainMenu), ui, "StatsAction"),
+			(Part(ui.mainMenu), ui, "SettingsAction"),
+			(Part(ui.mainMenu), ui, "InfoAction"),
 			(Part(ui.mainMenu), ui, "CodeRedeemAction"),
 			(Part(ui.mainMenu), ui, "ContestAction"),
+			(survey, ui, "SurveyAction"),
+			(Part(ui.infoPane), ui, "InfoCloseAction"),
 			(fbButton, ui, "ShowAcceptEULAPopup"),
 			(Part(ui.fbAcceptEULAPopup), ui, "AcceptEULAAction"),
-			(Part(codes), codes, "InputAction"),
-			(Part(codes), codes, "BackAction"),
-			(life.purchaseButton, life, "ClickedAction"),
-			(doublePoints.purchaseButton, doublePoints, "ClickedAction"),
+			(Part(ui.fbAcceptEULAPopup), ui, "CloseEULAAction"),
+			(ui.pauseButton, ui, "PauseAction"),
+			(Part(ui.pausePane), ui, "ResumeAction"),
+			(Part(ui.pausePane), ui, "SettingsAction"),
+			(Part(ui.pausePane), ui, "BackToMainAction"),
 			(Part(ui.bailoutPrompt), ui, "ContinueAction"),
 			(Part(ui.bailoutPrompt), ui, "GiveUpAction"),
 			(ui.gameOverPane.againButton, ui, "PlayAgainAction"),
@@ -303,10 +399,36 @@ public static class Scene
 			(Part(ui.contestMenuPane), ui, "KiteAction"),
 			(Part(ui.popupBridgesTutorial), ui.popupBridgesTutorial, "Close"),
 			(Part(ui.popupKiteTutorial), ui.popupKiteTutorial, "Close"),
-			(Part(ui.successOverlay), ui.successOverlay, "HideAction"),
+			(ui.codeRedeemPane.minimalModeButton, ui.codeRedeemPane, "MinimalModeButtonAction"),
+			(outfits.button, outfits, "ClickedAction"),
+			(outfits.coinPriceButton, outfits, "ClickedAction"),
+			(outfits.diamondPriceButton, outfits, "ClickedAction"),
+			(Part(outfits), outfits, "SwitchLeft"),
+			(Part(outfits), outfits, "SwitchRight"),
+			(Part(settings.logoutPopup), settings, "ConfirmLogoutAction"),
+			(Part(register.regWithLogoutPopup), register, "ConfirmRegWithLogoutAction"),
+			(Part(register.regWithLogoutPopup), register, "CancelRegWithLogoutAction"),
+			(Part(register.forceLoggedOutPopup), register, "HideLoggedOutPopupAction"),
+			(Part(rating.popup), rating, "RateAction"),
+			(Part(rating.popup), rating, "DelayRateAction"),
+			(Part(rating.popup), rating, "NeverRateAction"),
 		};
 		foreach(var b in table) {
 			Button(b.at, b.target, b.action);
+		}
+		foreach(PowerupItem item in shop.GetComponentsInChildren<PowerupItem>(true)) {
+			Button(item.purchaseButton, item, "ClickedAction");
+		}
+		// Every other action that a part of the UI answers has its button on that part.
+		foreach(MonoBehaviour script in ui.GetComponentsInChildren<MonoBehaviour>(true)) {
+			for(Type t = script.GetType(); t.Assembly == typeof(UIControl).Assembly && script != ui; t = t.BaseType) {
+				foreach(MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					if(m.Name.EndsWith("Action") && m.Name != "HardwareBackAction"
+							&& !script.GetComponentsInChildren<ButtonWithEvent>(true).Any(b => b.target == script.gameObject && b.action == m.Name)) {
+						Button(Part(script), script, m.Name);
+					}
+				}
+			}
 		}
 		// The comic closes at a touch anywhere once its button shows.
 		ui.comic.continueButton.AddComponent<Collider>();
@@ -346,6 +468,20 @@ public static class Scene
 		return go.AddComponent<T>();
 	}
 
+	// A new child holding T, its fields filled with blank placeholders
+	static T Add<T>(Transform parent) where T : Component
+	{
+		return (T)Add(typeof(T), parent);
+	}
+
+	static Component Add(Type type, Transform parent)
+	{
+		Component c = new GameObject(type.Name).AddComponent(type);
+		c.transform.SetParent(parent, false);
+		Host.Fill(c, shared);
+		return c;
+	}
+
 	static T Child<T>(Component parent) where T : Component
 	{
 		T c = New<T>(typeof(T).Name);
@@ -382,11 +518,11 @@ public static class Scene
 		return t;
 	}
 
-	// A trigger collider at z along its parent, with the script that hears it
-	static T Trigger<T>(Transform parent, float z) where T : Component
+	// A trigger collider of that size at z along its parent, with the script that hears it
+	static T Trigger<T>(Transform parent, float z, Vector3 size) where T : Component
 	{
 		Transform t = Point(parent, typeof(T).Name, z);
-		t.gameObject.AddComponent<Collider>();
+		t.gameObject.AddComponent<Collider>().size = size;
 		return t.gameObject.AddComponent<T>();
 	}
 

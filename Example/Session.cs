@@ -87,22 +87,24 @@ public static class Session
 		}
 	}
 
+	// (measured along the obstacle's road, which may still be turning towards the cap after a corner)
 	static bool ObstacleAhead()
 	{
 		Vector3 at = Scene.cap.anchor.position;
 		foreach(ObstacleTrigger o in Scene.town.GetComponentsInChildren<ObstacleTrigger>()) {
-			Vector3 d = o.transform.position - at;
-			if(d.z > 0f && d.z < 14f && Mathf.Abs(d.x) < 4f) {
+			Vector3 d = o.transform.InverseTransformPoint(at);
+			if(d.z < 0f && d.z > -14f && Mathf.Abs(d.x) < 4f) {
 				return true;
 			}
 		}
 		return false;
 	}
 
+	// A swipe, then half a second of play (corners taken, obstacles jumped)
 	public static void Swipe(Direction way)
 	{
 		Player.Swipe(way);
-		Player.Wait(0.5f);
+		Run(0.5f);
 	}
 
 	// Plays on without jumping until the cap hits an obstacle and the run stops. (A run's id is the

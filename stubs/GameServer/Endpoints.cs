@@ -258,6 +258,8 @@ public partial class GameServer
 				return data;
 			case "getGameData":
 				data["version"] = Version;
+				data["enter_code_form_link"] = CodeFormLink;
+				data["enter_code_form_text"] = CodeFormText;
 				return data;
 		}
 		return null;

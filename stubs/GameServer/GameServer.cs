@@ -32,6 +32,10 @@ public partial class GameServer
 	/// <summary>The newest version of the game (above 3 asks for an update).</summary>
 	public int Version { get; set; } = 3;
 
+	/// <summary>The code pane's form for players without Facebook: its link and the text beside it.</summary>
+	public string CodeFormLink { get; set; } = "";
+	public string CodeFormText { get; set; } = "";
+
 	/// <summary>Listens on 127.0.0.1 at a free port.</summary>
 	public void Start()
 	{
@@ -102,10 +106,11 @@ public partial class GameServer
 			}
 			try {
 				lock(gate) { Answer(context.Request, context.Response); }
+				context.Response.Close();
 			} catch(Exception) {
-				context.Response.StatusCode = 500;
+				// A failed answer, or the listener closed under it: the request is dropped.
+				context.Response.Abort();
 			}
-			context.Response.Close();
 		}
 	}
 

@@ -32,6 +32,12 @@ namespace UnityEngine
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
 
+		public bool Intersects(Bounds other)
+		{
+			Vector3 lo = min, hi = max, olo = other.min, ohi = other.max;
+			return lo.x <= ohi.x && hi.x >= olo.x && lo.y <= ohi.y && hi.y >= olo.y && lo.z <= ohi.z && hi.z >= olo.z;
+		}
+
 		/// <summary>Squared distance from the point to the box; 0 inside.</summary>
 		public float SqrDistance(Vector3 point)
 		{

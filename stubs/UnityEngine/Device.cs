@@ -30,7 +30,8 @@ namespace UnityEngine
 
 		public static void OpenURL(string url) { openedURLs.Add(url); }
 
-		public static void Quit() {}
+		/// <summary>The player quits: the engine saves the PlayerPrefs on the way out (the host then ends).</summary>
+		public static void Quit() { PlayerPrefs.Save(); }
 
 		internal static void Reset()
 		{

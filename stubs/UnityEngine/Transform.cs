@@ -47,13 +47,13 @@ namespace UnityEngine
 						Host.MakeAsset(go);
 					}
 				}
+				if(worldPositionStays) {
+					position = worldPos;
+					rotation = worldRot;
+					Vector3 parentScale = newParent == null ? Vector3.one : newParent.lossyScale;
+					localScale = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
+				}
 			});
-			if(worldPositionStays) {
-				position = worldPos;
-				rotation = worldRot;
-				Vector3 parentScale = newParent == null ? Vector3.one : newParent.lossyScale;
-				localScale = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
-			}
 		}
 
 		// ---- Local values ----

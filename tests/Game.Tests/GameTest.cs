@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -19,6 +20,11 @@ public abstract class GameTest
 		Host.Reset();
 		PlayerPrefs.DeleteAll();
 		PlayerPrefs.Save();
+		// The game's statics that outlive a scene: a run left going keeps the error overlay quiet, and each
+		// scene's HardwareBackHandler.Init listens to the back key once more.
+		ErrorOverlay.suppressErrors = false;
+		typeof(EscapeListener).GetField("EscapeEvent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		Environment.SetEnvironmentVariable("GAME_FB_ACCOUNT", null);
 	}
 
 	protected static T Spawn<T>() where T : Component
@@ -26,9 +32,59 @@ public abstract class GameTest
 		return new GameObject(typeof(T).Name).AddComponent<T>();
 	}
 
+	// A touch on a button of that action aimed at the target
+	protected static void Press(Component target, string action)
+	{
+		ButtonWithEvent button = new GameObject(action).AddComponent<ButtonWithEvent>();
+		button.target = target.gameObject;
+		button.action = action;
+		button.OnTouchDown();
+	}
+
 	// Frames of 20 ms for the given game time.
 	protected static void Run(float seconds)
 	{
 		Host.Run(seconds, 0.02f);
+	}
+}
+
+// A test in the start's (Example's) whole scene, with the server stand-in behind it.
+public abstract class SceneTest : GameTest, IDisposable
+{
+	protected readonly GameServer server = new GameServer();
+
+	protected SceneTest()
+	{
+		server.Start();
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+		// The singletons the start creates are made again for this scene: Host.Reset destroyed those of
+		// the test before, but their created flags stay set.
+		foreach(Type type in typeof(GameController).Assembly.GetTypes()) {
+			FieldInfo created = type.GetField("created", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+			if(created != null && created.FieldType == typeof(bool)) {
+				created.SetValue(null, false);
+			}
+		}
+	}
+
+	public void Dispose()
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+		server.Stop();
+	}
+
+	// The scene loaded, a nick registered through the pane and the comic closed: the main menu.
+	protected static UIControl Menu(bool tutorialDone)
+	{
+		GameInfo.Reset();
+		PlayerInfo.Load();
+		PlayerInfo.tutorialCompleted = tutorialDone;
+		PlayerInfo.Save();
+		Session.Load(3);
+		Session.Register("GRACZ");
+		Session.CloseComic();
+		Assert.True(User.IsRegistered());
+		Assert.True(Scene.ui.mainMenu.gameObject.activeSelf);
+		return Scene.ui;
 	}
 }

@@ -1,51 +1,13 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 // The game's jobs as the start (Example) plays them in the whole scene: a run from the tap to the
 // rankings, the first run's tutorial, the contests' entry, a new run from the game-over pane and the
 // continue prompt.
-public class StartTests : GameTest, IDisposable
+public class StartTests : SceneTest
 {
-	readonly GameServer server = new GameServer();
-
-	public StartTests()
-	{
-		server.Start();
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
-		// The singletons the start creates are made again for this scene: Host.Reset destroyed those of
-		// the test before, but their created flags stay set.
-		foreach(Type type in typeof(GameController).Assembly.GetTypes()) {
-			FieldInfo created = type.GetField("created", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
-			if(created != null && created.FieldType == typeof(bool)) {
-				created.SetValue(null, false);
-			}
-		}
-	}
-
-	public void Dispose()
-	{
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-		server.Stop();
-	}
-
-	// The scene loaded, a nick registered through the pane and the comic closed: the main menu.
-	static UIControl Menu(bool tutorialDone)
-	{
-		GameInfo.Reset();
-		PlayerInfo.Load();
-		PlayerInfo.tutorialCompleted = tutorialDone;
-		PlayerInfo.Save();
-		Session.Load(3);
-		Session.Register("GRACZ");
-		Session.CloseComic();
-		Assert.True(User.IsRegistered());
-		Assert.True(Scene.ui.mainMenu.gameObject.activeSelf);
-		return Scene.ui;
-	}
-
 	[Fact]
 	public void ARunCountsItsCoinsEndsAtAnObstacleAndReachesTheRankings()
 	{
@@ -111,6 +73,8 @@ public class StartTests : GameTest, IDisposable
 	[Fact]
 	public void AContestStartsFromItsButtonAfterItsTutorialPopup()
 	{
+		// (on a day of free entry to the contests, by the server's clock)
+		server.Now = new DateTime(2016, 4, 13, 18, 0, 0, DateTimeKind.Utc);
 		UIControl ui = Menu(true);
 		Session.Press(ui.mainMenu, "ContestAction");
 		Session.Press(ui.contestMenuPane, "BridgesAction");
