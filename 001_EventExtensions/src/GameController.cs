@@ -879,6 +879,10 @@ public class GameController : MonoBehaviour, IHardwareBackable
 		if(steeringWithGyro) {
 			gyroControl.StartGyro();
 		}
+		//the kite turned itself off if the cap drowned
+		if(GameInfo.mode == GameInfo.GameMode.Kite) {
+			kitesurfingMinigame.StartMinigame();
+		}
 		town.Run();
 		streetTimer.Restart();
 		runTimer.Unpause();
@@ -1449,6 +1453,12 @@ public class GameController : MonoBehaviour, IHardwareBackable
 		
 		cap.CanSpecialJump = true;
 		town.DestroyTutorialObjects();
+		
+		//steer by tilt again if the player chose it
+		steeringWithGyro = Options.SteeringWithGyro;
+		if(steeringWithGyro) {
+			gyroControl.StartGyro();
+		}
 		
 		this.Invoke(SpawnTutorialGo, 0.8f);
 		

@@ -267,6 +267,10 @@ public class UIControl : MonoBehaviour {
 		else {
 			gameOverPane.Show(coins, diamonds, distance, points);
 			PopupManager.ChangedLocation(PopupManager.MenuLocation.GameOver);
+			// While a contest is on, a player without a Facebook account is asked to connect one.
+			if(Global.isCompetitionActive && !User.HasFB()) {
+				FBAskConnectPopup.Toggle(true);
+			}
 		}
 	}
 	
@@ -321,6 +325,11 @@ public class UIControl : MonoBehaviour {
 		codeRedeemPane.Toggle(true);
 	}
 	
+	// The survey button (shown while a survey is available) opens the survey's page.
+	void SurveyAction() {
+		SurveyManager.OpenSurveyURL();
+	}
+	
 	// The help pages take the menu's place until InfoCloseAction.
 	void InfoAction() {
 		mainMenu.Toggle(false);
@@ -345,11 +354,31 @@ public class UIControl : MonoBehaviour {
 		StartContest(GameInfo.GameMode.Kite);
 	}
 	
-	// The run starts in the contest's mode (its tutorial popup first, the first time); the mode
-	// goes back to normal when the run ends (GameController.Reset).
+	// The price of a contest entry, in the mode's caps (gold for Bridges, platinum for Kite).
+	const int contestEntryCaps = 1;
+	
+	// The run starts in the contest's mode (its tutorial popup first, the first time, with the
+	// menu hidden); the mode goes back to normal when the run ends (GameController.Reset). Entry
+	// costs the mode's caps, reported to the server, except during a free-entry event for all
+	// contests or for this one; with too few caps no run starts.
 	void StartContest(GameInfo.GameMode mode) {
+		bool kite = mode == GameInfo.GameMode.Kite;
+		if(!SpecialEvents.IsEventActive(SpecialEvents.EventType.FreeMinigameEntry)
+		   && !SpecialEvents.IsEventActive(kite ? SpecialEvents.EventType.FreeKiteEntry : SpecialEvents.EventType.FreeBridgeEntry)) {
+			int platinum = kite ? contestEntryCaps : 0, gold = kite ? 0 : contestEntryCaps;
+			if(PlayerInfo.PlatinumCaps < platinum || PlayerInfo.GoldCaps < gold) {
+				ErrorOverlay.Show("NIE MASZ WYSTARCZAJĄCEJ ILOŚCI KAPSLI");
+				return;
+			}
+			PlayerInfo.PlatinumCaps -= platinum;
+			PlayerInfo.GoldCaps -= gold;
+			SetPlatinumCapCount(PlayerInfo.PlatinumCaps);
+			SetGoldCapCount(PlayerInfo.GoldCaps);
+			GPCapManager.TrySending(platinum, gold);
+		}
 		GameInfo.mode = mode;
 		contestMenuPane.Toggle(false);
+		mainMenu.Toggle(false);
 		controller.StartGame();
 	}
 	
@@ -365,8 +394,10 @@ public class UIControl : MonoBehaviour {
 	}
 	
 	// The account's data is gone (logout in the settings, or the server's when this install is no
-	// longer the account's): the player registers again and is told about the logout.
+	// longer the account's): the settings pane closes, the player registers again and is told
+	// about the logout.
 	void LoggedOut() {
+		settingsPane.Toggle(false);
 		ShowRegisterPane();
 		registerPane.forceLoggedOutPopup.SetActive(true);
 	}
