@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Panel for typing and redeeming an eight-character code through the touch keyboard; it registers
-/// for hardware Back only while the Facebook-connected layout is active.
+/// for hardware Back in both layouts.
 /// </summary>
 public class CodeRedeemPane : MonoBehaviour, IHardwareBackable
 {
@@ -60,23 +60,22 @@ public class CodeRedeemPane : MonoBehaviour, IHardwareBackable
         minimalModeGroup.SetActive(false);
         normalModeGroup.SetActive(true);
         
-        // Without a Facebook login only the connect prompt is shown, so no keyboard opens and Back
-        // is not registered.
+        // Without a Facebook login only the connect prompt is shown, so no keyboard opens.
         if (User.HasFB())
         {
             fbConnectedGroup.SetActive(true);
             fbNotConnectedGroup.SetActive(false);
             ToggleKeyboard(enable);
-            if (enable)
-                HardwareBackHandler.Register(this);
-            else
-                HardwareBackHandler.Deregister(this); 
         }
         else
         {
             fbConnectedGroup.SetActive(false);
             fbNotConnectedGroup.SetActive(true);
         }
+        if (enable)
+            HardwareBackHandler.Register(this);
+        else
+            HardwareBackHandler.Deregister(this); 
     }
 
     private void ToggleKeyboard(bool enable)

@@ -80,7 +80,7 @@ public class CodeRedeemer : MonoBehaviour
     {
         isWorking = true;
 
-        // Hidden again as the first step of ParseResponse.
+        // Hidden again as the first step of ParseResponse, or on a network error.
         LoadingOverlay.Toggle(true);
 
         string packedRequest = CreateRequest();
@@ -96,6 +96,11 @@ public class CodeRedeemer : MonoBehaviour
         if (www.error == null && !string.IsNullOrEmpty(www.text))
         {
             ParseResponse((www.text));
+        }
+        else
+        {
+            LoadingOverlay.Toggle(false);
+            ErrorOverlay.ShowNoNet();
         }
         // Cleared whatever the outcome, so the next code can be sent.
         isWorking = false;

@@ -237,11 +237,9 @@ public class FBAskConnectPopup : MonoBehaviour, IHardwareBackable
         }
     }
 
-    /// <summary>
-    /// The loading overlay turned on in Reconnect is not hidden here.
-    /// </summary>
     void Error(string reason)
     {
+        LoadingOverlay.Toggle(false);
         ErrorOverlay.Show(reason);
         FBConnection.SuccessEvent -= AccessTokenAcquired;
         FBConnection.FailEvent -= Error;

@@ -209,6 +209,8 @@ public class FBConnection : MonoBehaviour {
 		FBConnection.isReady = false;
 		FBConnection.isWorking = false;
 		FBConnection.isLookingUpMail = false;
+
+		EventExtensions.EventExtensions.Fire(FBConnection.FailEvent, reason);
 	}
 
 	public static void ClearWorking() {

@@ -61,6 +61,7 @@ public class FBProblemPopup : MonoBehaviour, IHardwareBackable
     
     void Error(string reason)
     {
+        LoadingOverlay.Toggle(false);
         ErrorOverlay.Show(reason);
         FBConnection.SuccessEvent -= AccessTokenAcquired;
         FBConnection.FailEvent -= Error;

@@ -121,6 +121,7 @@ public class GameDataGetter : MonoBehaviour {
 		#endif
 
 		this.StopCoroutine(Get);
+		isWorking = false;
 
 	}
 

@@ -82,6 +82,8 @@ public class LogoutRequestor : MonoBehaviour {
 		#endif
 
 		this.StopCoroutine(Get);
+		waitingForResponse = false;
+		LoadingOverlay.Toggle(false);
 		ErrorOverlay.ShowStandardError();
 	}
 

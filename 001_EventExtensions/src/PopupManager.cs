@@ -5,8 +5,7 @@ using UnityEngine;
 public static class PopupManager
 {
 	/// <summary>
-	/// Values 1 to 5 index lastReceivedIDs as value minus 1; ContestMenu and Game fall outside its
-	/// five slots.
+	/// Values 1 to 6 index lastReceivedIDs as value minus 1; Game falls outside its six slots.
 	/// </summary>
 	public enum MenuLocation
 	{
@@ -23,7 +22,7 @@ public static class PopupManager
 	/// <summary>
 	/// The highest popup id seen per location, so a popup is shown only once; -1 means none yet.
 	/// </summary>
-	private static int[] lastReceivedIDs = { -1, -1, -1, -1, -1 };
+	private static int[] lastReceivedIDs = { -1, -1, -1, -1, -1, -1 };
 	public static List<PopupData> popupDatas = new List<PopupData>();
 	public static PopupManager.MenuLocation currentLocation;
 	private static bool hasShownInMain = false;
@@ -97,13 +96,15 @@ public static class PopupManager
 		try
 		{
 			string value = PlayerPrefs.GetString(prefsKey, string.Empty);
-			// Stored as ids joined by ';'; a corrupt value falls back to all -1.
+			// Stored as ids joined by ';'; a list saved before the contest menu had its slot fills the
+			// first five. A corrupt value falls back to all -1.
+			lastReceivedIDs = new int[] { -1, -1, -1, -1, -1, -1 };
 			if(!string.IsNullOrEmpty(value))
-				lastReceivedIDs = Helper.ParseStringToIntArray(value, ';');
+				Helper.ParseStringToIntArray(value, ';').CopyTo(lastReceivedIDs, 0);
 		}
 		catch(Exception)
 		{
-			lastReceivedIDs = new int[] { -1, -1, -1, -1, -1 };
+			lastReceivedIDs = new int[] { -1, -1, -1, -1, -1, -1 };
 		}
 	}
 	public static void Save()
@@ -115,7 +116,7 @@ public static class PopupManager
 	public static void Reset()
 	{
 		popupDatas.Clear();
-		lastReceivedIDs = new int[] { -1, -1, -1, -1, -1 };
+		lastReceivedIDs = new int[] { -1, -1, -1, -1, -1, -1 };
 		Save();
 	}
 }

@@ -47,8 +47,8 @@ public class Ranking : MonoBehaviour {
     }
 
     /// <summary>
-    /// The Timeout is scheduled before the request starts. If it fires, it stops this coroutine, so
-    /// neither callback runs for that attempt.
+    /// The Timeout is scheduled before the request starts. If it fires, it stops this coroutine and
+    /// reports failure.
     /// </summary>
     private IEnumerator Get()
     {
@@ -144,5 +144,6 @@ public class Ranking : MonoBehaviour {
     {
         this.waitingForResponse = false;
         MonoBehExtensions.StopCoroutine(this, new MonoBehExtensions.CoroutineTask(this.Get));
+        this.failAction();
     }
 }

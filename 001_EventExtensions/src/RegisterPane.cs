@@ -79,6 +79,7 @@ public class RegisterPane : MonoBehaviour, IHardwareBackable
 	}
 	void FBError(string reason)
 	{
+		ShowError(reason);
 		this.CancelInvoke(Timeout);
 	}
 
@@ -233,8 +234,10 @@ public class RegisterPane : MonoBehaviour, IHardwareBackable
 
 		// Subscribed before Send so a reply arriving at once is not missed.
 		InstallIDChanger.RequestCompletedEvent += InstallIDRequestCompleted;
-		InstallIDChanger.Send(registration.pendingRegData.id, registration.
-			pendingInstallID);
+		if(!InstallIDChanger.Send(registration.pendingRegData.id, registration.
+			pendingInstallID)){
+			InstallIDRequestCompleted(false);
+		}
 	}
 	void CancelRegWithLogoutAction()
 	{

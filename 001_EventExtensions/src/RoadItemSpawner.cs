@@ -120,7 +120,7 @@ public class RoadItemSpawner : MonoBehaviour
 	{
 		// Sets how rare special coins are for this run: one chance in specialCoinSpawnRandomMax
 		// per coin slot.
-		specialCoinSpawnRandomMax = Powerups.instance.IsMorePowerupsActive() ? 30 : 10; 
+		specialCoinSpawnRandomMax = Powerups.instance.IsMorePowerupsActive() ? 10 : 30; 
 		ultraMagnetOn = Powerups.instance.IsUltraMagnetActive();
 	}
 

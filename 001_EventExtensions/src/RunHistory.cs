@@ -281,12 +281,12 @@ public class RunHistory : MonoBehaviour {
     }
 
     /// <summary>
-    /// Clears only the in-memory queue. Entries already saved in prefs are left as they are.
+    /// Clears the queue, in memory and as saved in prefs.
     /// </summary>
     public static void Reset()
     {
       instance.StopAllCoroutines();
       instance.CancelInvoke();
-      instance.runDatas = new Dictionary<string, string>();
+      instance.RemoveRuns(new List<string>(instance.runDatas.Keys));
     }
 }

@@ -25,6 +25,7 @@ public class RunTimer : MonoBehaviour
 	{
 		enabled = true;
 		time = 0;
+		minuteTimer = 60;
 	}
 	
 	public void Stop()
@@ -50,8 +51,7 @@ public class RunTimer : MonoBehaviour
 	{
 		time += TimeManager.deltaTime;
 
-		// minuteTimer starts at 0, so MinutePassed fires on the first frame, then every 60
-		// seconds.
+		// Run sets minuteTimer to 60, so MinutePassed fires every 60 seconds of the run.
 		if((minuteTimer -= TimeManager.deltaTime) <= 0)
 		{
 			control.MinutePassed();

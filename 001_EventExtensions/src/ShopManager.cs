@@ -15,7 +15,7 @@ public class ShopManager : MonoBehaviour {
     private static ShopManager instance;
     /// <summary>
     /// These are static, so a call made while a request is running still overwrites them, even
-    /// though TryGetting then ignores it.
+    /// though TryGetting then ignores it; Get parses the reply by the mode of its own request.
     /// </summary>
     private static ShopManager.RequestMode currentMode;
     private static int currentItemToBuy;
@@ -117,15 +117,16 @@ public class ShopManager : MonoBehaviour {
         sendForm.AddField("hash", Hasher.HashWWW(packedRequest));
         WWW www = new WWW(url, sendForm);
         yield return (object) www;
-        // On a network error only the busy flag is cleared. No error is shown.
         if (www.error == null && !string.IsNullOrEmpty(www.text)) {
-            if (ShopManager.currentMode == ShopManager.RequestMode.Buy)
+            if (isBuyMode)
                 this.ParseBuyResponse(www.text);
             else
                 this.ParseConfirmResponse(www.text);
         }
-        else
+        else {
             this.isWorking = false;
+            this.ShowError(ShopManager.ErrorType.NoNet);
+        }
         yield return (object) null;
     }
 

@@ -148,7 +148,7 @@ public class SpecialEvents : MonoBehaviour
 			dt = DateTime.Now;
 		}
 		
-		startTime = dt.ToLocalTime();
+		startTime = dt.ToUniversalTime();
 		// Records when the date was taken so later checks can add elapsed real time.
 		realtimeBias = Time.realtimeSinceStartup;
 		

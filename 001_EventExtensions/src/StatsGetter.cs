@@ -75,6 +75,7 @@ public class StatsGetter : MonoBehaviour
 	private void Timeout()
 	{
 		this.StopCoroutine(new MonoBehExtensions.CoroutineTask(this.Get));
+		this.waitingForResponse = false;
 		this.NotifyListener(false);
 	}
 

@@ -32,10 +32,9 @@ public class StatsPage : MonoBehaviour
             singleRunLabel.Flip();
             totalLabel.Flip();
 
-            singleRunMeshFilter.sharedMesh = activeUnderlayMesh;
-            totalMeshFilter.sharedMesh = inactiveUnderlayMesh;
+            singleRunMeshFilter.sharedMesh = inactiveUnderlayMesh;
+            totalMeshFilter.sharedMesh = activeUnderlayMesh;
 
-            // Page 0 shows totalPage although the active underlay is the single-run one.
             totalPage.SetActive(true);
             singleRunPage.SetActive(false);
         }
@@ -52,8 +51,8 @@ public class StatsPage : MonoBehaviour
             singleRunLabel.Flip();
             totalLabel.Flip();
 
-            singleRunMeshFilter.sharedMesh = inactiveUnderlayMesh;
-            totalMeshFilter.sharedMesh = activeUnderlayMesh;
+            singleRunMeshFilter.sharedMesh = activeUnderlayMesh;
+            totalMeshFilter.sharedMesh = inactiveUnderlayMesh;
 
             totalPage.SetActive(false);
             singleRunPage.SetActive(true);

@@ -70,7 +70,7 @@ public class StatsPane : MonoBehaviour, IHardwareBackable
     }
 
     /// <summary>
-    /// Always shows the stats page, even on failure, but only a success is remembered as current
+    /// Shows the selected tab's page, even on failure, but only a success is remembered as current
     /// data.
     /// </summary>
     void StatsGettingCompleted(bool success)
@@ -78,7 +78,7 @@ public class StatsPane : MonoBehaviour, IHardwareBackable
         dataCurrent = success;
         isLoading = false;
         loadingOverlay.SetActive(false);
-        // Shows statsPage without changing currentPage.
-        statsPage.SetActive(true);
+        statsPage.SetActive(currentPage == 0);
+        achievPage.SetActive(currentPage == 1);
     }
 }

@@ -102,6 +102,7 @@ public class SurveyManager : MonoBehaviour
 	private void Timeout()
 	{
 		this.StopCoroutine(new MonoBehExtensions.CoroutineTask(this.Get));
+		this.waitingForResponse = false;
 	}
 
 	private void TrySending()

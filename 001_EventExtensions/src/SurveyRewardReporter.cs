@@ -53,6 +53,7 @@ public class SurveyRewardReporter : MonoBehaviour
 	private void Timeout()
 	{
 		this.StopCoroutine(new MonoBehExtensions.CoroutineTask(this.Get));
+		this.waitingForResponse = false;
 		this.NotifyListener(false);
 	}
 

@@ -57,14 +57,6 @@ public class MenuTests : GameTest, IDisposable
 		}
 	}
 
-	static void Press(UIControl ui, string action)
-	{
-		ButtonWithEvent button = new GameObject(action).AddComponent<ButtonWithEvent>();
-		button.target = ui.gameObject;
-		button.action = action;
-		button.OnTouchDown();
-	}
-
 	[Fact]
 	public void MenuButtonsOpenTheirPanes()
 	{
@@ -87,8 +79,8 @@ public class MenuTests : GameTest, IDisposable
 		Press(ui, "CodeRedeemAction");
 		Assert.True(ui.codeRedeemPane.gameObject.activeSelf);
 		Assert.True(ui.mainMenu.gameObject.activeSelf);
-		// Each of them closes with the back key (codes without Facebook take none), the last opened first.
-		Assert.Equal(new IHardwareBackable[] { ui.shopPane, ui.rankingPane, ui.statsPane, ui.settingsPane }, HardwareBackHandler.backStack);
+		// Each of them closes with the back key (codes without Facebook too), the last opened first.
+		Assert.Equal(new IHardwareBackable[] { ui.shopPane, ui.rankingPane, ui.statsPane, ui.settingsPane, ui.codeRedeemPane }, HardwareBackHandler.backStack);
 
 		// The help pages take the menu's place until they close.
 		Press(ui, "InfoAction");
