@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using EventExtensions;
 
@@ -72,32 +71,23 @@ public static class Achievements
 	}
 
 	public static string GetName(Type type, int tier) {
-		if(!IsTier(tier)) {
-			return names[(int)type];
-		}
 		return names[(int)type] + " " + tierNumerals[tier - 1];
 	}
 
 	public static string GetDescription(Type type, int tierIndex) {
-		if(tierIndex < 0 || tierIndex >= TierCount) {
-			return string.Empty;
-		}
 		return string.Format(descriptions[(int)type], thresholds[(int)type][tierIndex]);
 	}
 
 	public static bool IsUnlocked(Type type, int tier) {
-		return IsTier(tier) && unlocked[Index(type, tier)];
+		return unlocked[Index(type, tier)];
 	}
 
-	// Unlocks every tier of the type that the value reaches and that is still locked. The unlocks
-	// go to the prefs at once; saveNow also writes the prefs to disk, otherwise the next
-	// PlayerPrefs.Save does (Achievements.Save at the end of the run).
+	// Unlocks every tier of the type that the value reaches and that is still locked. Each unlock
+	// is on disk at once (the coins it gives save the prefs), so saveNow has nothing left to do.
 	public static void TryUnlocking(Type type, long value, bool saveNow = false) {
-		bool changed = false;
 		for(int tier = 1; tier <= TierCount; ++tier) {
 			if(value >= thresholds[(int)type][tier - 1] && !unlocked[Index(type, tier)]) {
 				unlocked[Index(type, tier)] = true;
-				changed = true;
 				// Stored before the coins are given, which writes the prefs to disk.
 				Store();
 
@@ -105,17 +95,13 @@ public static class Achievements
 				UnlockedEvent.Fire(GetID(type, tier), GetName(type, tier));
 			}
 		}
-
-		if(changed && saveNow) {
-			PlayerPrefs.Save();
-		}
 	}
 
 	// An achievement the server says the account has: unlocked quietly, with no coins.
 	public static void UnlockByID(int id) {
 		int type = id / 10;
 		int tier = id % 10;
-		if(type >= 0 && type < names.Length && IsTier(tier)) {
+		if(type >= 0 && type < names.Length && tier >= 1 && tier <= TierCount) {
 			unlocked[Index((Type)type, tier)] = true;
 			Save();
 		}
@@ -148,10 +134,6 @@ public static class Achievements
 			stored[i] = unlocked[i] ? '1' : '0';
 		}
 		PlayerPrefs.SetString(prefsKey, new string(stored));
-	}
-
-	private static bool IsTier(int tier) {
-		return tier >= 1 && tier <= TierCount;
 	}
 
 	private static int Index(Type type, int tier) {

@@ -26,9 +26,6 @@ public class AnimatedCurrencyDisplay : MonoBehaviour {
 	// Counts from the amount shown now, so a new amount in mid-count carries on from there.
 	public void SetAnimated(int value) {
 		if (value == valueTo) {
-			if (!enabled) {
-				SetText(value);
-			}
 			return;
 		}
 		

@@ -88,23 +88,9 @@ public class ShadowedTextMesh : MonoBehaviour {
 		return new Bounds(center, new Vector3(width, height, 0f));
 	}
 	
-	// The meshes come from the scene, else from this object and its children (the first one
-	// found is the text, the next the shadow), else they are made here. Panes may set the text
-	// before this object has woken, so every member calls this first.
+	// The meshes come from the scene, else they are made here. Panes may set the text before
+	// this object has woken, so every member calls this first.
 	private void FindMeshes() {
-		if (textMesh != null && shadowMesh != null) {
-			return;
-		}
-		
-		foreach (TextMesh mesh in GetComponentsInChildren<TextMesh>(true)) {
-			if (textMesh == null && mesh != shadowMesh) {
-				textMesh = mesh;
-			}
-			else if (shadowMesh == null && mesh != textMesh) {
-				shadowMesh = mesh;
-			}
-		}
-		
 		if (textMesh == null) {
 			textMesh = gameObject.AddComponent<TextMesh>();
 		}

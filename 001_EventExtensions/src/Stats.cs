@@ -1,5 +1,4 @@
 using System;
-using System.Text;
 using UnityEngine;
 
 // The player's records and totals over all runs, shown in the stats pane and kept in step with
@@ -134,14 +133,7 @@ public static class Stats
 	}
 
 	public static void Save() {
-		StringBuilder sb = new StringBuilder();
-		for(int i = 0; i < values.Length; ++i) {
-			if(i > 0) {
-				sb.Append(';');
-			}
-			sb.Append(values[i]);
-		}
-		PlayerPrefs.SetString(prefsKey, sb.ToString());
+		PlayerPrefs.SetString(prefsKey, string.Join(";", values));
 		PlayerPrefs.Save();
 	}
 

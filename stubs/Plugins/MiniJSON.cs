@@ -5,7 +5,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Text.Encodings.Web;
@@ -101,13 +100,8 @@ namespace MiniJSON
 				w.WriteNumberValue(f);
 			} else if(value is double d) {
 				w.WriteNumberValue(d);
-			} else if(value is decimal m) {
-				w.WriteNumberValue(m);
-			} else if(value is ulong ul) {
-				w.WriteNumberValue(ul);
-			} else if(value is int || value is long || value is short || value is sbyte
-				|| value is byte || value is ushort || value is uint) {
-				w.WriteNumberValue(Convert.ToInt64(value, CultureInfo.InvariantCulture));
+			} else if(value is int || value is long) {
+				w.WriteNumberValue(Convert.ToInt64(value));
 			} else {
 				w.WriteStringValue(value.ToString());
 			}

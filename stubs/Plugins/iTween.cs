@@ -30,16 +30,12 @@ public class iTween
 		return table;
 	}
 
-	/// <summary>"position" (a Vector3 or a Transform's position) and/or "x", "y", "z"; local with "islocal".</summary>
+	/// <summary>"position" (a Vector3) and/or "x", "y", "z"; local with "islocal".</summary>
 	public static void MoveTo(GameObject target, Hashtable args)
 	{
 		Transform tf = target.transform;
 		bool local = IsLocal(args);
-		Vector3 start = local ? tf.localPosition : tf.position;
-		if(args["position"] is Transform) {
-			start = ((Transform)args["position"]).position;
-		}
-		Vector3 end = Target(start, args, "position");
+		Vector3 end = Target(local ? tf.localPosition : tf.position, args, "position");
 		if(local) {
 			tf.localPosition = end;
 		} else {
@@ -81,14 +77,10 @@ public class iTween
 		}
 	}
 
-	/// <summary>Sets the alpha ("alpha" or "amount") of the material of the object's and its active children's renderers.</summary>
+	/// <summary>Sets the alpha ("amount") of the material of the object's and its active children's renderers.</summary>
 	public static void FadeTo(GameObject target, Hashtable args)
 	{
-		object value = args.ContainsKey("alpha") ? args["alpha"] : args["amount"];
-		if(value == null) {
-			return;
-		}
-		float alpha = Convert.ToSingle(value);
+		float alpha = Convert.ToSingle(args["amount"]);
 		foreach(Renderer r in target.GetComponentsInChildren<Renderer>(false)) {
 			Color c = r.material.color;
 			c.a = alpha;

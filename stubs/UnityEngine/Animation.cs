@@ -6,17 +6,10 @@ namespace UnityEngine
 {
 	public class Animator : Behaviour
 	{
-		private HashSet<int> triggers = new HashSet<int>();
-		private Dictionary<int, bool> bools = new Dictionary<int, bool>();
+		private readonly HashSet<int> triggers = new HashSet<int>();
+		private readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
 
 		public float speed { get; set; } = 1f;
-
-		// A copy made by Instantiate keeps the values but not the original's collections.
-		internal override void OnCloned()
-		{
-			triggers = new HashSet<int>(triggers);
-			bools = new Dictionary<int, bool>(bools);
-		}
 
 		/// <summary>CRC-32 of the name, as the engine does.</summary>
 		public static int StringToHash(string name)
@@ -57,20 +50,10 @@ namespace UnityEngine
 
 	public class Animation : Behaviour
 	{
-		private Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		private readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
 		// The state last played or faded to; "" for the default clip; null when stopped.
 		private string playing;
-
-		// A copy made by Instantiate gets its own states with the same speeds.
-		internal override void OnCloned()
-		{
-			var copy = new Dictionary<string, AnimationState>();
-			foreach(KeyValuePair<string, AnimationState> p in states) {
-				copy[p.Key] = new AnimationState { speed = p.Value.speed };
-			}
-			states = copy;
-		}
 
 		/// <summary>A state exists for any name.</summary>
 		public AnimationState this[string name] {

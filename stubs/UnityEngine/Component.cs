@@ -11,9 +11,6 @@ namespace UnityEngine
 
 		public override string name { get { return go.name; } set { go.name = value; } }
 
-		/// <summary>Lets an engine component fix up state after Instantiate copied it.</summary>
-		internal virtual void OnCloned() {}
-
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 
 		public T GetComponentInChildren<T>()

@@ -1,4 +1,4 @@
-// Engine stand-in: Application, Screen, SystemInfo, TouchScreenKeyboard and AndroidJavaClass (values set by the host).
+// Engine stand-in: Application, Screen, SystemInfo, TouchScreenKeyboard and AndroidJavaClass (values set by the host; the screen is fixed).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -46,31 +46,24 @@ namespace UnityEngine
 		ReachableViaLocalAreaNetwork
 	}
 
+	/// <summary>A portrait screen of 720x1280 whose dpi is unknown (0).</summary>
 	public static class Screen
 	{
-		public static int width { get; set; } = 720;
-		public static int height { get; set; } = 1280;
-		public static float dpi { get; set; }
-
-		internal static void Reset()
-		{
-			width = 720;
-			height = 1280;
-			dpi = 0f;
-		}
+		public static int width { get; } = 720;
+		public static int height { get; } = 1280;
+		public static float dpi { get; }
 	}
 
 	public static class SystemInfo
 	{
 		public static bool supportsGyroscope { get; set; }
 		public static bool supportsAccelerometer { get; set; }
-		public static bool supportsShadows { get; set; }
+		public static bool supportsShadows { get; }
 
 		internal static void Reset()
 		{
 			supportsGyroscope = false;
 			supportsAccelerometer = false;
-			supportsShadows = false;
 		}
 	}
 
@@ -90,7 +83,7 @@ namespace UnityEngine
 		public string text { get; set; }
 		public bool active { get; set; }
 		public bool done { get; set; }
-		public bool wasCanceled { get; set; }
+		public bool wasCanceled { get; }
 
 		private TouchScreenKeyboard(string text)
 		{

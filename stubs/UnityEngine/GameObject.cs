@@ -126,7 +126,7 @@ namespace UnityEngine
 				}
 			}
 			if(!received) {
-				Host.LogError("SendMessage " + methodName + " has no receiver!");
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 			}
 		}
 	}

@@ -1,5 +1,6 @@
 // Engine stand-in: Host is not the engine's; it is the driver that the host program and the tests
-// call in place of the engine's player loop: frames, application pause, prefabs and a clean reset.
+// call in place of the engine's player loop: frames, application pause, prefabs, scene loading and
+// a clean reset.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -173,7 +174,6 @@ namespace UnityEngine
 			Time.Reset();
 			PlayerPrefs.Reset();
 			Application.Reset();
-			Screen.Reset();
 			SystemInfo.Reset();
 			TouchScreenKeyboard.Reset();
 			Input.Reset();
@@ -289,11 +289,6 @@ namespace UnityEngine
 		{
 			exceptions.Add(e);
 			Console.Error.WriteLine(e);
-		}
-
-		internal static void LogError(string message)
-		{
-			Console.Error.WriteLine(message);
 		}
 	}
 }

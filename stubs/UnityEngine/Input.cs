@@ -1,4 +1,4 @@
-// Engine stand-in: Input (mouse, keys, accelerometer and gyroscope values set by the host).
+// Engine stand-in: Input (mouse, keys and gyroscope values set by the host).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,7 +11,8 @@ namespace UnityEngine
 		private static readonly HashSet<KeyCode> keysPressed = new HashSet<KeyCode>();
 
 		public static Vector3 mousePosition { get; set; }
-		public static Vector3 acceleration { get; set; }
+		// The device lies still.
+		public static Vector3 acceleration { get; }
 		public static Gyroscope gyro { get; private set; } = new Gyroscope();
 
 		/// <summary>Host side: press or release a button; Down/Up then hold until the end of the next frame.</summary>
@@ -52,7 +53,6 @@ namespace UnityEngine
 				held[i] = false;
 			}
 			mousePosition = Vector3.zero;
-			acceleration = Vector3.zero;
 			gyro = new Gyroscope();
 		}
 	}

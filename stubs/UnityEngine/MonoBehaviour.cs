@@ -114,7 +114,7 @@ namespace UnityEngine
 		private void AddInvoke(string methodName, float time, float repeatRate, bool repeating)
 		{
 			if(FindMethod(GetType(), methodName) == null) {
-				Host.LogError("Trying to Invoke method: " + GetType().Name + "." + methodName + " couldn't be called.");
+				Debug.LogError("Trying to Invoke method: " + GetType().Name + "." + methodName + " couldn't be called.");
 				return;
 			}
 			invokes.Add(new PendingInvoke { method = methodName, due = Time.time + time, repeatRate = repeatRate, repeating = repeating });
@@ -150,7 +150,7 @@ namespace UnityEngine
 		{
 			MethodInfo m = FindMethod(GetType(), methodName);
 			if(m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) {
-				Host.LogError("Coroutine '" + methodName + "' couldn't be started!");
+				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
 			IEnumerator routine = (IEnumerator)Call(m, null);
@@ -163,7 +163,7 @@ namespace UnityEngine
 				throw new NullReferenceException("routine is null");
 			}
 			if(!go.activeInHierarchy) {
-				Host.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
 				return null;
 			}
 			Coroutine c = new Coroutine(routine, methodName);

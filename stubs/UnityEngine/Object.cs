@@ -63,7 +63,7 @@ namespace UnityEngine
 				}
 			} else if(component != null) {
 				if(component is Transform) {
-					Host.LogError("Destroying the transform component is not allowed.");
+					Debug.LogError("Destroying the transform component is not allowed.");
 					return;
 				}
 				DestroyComponent(component);
@@ -94,10 +94,9 @@ namespace UnityEngine
 		{
 			foreach(GameObject go in Host.gameObjects) {
 				if(go.activeInHierarchy) {
-					foreach(Component c in go.components) {
-						if(c is T) {
-							return (T)(Object)c;
-						}
+					T c = go.GetComponent<T>();
+					if(c != null) {
+						return c;
 					}
 				}
 			}
@@ -123,13 +122,7 @@ namespace UnityEngine
 			if(IsNull(original)) {
 				throw new ArgumentException("The Object you want to instantiate is null.");
 			}
-			GameObject sourceRoot = original is Component ? ((Component)original).gameObject : original as GameObject;
-			if(sourceRoot == null) {
-				Object copy = (Object)original.MemberwiseClone();
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
-
+			GameObject sourceRoot = original is Component ? ((Component)original).gameObject : (GameObject)original;
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			var scripts = new List<KeyValuePair<Component, Component>>();
 			GameObject root = CopyStructure(sourceRoot, null, map, scripts);
@@ -167,7 +160,6 @@ namespace UnityEngine
 				Component cc;
 				if(c.GetType().Assembly == typeof(Object).Assembly) {
 					cc = (Component)c.MemberwiseClone();
-					cc.OnCloned();
 				} else {
 					cc = (Component)Activator.CreateInstance(c.GetType(), true);
 					scripts.Add(new KeyValuePair<Component, Component>(c, cc));

@@ -169,19 +169,17 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float orthographicSize { get; set; } = 5f;
-
 		// Draws nothing.
 		public void Render() {}
 
 		/// <summary>
-		/// The stand-in's mapping: an orthographic view along the camera's forward, orthographicSize
-		/// world units from the centre to the top edge, the width from Screen's aspect; z is the
-		/// distance in front of the camera.
+		/// The stand-in's mapping: an orthographic view along the camera's forward, 5 world units
+		/// from the centre to the top edge, the width from Screen's aspect; z is the distance in
+		/// front of the camera.
 		/// </summary>
 		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{
-			float halfHeight = orthographicSize;
+			float halfHeight = 5f;
 			float halfWidth = halfHeight * Screen.width / Screen.height;
 			Vector3 local = new Vector3((position.x / Screen.width * 2f - 1f) * halfWidth,
 				(position.y / Screen.height * 2f - 1f) * halfHeight, position.z);

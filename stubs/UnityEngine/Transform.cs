@@ -29,7 +29,7 @@ namespace UnityEngine
 			}
 			for(Transform t = newParent; t != null; t = t.parentTransform) {
 				if(t == this) {
-					Host.LogError("Cannot make a transform a child of itself.");
+					Debug.LogError("Cannot make a transform a child of itself.");
 					return;
 				}
 			}

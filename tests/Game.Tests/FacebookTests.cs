@@ -1,20 +1,33 @@
 using System;
-using EventExtensions;
 using UnityEngine;
 using Xunit;
 
 // The Facebook account link: signing in the account the setting names, the failures, and the
 // friend invite from the rankings.
-public class FacebookTests : GameTest
+public class FacebookTests : GameTest, IDisposable
 {
+	// The logins that succeeded, and what RegisterPane's handler reads at the last one
+	int successes;
+	string seen;
+
 	public FacebookTests()
 	{
-		// No account and no session left by an earlier test; the one FBConnection Global.Init makes.
-		Account(null);
-		FBConnection.Reset(true);
+		// The one FBConnection Global.Init makes.
 		User.Load();
 		PlayerInfo.Load();
 		Spawn<FBConnection>();
+		FBConnection.SuccessEvent += Succeeded;
+	}
+
+	public void Dispose()
+	{
+		FBConnection.SuccessEvent -= Succeeded;
+	}
+
+	void Succeeded()
+	{
+		successes++;
+		seen = FBConnection.GetID() + " " + FBConnection.GetMail() + " " + FBConnection.GetToken();
 	}
 
 	static void Account(string setting)
@@ -25,47 +38,30 @@ public class FacebookTests : GameTest
 	[Fact]
 	public void LoginGivesTheAccountToTheSuccessHandlers()
 	{
-		// What RegisterPane's handler reads when the login succeeds
-		string seen = null;
-		EventDelegate success = () => seen = FBConnection.GetID() + " " + FBConnection.GetMail() + " " + FBConnection.GetToken();
-		FBConnection.SuccessEvent += success;
-		try {
-			Account("42;ann@example.com");
-			FBConnection.Login(true);
-			Assert.Equal("42 ann@example.com token-42", seen);
-		} finally {
-			FBConnection.SuccessEvent -= success;
-			Account(null);
-		}
+		Account("42;ann@example.com");
+		FBConnection.Login(true);
+		Assert.Equal("42 ann@example.com token-42", seen);
 	}
 
 	[Fact]
 	public void ASignedInLoginAnswersAtOnceUntilTheGameLogsOut()
 	{
-		int successes = 0;
-		EventDelegate success = () => successes++;
-		FBConnection.SuccessEvent += success;
-		try {
-			Account("42;ann@example.com");
-			FBConnection.Login(true);
-			// Another account set on the device: the signed-in one still answers.
-			Account("7;bob@example.com");
-			FBConnection.Login(true);
-			Assert.Equal(2, successes);
-			Assert.Equal("42", FBConnection.GetID());
+		Account("42;ann@example.com");
+		FBConnection.Login(true);
+		// Another account set on the device: the signed-in one still answers.
+		Account("7;bob@example.com");
+		FBConnection.Login(true);
+		Assert.Equal(2, successes);
+		Assert.Equal("42", FBConnection.GetID());
 
-			// The full reset of the game's logout (Global.Reset) ends the session; the next login
-			// signs in the account now set.
-			FBConnection.Reset(true);
-			Assert.Equal("", FBConnection.GetMail());
-			Assert.Equal("", FBConnection.GetToken());
-			FBConnection.Login(true);
-			Assert.Equal(3, successes);
-			Assert.Equal("7", FBConnection.GetID());
-		} finally {
-			FBConnection.SuccessEvent -= success;
-			Account(null);
-		}
+		// The full reset of the game's logout (Global.Reset) ends the session; the next login
+		// signs in the account now set.
+		FBConnection.Reset(true);
+		Assert.Equal("", FBConnection.GetMail());
+		Assert.Equal("", FBConnection.GetToken());
+		FBConnection.Login(true);
+		Assert.Equal(3, successes);
+		Assert.Equal("7", FBConnection.GetID());
 	}
 
 	[Fact]
@@ -86,52 +82,36 @@ public class FacebookTests : GameTest
 		Assert.Equal("", FBConnection.GetToken());
 
 		// The failure cleared the working flag: a login once an account is set goes through.
-		int successes = 0;
-		EventDelegate success = () => successes++;
-		FBConnection.SuccessEvent += success;
-		try {
-			Account("42;ann@example.com");
-			FBConnection.Login(true);
-			Assert.Equal(1, successes);
-			Assert.Empty(Host.exceptions);
-		} finally {
-			FBConnection.SuccessEvent -= success;
-			Account(null);
-		}
+		Account("42;ann@example.com");
+		FBConnection.Login(true);
+		Assert.Equal(1, successes);
+		Assert.Empty(Host.exceptions);
 	}
 
 	[Fact]
 	public void UnfinishedLookupsAreAskedAgainOnlyOnceTheLoginIsNotWorking()
 	{
-		int successes = 0;
-		EventDelegate success = () => successes++;
-		FBConnection.SuccessEvent += success;
-		try {
-			// No email given: the lookup fails and leaves the mail empty.
-			Account("42;");
-			FBConnection.Login(true);
-			Assert.Equal("", FBConnection.GetMail());
-			// The next login asks the open session again.
-			Account("42;ann@example.com");
-			FBConnection.Login(true);
-			Assert.Equal(1, successes);
+		// No email given: the lookup fails and leaves the mail empty.
+		Account("42;");
+		FBConnection.Login(true);
+		Assert.Equal("", FBConnection.GetMail());
+		// The next login asks the open session again.
+		Account("42;ann@example.com");
+		FBConnection.Login(true);
+		Assert.Equal(1, successes);
 
-			// No id given: the login stays working, so another one waits for it...
-			FBConnection.Reset(true);
-			Account(";bob@example.com");
-			FBConnection.Login(true);
-			Account("7;bob@example.com");
-			FBConnection.Login(true);
-			Assert.Equal(1, successes);
-			// ...until RegisterPane's time-out clears it.
-			FBConnection.ClearWorking();
-			FBConnection.Login(true);
-			Assert.Equal(2, successes);
-			Assert.Equal("7", FBConnection.GetID());
-		} finally {
-			FBConnection.SuccessEvent -= success;
-			Account(null);
-		}
+		// No id given: the login stays working, so another one waits for it...
+		FBConnection.Reset(true);
+		Account(";bob@example.com");
+		FBConnection.Login(true);
+		Account("7;bob@example.com");
+		FBConnection.Login(true);
+		Assert.Equal(1, successes);
+		// ...until RegisterPane's time-out clears it.
+		FBConnection.ClearWorking();
+		FBConnection.Login(true);
+		Assert.Equal(2, successes);
+		Assert.Equal("7", FBConnection.GetID());
 	}
 
 	[Fact]
@@ -148,22 +128,18 @@ public class FacebookTests : GameTest
 		paneObject.SetActive(true);
 		int coins = PlayerInfo.Coins;
 
-		try {
-			// No friend listed: the dialog closes with no one invited.
-			Account("42;ann@example.com");
-			pane.gameObject.SendMessage("InviteFriendsAction");
-			Assert.Equal(coins, PlayerInfo.Coins);
-			Assert.Equal(0, PlayerPrefs.GetInt("invitedFriends"));
+		// No friend listed: the dialog closes with no one invited.
+		Account("42;ann@example.com");
+		pane.gameObject.SendMessage("InviteFriendsAction");
+		Assert.Equal(coins, PlayerInfo.Coins);
+		Assert.Equal(0, PlayerPrefs.GetInt("invitedFriends"));
 
-			Account("42;ann@example.com;100,200");
-			pane.gameObject.SendMessage("InviteFriendsAction");
-			Assert.Equal(coins + 1000, PlayerInfo.Coins);
-			Assert.Equal(5, User.LastInvitedFriendsContestID);
-			Assert.False(pane.friendInviteBonusDisplay.activeSelf);
-			Assert.Equal(1, PlayerPrefs.GetInt("invitedFriends"));
-			Assert.Empty(Host.exceptions);
-		} finally {
-			Account(null);
-		}
+		Account("42;ann@example.com;100,200");
+		pane.gameObject.SendMessage("InviteFriendsAction");
+		Assert.Equal(coins + 1000, PlayerInfo.Coins);
+		Assert.Equal(5, User.LastInvitedFriendsContestID);
+		Assert.False(pane.friendInviteBonusDisplay.activeSelf);
+		Assert.Equal(1, PlayerPrefs.GetInt("invitedFriends"));
+		Assert.Empty(Host.exceptions);
 	}
 }

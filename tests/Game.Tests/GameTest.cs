@@ -20,11 +20,23 @@ public abstract class GameTest
 		Host.Reset();
 		PlayerPrefs.DeleteAll();
 		PlayerPrefs.Save();
-		// The game's statics that outlive a scene: a run left going keeps the error overlay quiet, and each
-		// scene's HardwareBackHandler.Init listens to the back key once more.
+		// The game's statics that outlive a scene: a run left going keeps the error overlay quiet, each
+		// scene's HardwareBackHandler.Init listens to the back key once more, and a Facebook login stays
+		// signed in.
 		ErrorOverlay.suppressErrors = false;
 		typeof(EscapeListener).GetField("EscapeEvent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		Environment.SetEnvironmentVariable("GAME_FB_ACCOUNT", null);
+		FBConnection.Reset(true);
+	}
+
+	// The saved data, as Global.Init loads it first
+	protected static void LoadSavedData()
+	{
+		User.Load();
+		PlayerInfo.Load();
+		PowerupManager.Load();
+		Stats.Load();
+		Achievements.Load();
 	}
 
 	protected static T Spawn<T>() where T : Component
@@ -48,7 +60,8 @@ public abstract class GameTest
 	}
 }
 
-// A test in the start's (Example's) whole scene, with the server stand-in behind it.
+// A test with the server stand-in behind it and the game's singletons made afresh; Menu loads the start's
+// (Example's) whole scene.
 public abstract class SceneTest : GameTest, IDisposable
 {
 	protected readonly GameServer server = new GameServer();
@@ -57,8 +70,8 @@ public abstract class SceneTest : GameTest, IDisposable
 	{
 		server.Start();
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
-		// The singletons the start creates are made again for this scene: Host.Reset destroyed those of
-		// the test before, but their created flags stay set.
+		// The singletons are made again by their Create: Host.Reset destroyed those of the test before,
+		// but their created flags stay set.
 		foreach(Type type in typeof(GameController).Assembly.GetTypes()) {
 			FieldInfo created = type.GetField("created", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
 			if(created != null && created.FieldType == typeof(bool)) {

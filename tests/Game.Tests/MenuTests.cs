@@ -8,12 +8,10 @@ public class MenuTests : GameTest, IDisposable
 {
 	UIControl scene;
 
-	// The hubs of the scene are not left to the next tests. The registration pane unhooks its events in
-	// OnDestroy, which comes only to a pane that was once active.
+	// The registration pane unhooks its events in OnDestroy, which comes only to a pane that was once
+	// active: its handlers are not left to the next tests.
 	public void Dispose()
 	{
-		UIControl.instance = null;
-		GameController.instance = null;
 		if(scene) {
 			scene.registerPane.gameObject.SetActive(true);
 		}
@@ -109,10 +107,7 @@ public class MenuTests : GameTest, IDisposable
 		Assert.False(ui.registerPane.forceLoggedOutPopup.activeSelf);
 
 		// The pane hears the registration's answer: offline, the failure shows in it and it stays.
-		ButtonWithEvent accept = new GameObject("Accept").AddComponent<ButtonWithEvent>();
-		accept.target = ui.registerPane.gameObject;
-		accept.action = "AcceptNickAction";
-		accept.OnTouchDown();
+		Press(ui.registerPane, "AcceptNickAction");
 		Assert.True(ui.registerPane.error.activeSelf);
 		Assert.True(ui.registerPane.gameObject.activeSelf);
 		Assert.Empty(Host.exceptions);
@@ -152,7 +147,6 @@ public class MenuTests : GameTest, IDisposable
 		Assert.Empty(HardwareBackHandler.backStack);
 
 		// Accepting closes it as the Facebook login starts, which answers at once (here, with no account, a failure).
-		FBConnection.Reset(false);
 		int answers = 0;
 		EventExtensions.EventDelegate success = () => answers++;
 		EventExtensions.EventDelegate<string> failure = reason => answers++;

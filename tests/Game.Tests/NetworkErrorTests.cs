@@ -9,7 +9,6 @@ public class NetworkErrorTests : SceneTest
 	public NetworkErrorTests()
 	{
 		Environment.SetEnvironmentVariable("GAME_FB_ACCOUNT", "42;gracz@example.com");
-		FBConnection.Reset(true);
 	}
 
 	// "loading" while the loading overlay is up, then the error overlay's text on one line.

@@ -11,11 +11,7 @@ public class PlayerDataTests : GameTest
 	public PlayerDataTests()
 	{
 		// The fresh prefs give every class its defaults.
-		User.Load();
-		PlayerInfo.Load();
-		PowerupManager.Load();
-		Stats.Load();
-		Achievements.Load();
+		LoadSavedData();
 	}
 
 	// A run as GameController.CreateRunData builds it: nine powerup counters, index 5 is double points.
@@ -34,7 +30,7 @@ public class PlayerDataTests : GameTest
 	[Fact]
 	public void TouchingALifeBuysItUntilTheCoinsRunShort()
 	{
-		// A life priced in coins in the shop, and the button on it that the player touches.
+		// A life priced in coins in the shop.
 		GameObject itemObject = new GameObject("Life");
 		itemObject.SetActive(false);
 		LifePowerupItem item = itemObject.AddComponent<LifePowerupItem>();
@@ -42,9 +38,6 @@ public class PlayerDataTests : GameTest
 		item.priceDisplay = new GameObject("Price").AddComponent<ShadowedTextMesh>();
 		item.price = 100;
 		itemObject.SetActive(true);
-		ButtonWithEvent button = Spawn<ButtonWithEvent>();
-		button.target = itemObject;
-		button.action = "ClickedAction";
 
 		int refusals = 0;
 		EventDelegate refused = () => refusals++;
@@ -52,14 +45,14 @@ public class PlayerDataTests : GameTest
 		try {
 			// The second touch spends the last coins exactly.
 			PlayerInfo.AddCoins(200);
-			button.OnTouchDown();
-			button.OnTouchDown();
+			Press(item, "ClickedAction");
+			Press(item, "ClickedAction");
 			Assert.Equal(0, PlayerInfo.Coins);
 			Assert.Equal(2, PowerupManager.ExtraLives);
 			Assert.Equal(0, refusals);
 
 			PlayerInfo.AddCoins(99);
-			button.OnTouchDown();
+			Press(item, "ClickedAction");
 			Assert.Equal(99, PlayerInfo.Coins);
 			Assert.Equal(2, PowerupManager.ExtraLives);
 			Assert.Equal(1, refusals);
@@ -194,11 +187,7 @@ public class PlayerDataTests : GameTest
 
 		// The prefs are read back from the file.
 		Host.Reset();
-		User.Load();
-		PlayerInfo.Load();
-		PowerupManager.Load();
-		Stats.Load();
-		Achievements.Load();
+		LoadSavedData();
 
 		Assert.Equal("42", User.ID);
 		Assert.Equal("Gracz", User.Nick);

@@ -2,28 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
-using System.Reflection;
 using EventExtensions;
 using UnityEngine;
 using Xunit;
 
 // The server stand-in's jobs as the game's own network classes use them, and the error paths the
 // game handles.
-public class ServerTests : GameTest, IDisposable
+public class ServerTests : SceneTest
 {
-	readonly GameServer server = new GameServer();
 	readonly NickRegistration registration;
 
 	public ServerTests()
 	{
-		server.Start();
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
 		// The fresh prefs give every class its defaults: no account yet.
-		User.Load();
-		PlayerInfo.Load();
-		PowerupManager.Load();
-		Stats.Load();
-		Achievements.Load();
+		LoadSavedData();
 		// The overlays the network classes show (hidden), and the classes that send the runs and register.
 		LoadingOverlay loading = Spawn<LoadingOverlay>();
 		loading.Init();
@@ -37,16 +29,9 @@ public class ServerTests : GameTest, IDisposable
 		loading.gameObject.SetActive(false);
 		error.gameObject.SetActive(false);
 		success.gameObject.SetActive(false);
-		RunHistory.created = false;
 		RunHistory.Create();
 		registration = Spawn<NickRegistration>();
 		Run(0.1f);
-	}
-
-	public void Dispose()
-	{
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-		server.Stop();
 	}
 
 	// A new account on this device, as the registration pane's nick button makes it.
@@ -71,13 +56,6 @@ public class ServerTests : GameTest, IDisposable
 	{
 		RunHistory.AddRun(run);
 		Run(0.1f);
-	}
-
-	// The singletons whose created flag is private: Host.Reset destroyed the one made before.
-	static void Recreate<T>(Action create)
-	{
-		typeof(T).GetField("created", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
-		create();
 	}
 
 	// The error overlay's text on one line, or null while it is hidden.
@@ -113,7 +91,6 @@ public class ServerTests : GameTest, IDisposable
 			Assert.Equal(1, asked);
 			Assert.False(User.IsRegistered());
 			// The player confirms: the install moves here, as RegisterPane sends it, and the account's data comes along.
-			InstallIDChanger.created = false;
 			InstallIDChanger.Create();
 			InstallIDChanger.Send(registration.pendingRegData.id, registration.pendingInstallID);
 			Run(0.1f);
@@ -163,7 +140,7 @@ public class ServerTests : GameTest, IDisposable
 		Assert.Equal(7, ranking.contestId);
 		Assert.Equal("Konkurs", ranking.rankTitle);
 
-		Recreate<StatsGetter>(StatsGetter.Create);
+		StatsGetter.Create();
 		bool? got = null;
 		StatsGetter.GetStats(success => got = success);
 		Run(0.1f);
@@ -183,13 +160,12 @@ public class ServerTests : GameTest, IDisposable
 		Assert.Equal(500, PlayerInfo.Coins);
 
 		// The logout, with what it resets made as Global.Init makes it.
-		Recreate<ShopHistory>(ShopHistory.Create);
-		FBShareSender.created = InstallIDChecker.created = InstallIDChanger.created = FBTokenChanger.created = false;
+		ShopHistory.Create();
 		FBShareSender.Create();
 		InstallIDChecker.Create();
 		InstallIDChanger.Create();
 		FBTokenChanger.Create();
-		Recreate<LogoutRequestor>(LogoutRequestor.Create);
+		LogoutRequestor.Create();
 		LogoutRequestor.Logout();
 		Run(0.1f);
 		Assert.False(User.IsRegistered());
@@ -221,7 +197,7 @@ public class ServerTests : GameTest, IDisposable
 		popup.shareButton = popup.inviteFriendsButton = popup.actionButton = popup.closeButton = new GameObject("Button");
 		Resources.Register("Prefabs/Popups/PopupSmall", prefab);
 		Spawn<Camera>().gameObject.AddComponent<UICam>();
-		Recreate<SurveyManager>(SurveyManager.Create);
+		SurveyManager.Create();
 
 		// The player opens the survey and comes back without sending it.
 		SurveyManager.OpenSurveyURL();
@@ -244,7 +220,7 @@ public class ServerTests : GameTest, IDisposable
 	{
 		server.AddCode("LATO2016", 50);
 		Register("Ala");
-		Recreate<CodeRedeemer>(CodeRedeemer.Create);
+		CodeRedeemer.Create();
 
 		CodeRedeemer.RedeemCode("LATO2016");
 		Run(0.1f);
@@ -280,8 +256,8 @@ public class ServerTests : GameTest, IDisposable
 	{
 		server.AddShopItem((int)ShopItemID.DoublePoints, 5, 3);
 		Register("Ala");
-		Recreate<ShopManager>(ShopManager.Create);
-		// The boost's shop entry priced in diamonds, and the button on it that the player touches.
+		ShopManager.Create();
+		// The boost's shop entry priced in diamonds.
 		GameObject itemObject = new GameObject("DoublePoints");
 		itemObject.SetActive(false);
 		NormalPowerupItem item = itemObject.AddComponent<NormalPowerupItem>();
@@ -290,13 +266,10 @@ public class ServerTests : GameTest, IDisposable
 		item.shopItemID = ShopItemID.DoublePoints;
 		item.diamondPrice = 5;
 		itemObject.SetActive(true);
-		ButtonWithEvent button = Spawn<ButtonWithEvent>();
-		button.target = itemObject;
-		button.action = "ClickedAction";
 
 		// The server has no diamonds of the player's, whatever the device shows.
 		PlayerInfo.SetDiamonds(20);
-		button.OnTouchDown();
+		Press(item, "ClickedAction");
 		Run(0.1f);
 		Assert.Equal("NIE MASZ WYSTARCZAJĄCEJ ILOŚCI DIAMENTÓW", Shown());
 		Assert.Equal(0, PowerupManager.DoublePointBoosts);
@@ -304,7 +277,7 @@ public class ServerTests : GameTest, IDisposable
 		// Six diamonds from a contest run pay for a pack of three, whose delivery is confirmed.
 		ErrorOverlay.Hide();
 		Send(NewRun(0, 100, 6));
-		button.OnTouchDown();
+		Press(item, "ClickedAction");
 		Run(0.1f);
 		Assert.Equal(3, PowerupManager.DoublePointBoosts);
 		Assert.Equal(1, PlayerInfo.Diamonds);
@@ -338,7 +311,7 @@ public class ServerTests : GameTest, IDisposable
 		server.AddPopup((int)PopupManager.MenuLocation.Shop, (int)PopupData.Type.Small, "Promocja", "Wszystko taniej");
 		server.AddPopup((int)PopupManager.MenuLocation.Main, (int)PopupData.Type.Happy, "Witaj", "Miłej gry");
 		Register("Ala");
-		Recreate<PopupGetter>(PopupGetter.Create);
+		PopupGetter.Create();
 		PopupManager.Reset();
 		try {
 			// The shop asks for its popup, and the player leaves it before the answer comes.

@@ -20,11 +20,5 @@ namespace EventExtensions
 				ev(param1, param2);
 			}
 		}
-
-		public static void Fire<T, U, V>(this EventDelegate<T, U, V> ev, T param1, U param2, V param3) {
-			if (ev != null) {
-				ev(param1, param2, param3);
-			}
-		}
 	}
 }
