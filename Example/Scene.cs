@@ -352,7 +352,7 @@ public static class Scene
 		words.unorderedSlots = new Transform[4];
 		words.unorderedWords = new OrderMinigameWord[4];
 		for(int i = 0; i < 4; i++) {
-			words.slots[i] = Point(words.transform, "Slot", 1f);
+			words.slots[i] = Point(words.transform, "Slot", 0f);
 			words.unorderedSlots[i] = Point(words.transform, "Place", 0f);
 			words.unorderedSlots[i].localPosition = new Vector3(2f * i - 3f, -1f, 0f);
 			(words.unorderedWords[i] = Add<OrderMinigameWord>(words.transform)).gameObject.AddComponent<Collider>();
