@@ -91,6 +91,7 @@ public class FBTokenChanger : MonoBehaviour {
 			#if ENABLE_DEBUG
 			Debug.LogError("FB error: " + www.error + " = " + www.text);
 			#endif
+			EventExtensions.EventExtensions.Fire(FBTokenChanger.RequestCompletedEvent, false);
 		}
 		
 		

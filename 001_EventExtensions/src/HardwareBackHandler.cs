@@ -29,13 +29,13 @@ public static class HardwareBackHandler {
 	
 	public static void Register(IHardwareBackable item) 
 	{
+		backStack.Remove(item);
 		backStack.Add(item);
 	}
 
 	public static void Deregister(IHardwareBackable item)
 	{
-		// Remove takes out only the first match, so an item registered twice stays on the stack
-		// once.
+		// Register keeps an item on the stack once (on top), so one Remove takes it off.
 		if (backStack.Contains(item))
 		{
 			backStack.Remove(item);

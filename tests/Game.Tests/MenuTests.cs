@@ -3,18 +3,20 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The UI hub's buttons as the player presses them: the menu's panes, the registration pane and the rules popup.
-public class MenuTests : GameTest, IDisposable
+// The UI hub's buttons as the player presses them: the menu's panes, the registration pane, the rules popup and
+// the Facebook prompt at game over.
+public class MenuTests : SceneTest, IDisposable
 {
 	UIControl scene;
 
 	// The registration pane unhooks its events in OnDestroy, which comes only to a pane that was once
 	// active: its handlers are not left to the next tests.
-	public void Dispose()
+	public new void Dispose()
 	{
 		if(scene) {
 			scene.registerPane.gameObject.SetActive(true);
 		}
+		base.Dispose();
 	}
 
 	// The UI scene with blank parts, every part hidden as the scene starts (the rankings' too, so they send
@@ -163,5 +165,26 @@ public class MenuTests : GameTest, IDisposable
 			FBConnection.SuccessEvent -= success;
 			FBConnection.FailEvent -= failure;
 		}
+	}
+
+	[Fact]
+	public void AFailedFacebookSignInAtGameOverLeavesTheBackKeyToTheGame()
+	{
+		// A contest is on and the player has no Facebook account: the game-over pane asks to connect one.
+		server.SetCompetition(1, "KONKURS", "Najdłuższy bieg wygrywa.", "http://example.invalid/konkurs", "http://example.invalid/nagroda.png");
+		UIControl ui = Menu(true);
+		Session.StartRun();
+		Session.Crash();
+		Assert.True(ui.fbAskConnectPopup.gameObject.activeSelf);
+
+		// The sign-in fails: the popup and the registration pane (which always listens) both show the error, and
+		// one OK closes it. The popup closed, the back key goes to the menu.
+		Session.Press(ui.fbAskConnectPopup, "ReconnectAction");
+		Assert.True(ui.errorOverlay.gameObject.activeSelf);
+		Session.Press(ui.errorOverlay, "ConfirmAction");
+		Session.Press(ui.fbAskConnectPopup, "CloseAction");
+		Session.Back();
+		Assert.True(ui.mainMenu.gameObject.activeSelf);
+		Assert.Empty(Host.exceptions);
 	}
 }

@@ -19,7 +19,7 @@ public class NetworkErrorTests : SceneTest
 	}
 
 	[Fact]
-	public void TheShopTheCodesAndTheRankingsEndANetworkErrorWithAnError()
+	public void TheShopTheCodesTheRankingsAndTheFacebookReconnectEndANetworkErrorWithAnError()
 	{
 		// Registered, with Facebook for the code pane's keyboard; then the server is gone.
 		Session.Load(3);
@@ -50,6 +50,11 @@ public class NetworkErrorTests : SceneTest
 		Host.Frame(10.5f);
 		Assert.False(ui.rankingPane.loadingLabel.activeSelf);
 		Assert.True(ui.rankingPane.errorLabel.activeSelf);
+
+		// Facebook's reconnect signs in, but the new token cannot be sent.
+		FBProblemPopup.Toggle(true);
+		Session.Press(ui.fbProblemPopup, "ReconnectAction");
+		Assert.Equal("WYSTĄPIŁ BŁĄD. SPRÓBUJ PÓŹNIEJ", Shown(ui));
 		Assert.Empty(Host.exceptions);
 	}
 }
