@@ -74,7 +74,8 @@ public static class Scene
 		for(int i = 0; i < items.itemSets.Length; i++) {
 			CapItemSet set = items.itemSets[i] = Child<CapItemSet>(items);
 			set.id = i;
-			set.price = new Price(1000 * i, 0);
+			// (the last one is priced in diamonds)
+			set.price = i < 2 ? new Price(1000 * i, 0) : new Price(0, 10);
 			Host.Fill(set);
 		}
 		// Art and parts the displays read from their own objects
@@ -91,6 +92,14 @@ public static class Scene
 		audio.coinAudio.coinClips = new AudioClip[15];
 		for(int i = 0; i < 15; i++) {
 			audio.coinAudio.coinClips[i] = new AudioClip();
+		}
+		// The music plays from the start; the sounds (a click for every button among them) follow the settings' volumes.
+		audio.bgm.gameObject.AddComponent<MusicVolumeControl>().playOnAwake = true;
+		Child<ButtonAudioSource>(audio).gameObject.AddComponent<AudioSource>();
+		foreach(AudioSource source in audio.GetComponentsInChildren<AudioSource>(true)) {
+			if(source != audio.bgm) {
+				source.gameObject.AddComponent<SoundVolumeControl>();
+			}
 		}
 		// The run's displays are parts of the HUD; the panes, popups and overlays start hidden (but the
 		// coins popup, which hides itself).
@@ -184,12 +193,22 @@ public static class Scene
 		Stock(spawner.letterCoinPool, MakeCoin(Coin.Type.Letter));
 		Stock(spawner.goldCapPool, MakeCoin(Coin.Type.GoldCap));
 		Stock(spawner.platinumCapPool, MakeCoin(Coin.Type.PlatinumCap));
-		foreach(Pool pool in new[] { spawner.smallObstaclePile, spawner.smallWaterObstaclePool, spawner.smallTownObstaclePool,
-				spawner.sideObstaclePile, spawner.sideWaterObstaclePool, spawner.sideTownObstaclePool, spawner.bridgeObstaclePool,
+		foreach(Pool pool in new[] { spawner.sideObstaclePile, spawner.sideWaterObstaclePool, spawner.sideTownObstaclePool, spawner.bridgeObstaclePool,
 				spawner.wideObstaclePool, spawner.wideWaterObstaclePool }) {
 			Stock(pool, MakeObstacle());
 		}
+		// The small ones also come as one that the cap trips over from behind, and as a balloon.
+		foreach(Pool pool in new[] { spawner.smallObstaclePile, spawner.smallWaterObstaclePool, spawner.smallTownObstaclePool }) {
+			Stock(pool, MakeObstacle(), MakeRoadObstacle(false), MakeRoadObstacle(true));
+		}
 		Stock(spawner.minigameTextPool, TextSet());
+		// The roadside props (some too costly for the low quality), the flashing signs, the godray and the banner
+		PropSpawner props = builder.propSpawner;
+		Stock(props.lampPool, MakeProp("Lamp", false));
+		Stock(props.signPool, MakeProp("Sign", false, typeof(Renderer), typeof(BuildingFlashingSign)));
+		Stock(props.otherPool, MakeProp("Bench", false), MakeProp("Palm", true));
+		Stock(props.godrayPool, Prefab<Godray>("Godray"));
+		Stock(props.bannerPool, MakeProp("Banner", false));
 		// Coins in a row of five down a lane, an obstacle beside them.
 		foreach(RoadItemPattern pattern in new[] { spawner.straightPattern, spawner.upWavePattern, spawner.downWavePattern, spawner.leftWavePattern, spawner.rightWavePattern }) {
 			pattern.coinSlots = new Transform[5];
@@ -218,6 +237,12 @@ public static class Scene
 			segment.itemAnchors[i] = Point(segment.transform, "Items", segmentLength * (i + 0.5f) / 8).gameObject.AddComponent<RoadSegmentItemAnchor>();
 			segment.itemAnchors[i].groundType = ground;
 			segment.itemAnchors[i].obstaclesDisabled = i % 2 == 1;
+		}
+		// Its props stand on both sides, the slots turned to the road.
+		segment.propSlots = new Transform[8];
+		for(int i = 0; i < 8; i++) {
+			segment.propSlots[i] = Point(segment.transform, "PropSlot", segmentLength * (i / 2) / 4, i % 2 == 0 ? 90f : 270f);
+			segment.propSlots[i].localPosition += new Vector3(i % 2 == 0 ? -20f : 20f, 0f, 0f);
 		}
 		if(groundChange) {
 			Trigger<GroundChangeTrigger>(segment.transform, 1f, road).type = ground;
@@ -271,6 +296,27 @@ public static class Scene
 		return obstacle;
 	}
 
+	// An obstacle whose front hits the cap and whose back trips it, or a balloon
+	static Obstacle MakeRoadObstacle(bool balloon)
+	{
+		Obstacle obstacle = Prefab<Obstacle>(balloon ? "Balloon" : "RoadObstacle");
+		RoadObstacleTrigger front = balloon ? Trigger<BalloonObstacleTrigger>(obstacle.transform, 0f, lane) : Trigger<RoadObstacleTrigger>(obstacle.transform, 0f, lane);
+		front.front = true;
+		Host.Fill(front);
+		if(!balloon) {
+			Host.Fill(Trigger<RoadObstacleTrigger>(obstacle.transform, 2f, lane));
+		}
+		Host.Fill(obstacle);
+		return obstacle;
+	}
+
+	static PoolItem MakeProp(string name, bool expensive, params Type[] others)
+	{
+		PoolItem prop = Prefab<PoolItem>(name, others);
+		prop.gameObject.AddComponent<Prop>().isExpensive = expensive;
+		return prop;
+	}
+
 	// The word minigame's three words across the road, each with its own trigger and obstacle
 	static MinigameTextSet TextSet()
 	{
@@ -320,8 +366,16 @@ public static class Scene
 			}
 		}
 		outfits.nameDisplay = new[] { Point(outfits.transform, "Name", 0f).gameObject.AddComponent<TextMesh>(), Point(outfits.transform, "Name", 0f).gameObject.AddComponent<TextMesh>() };
-		// The coin display flashes when the coins run short.
+		// The coin display flashes when the coins run short; the shop shows the coins and diamonds, the contests the caps.
 		Add<CoinDisplayRefresh>(shop.transform);
+		Add<CurrencyDisplay>(shop.transform);
+		Add<SpecialCapDisplay>(ui.contestMenuPane.transform);
+		// A drag scrolls the shop's items and the rankings.
+		foreach(Roller roller in new[] { shop.powerupPane.roller, ui.rankingPane.rollingList }) {
+			RollerControl control = Part(roller.transform.parent).AddComponent<RollerControl>();
+			control.roller = roller;
+			control.gameObject.AddComponent<Collider>();
+		}
 		// The rows of the stats (the records on the single-run page) and of the achievements, tier by tier
 		StatsPage page = stats.statsPage.AddComponent<StatsPage>();
 		Host.Fill(page, shared);
@@ -339,9 +393,12 @@ public static class Scene
 		}
 		// The settings: the quality buttons, the volume sliders and the toggles
 		Host.Fill(settings.qualitySettings.AddComponent<SettingsDetails>(), shared);
-		VolumeSlider music = Add<VolumeSlider>(settings.transform);
+		VolumeSlider music = Add<VolumeSlider>(settings.transform), sound = Add<VolumeSlider>(settings.transform);
 		music.isMusic = true;
-		foreach(Touchable control in new Touchable[] { music, Add<VolumeSlider>(settings.transform),
+		// (their indicators move along a track)
+		music.startX = sound.startX = -0.3f;
+		music.endX = sound.endX = 0.3f;
+		foreach(Touchable control in new Touchable[] { music, sound,
 				Add<SettingsShareToggle>(settings.fbSettingsConnectedGroup.transform), Add<SettingsSteeringChange>(settings.steeringSettings.transform) }) {
 			control.gameObject.AddComponent<Collider>();
 		}
@@ -362,6 +419,12 @@ public static class Scene
 		Rating rating = New<Rating>("Rating");
 		Host.Fill(rating, shared);
 		New<ConsecutiveLaunchChecker>("ConsecutiveLaunchChecker");
+		// The quality's materials and light, the flashing signs, the buttons' click effect, the loading's spinner
+		Host.Fill(New<QualitySetter>("QualitySetter"));
+		Host.Fill(New<FlashingSignManager>("FlashingSignManager"));
+		New<ButtonClickEffect>("ButtonClickEffect", typeof(ParticleSystem));
+		Add<Spinner>(ui.loadingOverlay.transform);
+		ui.errorOverlay.errorMessageDisplay.gameObject.AddComponent<GUITextScaleAdjuster>();
 
 		// The panes' inner popups start hidden.
 		foreach(GameObject popup in new[] { rating.popup, register.error, register.regWithLogoutPopup, register.forceLoggedOutPopup,
@@ -399,6 +462,9 @@ public static class Scene
 			(Part(ui.contestMenuPane), ui, "KiteAction"),
 			(Part(ui.popupBridgesTutorial), ui.popupBridgesTutorial, "Close"),
 			(Part(ui.popupKiteTutorial), ui.popupKiteTutorial, "Close"),
+			(Part(ui.popupBridgesTutorial), ui.popupBridgesTutorial, "CheckToggle"),
+			(Part(ui.popupKiteTutorial), ui.popupKiteTutorial, "CheckToggle"),
+			(Part(register.error), register, "ErrorConfirmed"),
 			(ui.codeRedeemPane.minimalModeButton, ui.codeRedeemPane, "MinimalModeButtonAction"),
 			(outfits.button, outfits, "ClickedAction"),
 			(outfits.coinPriceButton, outfits, "ClickedAction"),
@@ -437,7 +503,8 @@ public static class Scene
 	// A touchable button sending the action to the target
 	static void Button(GameObject at, Component target, string action)
 	{
-		ButtonWithEvent button = at.AddComponent<ButtonWithEvent>();
+		// (the main menu's buttons play the click effect)
+		ButtonWithEvent button = at.transform.parent == ui.mainMenu.transform ? at.AddComponent<ButtonWithEffect>() : at.AddComponent<ButtonWithEvent>();
 		button.target = target.gameObject;
 		button.action = action;
 		at.AddComponent<Collider>();

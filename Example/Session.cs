@@ -91,7 +91,10 @@ public static class Session
 	static bool ObstacleAhead()
 	{
 		Vector3 at = Scene.cap.anchor.position;
-		foreach(ObstacleTrigger o in Scene.town.GetComponentsInChildren<ObstacleTrigger>()) {
+		foreach(Collider o in Scene.town.GetComponentsInChildren<Collider>()) {
+			if(!o.GetComponent<ObstacleTrigger>() && !o.GetComponent<RoadObstacleTrigger>()) {
+				continue;
+			}
 			Vector3 d = o.transform.InverseTransformPoint(at);
 			if(d.z < 0f && d.z > -14f && Mathf.Abs(d.x) < 4f) {
 				return true;

@@ -41,6 +41,7 @@ public class TownBuilder : MonoBehaviour {
 	{
 		this.town = town;
 		roadItemSpawner.Init(town.spawnablesAnchor);
+		propSpawner.Init(town.spawnablesAnchor);
 		roadSegmentManager.Init();
 
 		nextSegmentStart = town.startingAnchor;
@@ -109,6 +110,7 @@ public class TownBuilder : MonoBehaviour {
 		currentSegments = new List<RoadSegment>();
 		
 		roadItemSpawner.ChangeStreet();
+		propSpawner.ChangeStreet();
 
 		if (GameInfo.mode == GameInfo.GameMode.Normal)
 			streetsUntilGroundTypeChange--;
@@ -133,6 +135,7 @@ public class TownBuilder : MonoBehaviour {
 		currentSegments = new List<RoadSegment>();
 		
 		roadItemSpawner.ChangeStreet();
+		propSpawner.ChangeStreet();
 		
 		SpawnSegment(roadSegmentManager.GetTutorialStraight());
 		
@@ -151,6 +154,7 @@ public class TownBuilder : MonoBehaviour {
 		currentSegments = new List<RoadSegment>();
 		
 		roadItemSpawner.ChangeStreet();
+		propSpawner.ChangeStreet();
 		
 		for (int i=0; i<GameController.instance.bridgesMinigame.diamondSegments; i++) 
 			SpawnSegment(roadSegmentManager.GetStraight(currentGroundType));
@@ -172,6 +176,7 @@ public class TownBuilder : MonoBehaviour {
 		currentSegments = new List<RoadSegment>();
 		
 		roadItemSpawner.ChangeStreet();
+		propSpawner.ChangeStreet();
 		
 		//Spawn minimum 1 straight segments
 		int segments = Mathf.Max(Mathf.CeilToInt((wordSets.Length + 1)/4.0f),1);
@@ -244,6 +249,7 @@ public class TownBuilder : MonoBehaviour {
 		// Each segment is placed at the anchor the previous one exposed, so the order of spawning
 		// sets the layout.
 		t.CopyPosRotFrom(nextSegmentStart);
+		propSpawner.SpawnPropsForSegment(segment);
 
 		if (!emptyStreet && !Powerups.instance.IsMegaStartActive() && !isFirstStreet) {
 			
@@ -305,6 +311,7 @@ public class TownBuilder : MonoBehaviour {
 		// does nothing.
 		ClearStreet(lastSegments);
 		roadItemSpawner.ClearLast();
+		propSpawner.ClearLast();
 	}
 	
 	private void ClearStreet(List<RoadSegment> streetSegments) 
@@ -325,6 +332,7 @@ public class TownBuilder : MonoBehaviour {
 		ClearStreet(currentSegments);
 		
 		roadItemSpawner.ClearAll();
+		propSpawner.ClearAll();
 	}
 	
 	// Reset
