@@ -20,10 +20,11 @@ public abstract class GameTest
 		Host.Reset();
 		PlayerPrefs.DeleteAll();
 		PlayerPrefs.Save();
-		// The game's statics that outlive a scene: a run left going keeps the error overlay quiet, each
-		// scene's HardwareBackHandler.Init listens to the back key once more, and a Facebook login stays
-		// signed in.
+		// The game's statics that outlive a scene: a run left going keeps the error overlay quiet, the
+		// back key's stack keeps the panes of the scene before, each scene's HardwareBackHandler.Init
+		// listens to the back key once more, and a Facebook login stays signed in.
 		ErrorOverlay.suppressErrors = false;
+		HardwareBackHandler.Reset();
 		typeof(EscapeListener).GetField("EscapeEvent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		Environment.SetEnvironmentVariable("GAME_FB_ACCOUNT", null);
 		FBConnection.Reset(true);

@@ -24,7 +24,6 @@ public class MenuTests : SceneTest, IDisposable
 	UIControl NewUI()
 	{
 		Application.internetReachability = NetworkReachability.NotReachable;
-		HardwareBackHandler.Reset();
 		Global.Init();
 		GameObject root = new GameObject("UI");
 		root.SetActive(false);
