@@ -371,6 +371,7 @@ public static class Scene
 		Add<CurrencyDisplay>(shop.transform);
 		Add<SpecialCapDisplay>(ui.contestMenuPane.transform);
 		// A drag scrolls the shop's items and the rankings.
+		shop.powerupPane.rollerEndCoord = 1f;
 		foreach(Roller roller in new[] { shop.powerupPane.roller, ui.rankingPane.rollingList }) {
 			RollerControl control = Part(roller.transform.parent).AddComponent<RollerControl>();
 			control.roller = roller;
