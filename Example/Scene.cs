@@ -208,7 +208,10 @@ public static class Scene
 		Stock(props.signPool, MakeProp("Sign", false, typeof(Renderer), typeof(BuildingFlashingSign)));
 		Stock(props.otherPool, MakeProp("Bench", false), MakeProp("Palm", true));
 		Stock(props.godrayPool, Prefab<Godray>("Godray"));
-		Stock(props.bannerPool, MakeProp("Banner", false));
+		PoolItem banner = MakeProp("Banner", false, typeof(Renderer));
+		// (the billboard's texture, which takes the server's banner image)
+		banner.GetComponent<Renderer>().sharedMaterial.mainTexture = (Texture)Resources.Load("Billboards/billboard1_replacable");
+		Stock(props.bannerPool, banner);
 		// Coins in a row of five down a lane, an obstacle beside them.
 		foreach(RoadItemPattern pattern in new[] { spawner.straightPattern, spawner.upWavePattern, spawner.downWavePattern, spawner.leftWavePattern, spawner.rightWavePattern }) {
 			pattern.coinSlots = new Transform[5];
@@ -414,6 +417,10 @@ public static class Scene
 			words.unorderedSlots[i] = Point(words.transform, "Place", 0f);
 			words.unorderedSlots[i].localPosition = new Vector3(2f * i - 3f, -1f, 0f);
 			(words.unorderedWords[i] = Add<OrderMinigameWord>(words.transform)).gameObject.AddComponent<Collider>();
+			// (a word centred on its position, small enough to stay within its slot's spacing)
+			ShadowedTextMesh display = words.unorderedWords[i].display;
+			display.SetAnchor(TextAnchor.MiddleCenter);
+			display.textMesh.characterSize = display.shadowMesh.characterSize = 0.2f;
 		}
 		ui.rankingPane.secondRanking.rankNum = 1;
 		// The rating prompt, its popup hidden, and the count of days in a row the game was opened
@@ -466,6 +473,7 @@ public static class Scene
 			(Part(ui.popupBridgesTutorial), ui.popupBridgesTutorial, "CheckToggle"),
 			(Part(ui.popupKiteTutorial), ui.popupKiteTutorial, "CheckToggle"),
 			(Part(register.error), register, "ErrorConfirmed"),
+			(Part(ui.goldPlatinumSummaryPane), ui.goldPlatinumSummaryPane, "Close"),
 			(ui.codeRedeemPane.minimalModeButton, ui.codeRedeemPane, "MinimalModeButtonAction"),
 			(outfits.button, outfits, "ClickedAction"),
 			(outfits.coinPriceButton, outfits, "ClickedAction"),

@@ -252,9 +252,8 @@ public partial class GameServer
 				Find(request);
 				return data;
 			case "fbUpdateAccessToken":
-				if(Find(request).fbID == "") {
-					throw new Refusal("no_facebook", "KONTO NIE MA POŁĄCZENIA Z FACEBOOKIEM");
-				}
+				// The game sends the token beside the account's join, so it may come first.
+				Find(request);
 				return data;
 			case "getGameData":
 				data["version"] = Version;

@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The contests' entry and the run's states the controller keeps, in the start's whole scene: the
-// price of an entry, tilt steering after the tutorial, and a kite run continued after drowning.
+// The contests' entry, their caps and the run's states the controller keeps, in the start's whole scene:
+// the price of an entry, a won cap's summary, tilt steering after the tutorial, and a kite run continued
+// after drowning.
 public class ContestTests : SceneTest
 {
 	// The main menu of a registered player, on the evening of a free kite entry (18:00-24:00 CEST,
@@ -46,6 +47,22 @@ public class ContestTests : SceneTest
 		Assert.True(ui.popupBridgesTutorial.gameObject.activeSelf);
 		Assert.Equal(2, PlayerInfo.GoldCaps);
 		Assert.Equal("2", ui.goldCapCountDisplay.Text);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void ARunThatWonACapShowsItsSummaryBeforeTheGameOverPane()
+	{
+		UIControl ui = Menu(true);
+		Session.StartRun();
+		Place(Scene.controller.townBuilder.roadItemSpawner.goldCapPool, Coin.Type.GoldCap, 10f);
+		Session.Crash();
+		Assert.True(ui.goldPlatinumSummaryPane.gameObject.activeSelf);
+		Assert.False(ui.gameOverPane.gameObject.activeSelf);
+		// Its button hands the run on to the game-over pane.
+		Session.Press(ui.goldPlatinumSummaryPane, "Close");
+		Assert.False(ui.goldPlatinumSummaryPane.gameObject.activeSelf);
+		Assert.True(ui.gameOverPane.gameObject.activeSelf);
 		Assert.Empty(Host.exceptions);
 	}
 

@@ -101,4 +101,12 @@ public abstract class SceneTest : GameTest, IDisposable
 		Assert.True(Scene.ui.mainMenu.gameObject.activeSelf);
 		return Scene.ui;
 	}
+
+	// A coin of that type from the pool, at z ahead in the cap's lane
+	protected static void Place(Pool pool, Coin.Type type, float z)
+	{
+		Coin coin = pool.GetItem<Coin>(Array.FindIndex(pool.prefabs, p => ((Coin)p).type == type));
+		coin.transform.parent = Scene.town.spawnablesAnchor;
+		coin.transform.position = new Vector3(Scene.cap.anchor.position.x, 0f, z);
+	}
 }

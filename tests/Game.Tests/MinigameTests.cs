@@ -69,8 +69,13 @@ public class MinigameTests : SceneTest
 		}
 		Assert.True(Scene.controller.minigameTouchControl.IsActive());
 		int coins = Scene.controller.CoinsCollected;
-		// Each word dragged from where it shows onto its slot
+		// A word dropped on another word's slot is refused and goes back.
 		OrderMinigameWordGroup group = Scene.controller.orderMinigame.wordGroup;
+		OrderMinigameWord second = group.unorderedWords[1];
+		Vector3 shown = second.transform.position;
+		Drag(second.GetComponent<Collider>(), shown, group.slots[0].position);
+		Assert.Equal(shown, second.transform.position);
+		// Each word dragged from where it shows onto its slot
 		foreach(OrderMinigameWord word in group.unorderedWords.Where(w => w.gameObject.activeSelf)) {
 			Drag(word.GetComponent<Collider>(), word.transform.position, group.slots[word.index].position);
 		}
@@ -99,13 +104,5 @@ public class MinigameTests : SceneTest
 	{
 		Vector3 p = MainCam.Get().transform.InverseTransformPoint(point);
 		return new Vector3((p.x * Screen.height / Screen.width / 5f + 1f) * Screen.width / 2f, (p.y / 5f + 1f) * Screen.height / 2f, 0f);
-	}
-
-	// A coin of that type from the pool, at z ahead in the cap's lane
-	static void Place(Pool pool, Coin.Type type, float z)
-	{
-		Coin coin = pool.GetItem<Coin>(System.Array.FindIndex(pool.prefabs, p => ((Coin)p).type == type));
-		coin.transform.parent = Scene.town.spawnablesAnchor;
-		coin.transform.position = new Vector3(Scene.cap.anchor.position.x, 0f, z);
 	}
 }

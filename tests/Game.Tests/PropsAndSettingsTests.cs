@@ -18,8 +18,8 @@ public class PropsAndSettingsTests : SceneTest
 		Assert.NotEmpty(first);
 		Assert.Null(road.GetComponentInChildren<Godray>());
 
-		// Past its corner the next street stands with its godray, and the first street's props are
-		// back in their pools.
+		// Past its corner the next street stands with its godray and a banner, and the first street's
+		// props are back in their pools.
 		bool exited = false;
 		EventExtensions.EventDelegate exit = () => exited = true;
 		TurnRoadSegment.FinalTurnExitedEvent += exit;
@@ -33,6 +33,9 @@ public class PropsAndSettingsTests : SceneTest
 		Assert.NotNull(godray);
 		Prop[] props = road.GetComponentsInChildren<Prop>();
 		Assert.Contains(props, p => p.isExpensive);
+		// Its banner carries the billboard's texture, the one that takes the server's banner image.
+		Renderer banner = props.First(p => p.name.StartsWith("Banner")).GetComponent<Renderer>();
+		Assert.Same(Resources.Load("Billboards/billboard1_replacable"), banner.sharedMaterial.mainTexture);
 
 		// Set to low from the pause's settings: the costly props and the godray hide, the light goes off.
 		Session.Press(ui.pauseButton.transform, "PauseAction");
