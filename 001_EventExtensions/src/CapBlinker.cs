@@ -49,8 +49,12 @@ public class CapBlinker : MonoBehaviour
 
 	public void StartBlinking()
 	{
-		// Remembers the main material's shader so StopBlinking can restore both materials to it.
-		oldShader = mainMat.shader;
+		// Remembers the main material's shader so StopBlinking can restore both materials to it;
+		// a call while already blinking keeps the one remembered before.
+		if (mainMat.shader != blinkShader)
+		{
+			oldShader = mainMat.shader;
+		}
 		mainMat.shader = blinkShader;
 		legMat.shader = blinkShader;
 		isBlinked = false;

@@ -13,6 +13,11 @@ public class ForcedUpdatePopup : MonoBehaviour
         GameDataGetter.ServerRespondedEvent += ServerResponded;
     }
 
+    void OnDestroy()
+    {
+        GameDataGetter.ServerRespondedEvent -= ServerResponded;
+    }
+
     void ServerResponded()
     {
         gameObject.SetActive(GameDataGetter.instance.IsUpdatePending());

@@ -825,13 +825,13 @@ public class GameController : MonoBehaviour, IHardwareBackable
 	}
 	
 	void GameOver() {
+		//when continue prompt comes up during minigame, it's not paused.
+		UnpauseGame();
 		currentState = State.Finished;
 		
 		//check achievs to give coins to player if needed
 		CheckForAchievs();
 		
-		//when continue prompt comes up during minigame, it's not paused.
-		UnpauseGame();
 		ui.pausePane.Hide();
 		
 		//stop player influence 

@@ -122,6 +122,8 @@ public class GameDataGetter : MonoBehaviour {
 
 		this.StopCoroutine(Get);
 		isWorking = false;
+		// A network error leaves the timeout scheduled too, so either way it asks again later.
+		this.Reinvoke(TryGetting, 30f);
 
 	}
 

@@ -88,6 +88,7 @@ public class InstallIDChanger : MonoBehaviour {
 			#if ENABLE_DEBUG
 			Debug.LogError("InstallationId error: " + www.error + " = " + www.text);
 			#endif
+			EventExtensions.EventExtensions.Fire(InstallIDChanger.RequestCompletedEvent, false);
 		}
 		
 		

@@ -318,33 +318,33 @@ public class NickRegistration : MonoBehaviour
 		{
 			var shopItems = data["shop_items_bought"] as Dictionary<string, object>;
 			string id = ShopItemID.ExtraLife.ToIntString();
-			// Consumable counts are bought minus used, clamped at 0, and set only when both lists
-			// exist; for example 5 bought and 7 used gives 0.
-			if(data.ContainsKey("shop_items_used") && shopItems.ContainsKey(id))
+			// Consumable counts are bought minus used (none when absent from the used list), clamped
+			// at 0, and set only when both lists exist; for example 5 bought and 7 used gives 0.
+			if(data.ContainsKey("shop_items_used"))
 			{
 				var shopItemsUsed = data["shop_items_used"] as Dictionary<string, object>;
-				if(shopItemsUsed.ContainsKey(id))
-					PowerupManager.ExtraLives = Mathf.Clamp(Convert.ToInt32(shopItems[id]) - Convert.ToInt32(shopItemsUsed[id]), 0, int.MaxValue);
+				if(shopItems.ContainsKey(id))
+					PowerupManager.ExtraLives = Mathf.Clamp(Convert.ToInt32(shopItems[id]) - Convert.ToInt32(shopItemsUsed.ContainsKey(id) ? shopItemsUsed[id] : 0), 0, int.MaxValue);
 				
 				id = ShopItemID.DoublePoints.ToIntString();
 				if(shopItems.ContainsKey(id))
-					PowerupManager.DoublePointBoosts = Mathf.Clamp(Convert.ToInt32(shopItems[id]) - Convert.ToInt32(shopItemsUsed[id]), 0, int.MaxValue);
+					PowerupManager.DoublePointBoosts = Mathf.Clamp(Convert.ToInt32(shopItems[id]) - Convert.ToInt32(shopItemsUsed.ContainsKey(id) ? shopItemsUsed[id] : 0), 0, int.MaxValue);
 				
 				id = ShopItemID.LevelBoost.ToIntString();
 				if(shopItems.ContainsKey(id))
-					PowerupManager.LevelBoosts = Mathf.Clamp(Convert.ToInt32(shopItems[id]) - Convert.ToInt32(shopItemsUsed[id]), 0, int.MaxValue);
+					PowerupManager.LevelBoosts = Mathf.Clamp(Convert.ToInt32(shopItems[id]) - Convert.ToInt32(shopItemsUsed.ContainsKey(id) ? shopItemsUsed[id] : 0), 0, int.MaxValue);
 				
 				id = ShopItemID.MegaStart.ToIntString();
 				if(shopItems.ContainsKey(id))
-					PowerupManager.MegaHeadStartBoosts = Mathf.Clamp(Convert.ToInt32(shopItems[id]) - Convert.ToInt32(shopItemsUsed[id]), 0, int.MaxValue);
+					PowerupManager.MegaHeadStartBoosts = Mathf.Clamp(Convert.ToInt32(shopItems[id]) - Convert.ToInt32(shopItemsUsed.ContainsKey(id) ? shopItemsUsed[id] : 0), 0, int.MaxValue);
 				
 				id = ShopItemID.MorePowerups.ToIntString();
 				if(shopItems.ContainsKey(id))
-					PowerupManager.MorePowerupsBoosts = Mathf.Clamp(Convert.ToInt32(shopItems[id]) - Convert.ToInt32(shopItemsUsed[id]), 0, int.MaxValue);
+					PowerupManager.MorePowerupsBoosts = Mathf.Clamp(Convert.ToInt32(shopItems[id]) - Convert.ToInt32(shopItemsUsed.ContainsKey(id) ? shopItemsUsed[id] : 0), 0, int.MaxValue);
 				
 				id = ShopItemID.UltraMagnet.ToIntString();
 				if(shopItems.ContainsKey(id))
-					PowerupManager.UltraMagnetBoosts = Mathf.Clamp(Convert.ToInt32(shopItems[id]) - Convert.ToInt32(shopItemsUsed[id]), 0, int.MaxValue);
+					PowerupManager.UltraMagnetBoosts = Mathf.Clamp(Convert.ToInt32(shopItems[id]) - Convert.ToInt32(shopItemsUsed.ContainsKey(id) ? shopItemsUsed[id] : 0), 0, int.MaxValue);
 			}
 
 			id = ShopItemID.UpgradeTurbo.ToIntString();

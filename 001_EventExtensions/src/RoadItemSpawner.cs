@@ -697,6 +697,7 @@ public class RoadItemSpawner : MonoBehaviour
 	void CoinPicked(Coin coin)
 	{
 		currentItems.Remove(coin);
+		lastItems.Remove(coin);
 		CoinRotator.RemoveCoin(coin);
 	}
 

@@ -95,9 +95,8 @@ public class TurnRoadSegment : RoadSegment {
 
 	public Vector3 TurnPointTownPosition() 
 	{
-		// Turns the point's world position into the street parent's space, counting that transform
-		// twice.
-		return transform.parent.TransformPoint(turningPoint.position);
+		// Turns the point's world position into the street parent's space.
+		return transform.parent.InverseTransformPoint(turningPoint.position);
 	}
 
 	public void PlayerEnteredSegment() 

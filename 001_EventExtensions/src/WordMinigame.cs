@@ -164,9 +164,9 @@ public class WordMinigame : MonoBehaviour
 	private void SetExited()
 	{
 		textSetsPassed++;
-		// Fails the round once every set has passed, if some set went by without a hit or any
-		// answer was wrong.
-		if (textSetsPassed >= currentSplitPhrase.Length && (currentWordNum < textSetsPassed || !isCorrect))
+		// Fails the round once every set has passed, if some set went by without a hit; a wrong
+		// answer was already reported at the last hit.
+		if (textSetsPassed >= currentSplitPhrase.Length && currentWordNum < textSetsPassed)
 		{
 			control.WordMinigameFinished(currentPhrase, wasCorrect: false);
 		}

@@ -302,6 +302,14 @@ public partial class GameServer
 		return data;
 	}
 
+	// The boosts of a run (as Powerups.UsedPowerup counts them) that the shop delivers; the lives are
+	// not among them, as the shop reports already give the device's count of lives left
+	private static readonly Dictionary<Powerups.UsedPowerup, ShopItemID> boosts = new Dictionary<Powerups.UsedPowerup, ShopItemID> {
+		{ Powerups.UsedPowerup.DoublePoints, ShopItemID.DoublePoints }, { Powerups.UsedPowerup.LevelBoost, ShopItemID.LevelBoost },
+		{ Powerups.UsedPowerup.UltraMagnet, ShopItemID.UltraMagnet }, { Powerups.UsedPowerup.MorePowerups, ShopItemID.MorePowerups },
+		{ Powerups.UsedPowerup.HeadStart, ShopItemID.MegaStart }
+	};
+
 	// What the device loads of the account
 	private static Dictionary<string, object> Account(Player player)
 	{
@@ -317,10 +325,18 @@ public partial class GameServer
 		foreach(KeyValuePair<Stats.Stat, string> total in totals) {
 			stats[((int)total.Key).ToString()] = runs.Sum(r => (long)Number(r, total.Value));
 		}
+		// The boosts the runs used, by shop item; one never used is left out
+		var used = new Dictionary<string, int>();
+		foreach(KeyValuePair<Powerups.UsedPowerup, ShopItemID> boost in boosts) {
+			int count = runs.Sum(r => Number((Dictionary<string, object>)r["power_ups"], ((int)boost.Key).ToString()));
+			if(count > 0) {
+				used[((int)boost.Value).ToString()] = count;
+			}
+		}
 		return new Dictionary<string, object> {
 			{ "level", player.level }, { "diamonds_actual", player.diamonds },
 			{ "gold_caps_current", player.goldCaps }, { "platinum_caps_current", player.platinumCaps },
-			{ "shop_items_bought", new Dictionary<string, int>(player.bought) }, { "stats", stats },
+			{ "shop_items_bought", new Dictionary<string, int>(player.bought) }, { "shop_items_used", used }, { "stats", stats },
 			{ "achievement", player.achievements.ToDictionary(a => a.ToString(), a => (object)1) },
 			// The survey's flags go as numeric text
 			{ "recform_sent", player.surveySent ? "1" : "0" }, { "recform_awarded", player.surveyAwarded ? "1" : "0" }

@@ -27,6 +27,22 @@ public class FrameLoopTests : GameTest
 	}
 
 	[Fact]
+	public void TheCapBlinkedAgainWhileBlinkingGetsItsOwnShaderBack()
+	{
+		CapBlinker blinker = Spawn<CapBlinker>();
+		Shader own = Shader.Find("Own");
+		blinker.mainMat = new Material { shader = own };
+		blinker.legMat = new Material { shader = own };
+		blinker.blinkShader = Shader.Find("Blink");
+		blinker.BlinkFor(1f);
+		Run(0.5f);
+		blinker.BlinkFor(1f);
+		Run(1.1f);
+		Assert.Same(own, blinker.mainMat.shader);
+		Assert.Same(own, blinker.legMat.shader);
+	}
+
+	[Fact]
 	public void ANewTouchReinvokesTheSwipeTimeLimit()
 	{
 		SwipeController swipe = Spawn<SwipeController>();

@@ -42,6 +42,10 @@ public class PauseAndRatingTests : SceneTest
 		distance = ui.distanceDisplay.Text;
 		Player.Wait(2f);
 		Assert.Equal(distance, ui.distanceDisplay.Text);
+
+		// The water reached while paused ends the run, and it stays over.
+		Scene.controller.Drown();
+		Assert.False(Scene.controller.IsPlaying());
 		Assert.Empty(Host.exceptions);
 	}
 

@@ -82,7 +82,8 @@ public class ServerTests : SceneTest
 		Stats.Reset();
 		int asked = 0;
 		EventDelegate ask = () => asked++;
-		EventDelegate<bool> moved = success => { if(success) registration.AcceptPendingData(); };
+		bool? completed = null;
+		EventDelegate<bool> moved = success => { completed = success; if(success) registration.AcceptPendingData(); };
 		NickRegistration.ConfirmationRequiredEvent += ask;
 		InstallIDChanger.RequestCompletedEvent += moved;
 		try {
@@ -91,7 +92,14 @@ public class ServerTests : SceneTest
 			Assert.Equal(1, asked);
 			Assert.False(User.IsRegistered());
 			// The player confirms: the install moves here, as RegisterPane sends it, and the account's data comes along.
+			// With the server down the move ends as a failure.
 			InstallIDChanger.Create();
+			server.Stop();
+			InstallIDChanger.Send(registration.pendingRegData.id, registration.pendingInstallID);
+			Run(0.1f);
+			Assert.False(completed);
+			server.Start();
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
 			InstallIDChanger.Send(registration.pendingRegData.id, registration.pendingInstallID);
 			Run(0.1f);
 		} finally {
@@ -158,6 +166,13 @@ public class ServerTests : SceneTest
 		Run(0.1f);
 		Assert.True(User.HasFB());
 		Assert.Equal(500, PlayerInfo.Coins);
+		// Three double points bought with a contest run's diamonds, none used yet.
+		server.AddShopItem((int)ShopItemID.DoublePoints, 5, 3);
+		Send(NewRun(0, 100, 6));
+		ShopManager.Create();
+		ShopManager.Buy(ShopItemID.DoublePoints);
+		Run(0.1f);
+		Assert.Equal(3, PowerupManager.DoublePointBoosts);
 
 		// The logout, with what it resets made as Global.Init makes it.
 		ShopHistory.Create();
@@ -183,6 +198,7 @@ public class ServerTests : SceneTest
 		}
 		Assert.Equal(0, asked);
 		Assert.Equal(id, User.ID);
+		Assert.Equal(3, PowerupManager.DoublePointBoosts);
 	}
 
 	[Fact]
@@ -300,8 +316,14 @@ public class ServerTests : SceneTest
 	{
 		server.Version = 4;
 		Register("Ala");
+		// The first request gets no answer in its 10 s (one long frame): the getter asks again later.
+		server.Stop();
 		GameDataGetter.Create();
-		Run(0.1f);
+		Host.Frame(10.5f);
+		Assert.False(GameDataGetter.instance.IsUpdatePending());
+		server.Start();
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+		Run(31f);
 		Assert.True(GameDataGetter.instance.IsUpdatePending());
 	}
 
