@@ -130,6 +130,10 @@ public class BillboardGetter : MonoBehaviour
                 // Set even when the URL is empty, so GetBillboards will not ask again.
                 hasReceivedBillboards = true;
             }
+            else
+            {
+                isWorking = false;
+            }
         }
         catch (Exception)
         {

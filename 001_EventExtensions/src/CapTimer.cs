@@ -32,9 +32,9 @@ public class CapTimer : MonoBehaviour
     }
 
     void Finish() {
-        CompletionAction();
         this.enabled = false;
         on = false;
+        CompletionAction();
     }
 
     public void Cancel() {

@@ -38,6 +38,12 @@ public class CodeRedeemPane : MonoBehaviour, IHardwareBackable
 	    GameDataGetter.ServerRespondedEvent += HandleServerRespondedEvent;
     }
 
+    private void OnDestroy()
+    {
+        User.LoggedIntoFB -= LoggedIntoFB;
+        GameDataGetter.ServerRespondedEvent -= HandleServerRespondedEvent;
+    }
+
     /// <summary>
     /// Cached values are refreshed from PlayerPrefs only while the pane is active; a hidden pane
     /// keeps its older static values.

@@ -82,18 +82,20 @@ public class ErrorOverlay : MonoBehaviour, IHardwareBackable
 	{
 		InstanceHide();
 		
+		// Cleared before firing so a later plain show does not reuse the action, while a listener
+		// may show the overlay again with a new one.
+		string actionName = acceptActionName;
+		acceptActionName = string.Empty;
+		
 		// An empty action name means a plain acceptance.
-		if(!string.IsNullOrEmpty(acceptActionName))
+		if(!string.IsNullOrEmpty(actionName))
 		{
-			AcceptedWithActionEvent.Fire(acceptActionName);
+			AcceptedWithActionEvent.Fire(actionName);
 		}
 		else
 		{
 			AcceptedEvent.Fire();
 		}
-		
-		// Cleared after firing so a later plain show does not reuse the action.
-		acceptActionName = string.Empty;
 	}
 	
 	

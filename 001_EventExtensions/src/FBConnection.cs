@@ -173,11 +173,10 @@ public class FBConnection : MonoBehaviour {
 		else if (response is Dictionary<string, object>) {
 		}
 		
-		// A list response leaves data null and the ContainsKey call throws, so only a dictionary
-		// response gets past this line.
+		// A list response leaves data null, which counts as a failed lookup below.
 		Dictionary<string, object> data = response as Dictionary<string, object>;		//normal response is not an array, so it's a dictionary!
 		
-		if (data.ContainsKey("email") && !string.IsNullOrEmpty(data["email"] as string)) {
+		if (data != null && data.ContainsKey("email") && !string.IsNullOrEmpty(data["email"] as string)) {
 
 			// An email without an id fires neither success nor failure and leaves the flags as
 			// they were.

@@ -37,13 +37,12 @@ public class LetterMinigame : MonoBehaviour
 	{
 		int num;
 		int num2;
-		// Rerolls until the pick differs from the previous phrase. With only one phrase this never
-		// ends.
+		// Rerolls until the pick differs from the previous phrase, unless there is only one.
 		do
 		{
 			num2 = (num = Random.Range(0, phraseCount));
 		}
-		while (num2 == phraseNum);
+		while (num2 == phraseNum && phraseCount > 1);
 		textToComplete = PhraseFilesManager.GetLetterMinigamePhrase(num);
 		phraseNum = num;
 		progress = 0;

@@ -57,7 +57,9 @@ public class LogoutRequestor : MonoBehaviour {
 		}
 		
 		else {
-
+			this.CancelInvoke(Timeout);
+			LoadingOverlay.Toggle(false);
+			ErrorOverlay.ShowNoNet();
 		}
 
 		waitingForResponse = false;

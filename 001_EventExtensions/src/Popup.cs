@@ -22,9 +22,8 @@ public class Popup : MonoBehaviour, IHardwareBackable
 	{
 		if(instance != null)
 		{
-			// Only closes when the old popup has a close button; otherwise the old one stays and
-			// the static reference is overwritten.
-			instance.CloseAction();
+			// Closes the old popup even when it has no close button, before the reference moves on.
+			instance.Close();
 		}
 		
 		string typeString;

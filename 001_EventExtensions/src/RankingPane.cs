@@ -70,6 +70,7 @@ public class RankingPane : MonoBehaviour, IHardwareBackable
 	private void PopulateCurrentPage()
 	{
 		ToggleLoading(false);
+		ToggleError(false);
 		
 		if(page == 0){
 			rollingList.Populate(firstRanking);
@@ -87,6 +88,7 @@ public class RankingPane : MonoBehaviour, IHardwareBackable
 				else{
 					contestInactiveNotif.Set(firstRanking.rankTitle, firstRanking.rankMessage, firstRanking.url);
 					contestActiveNotif.Toggle(false);
+					friendInviteBonusDisplay.SetActive(false);
 				}
 
 				loginFBPrompt.SetActive(false);

@@ -188,7 +188,7 @@ public class RunHistory : MonoBehaviour {
         sendForm.AddField("hash", Hasher.HashWWW(packedRuns));
         WWW www = new WWW("https://game-api.example/api.php/sendRuns", sendForm);
         // The Timeout is cancelled only on success. A network error leaves it scheduled until it
-        // fires.
+        // fires, and it tries again later.
         this.Reinvoke(new MonoBehExtensions.Task(this.Timeout), 10f);
         yield return (object)www;
         if (www.error == null && !string.IsNullOrEmpty(www.text))
@@ -218,7 +218,8 @@ public class RunHistory : MonoBehaviour {
         {
             // This path handles a reply that failed normal parsing, usually a status 0 error. A
             // reply that explicitly says the install id is incorrect forces a logout and restart.
-            // Anything else is ignored, and the runs stay queued.
+            // Anything else leaves the runs queued for the next try.
+            this.Reinvoke(new MonoBehExtensions.Task(this.TrySending), 30f);
             try
             {
                 Dictionary<string, object> dictionary1 = MiniJSON.Json.Deserialize(response) as Dictionary<string, object>;
@@ -261,6 +262,7 @@ public class RunHistory : MonoBehaviour {
     {
         this.waitingForResponse = false;
         MonoBehExtensions.StopCoroutine(this, new MonoBehExtensions.CoroutineTask(this.SendRuns));
+        this.Reinvoke(new MonoBehExtensions.Task(this.TrySending), 30f);
     }
 
     /// <summary>

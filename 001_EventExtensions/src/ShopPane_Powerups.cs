@@ -11,7 +11,7 @@ public class PowerupItem : MonoBehaviour
 
 	public GameObject purchaseButton;
 
-	bool isFlipped;
+	protected bool isFlipped;
 	public GameObject infoPane;
 	
 	void Awake()
@@ -175,8 +175,9 @@ public class LevelPowerupItem : PowerupItem
 		number = PlayerInfo.Level;
 		base.RefreshNumber();
 		
-		// The buy button hides at level 100; TryToBuy here does not check that cap itself.
-		TogglePurchaseButton(number != 100);
+		// The buy button hides at level 100 and under the info pane; TryToBuy here does not check
+		// that cap itself.
+		TogglePurchaseButton(number != 100 && !isFlipped);
 	}
 	protected override void AwardItemAndRefresh()
 	{

@@ -17,6 +17,11 @@ public class SurveyButton : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        SurveyManager.RewardReceivedEvent -= SurveyRewardReceived;
+    }
+
     void SurveyRewardReceived()
     {
         gameObject.SetActive(false);

@@ -38,7 +38,7 @@ public class SwipeController : Touchable
         else
             swipeThreshold = Screen.width * 0.045f;
 
-        horizontalSwipeThreshold = swipeThreshold * 2;
+        horizontalSwipeThreshold = isSwipeAreaSquare ? swipeThreshold : swipeThreshold * 2;
 
         // Some devices report a dpi of 0; 220 is used then to avoid dividing by zero.
         float dpi = Mathf.Approximately(Screen.dpi, 0.0f) ? 220.0f : Screen.dpi;
