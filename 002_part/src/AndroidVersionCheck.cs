@@ -6,6 +6,7 @@ public class AndroidVersionCheck: MonoBehaviour {
 		string androidVersion = "0";
 		AndroidJavaClass aj = new AndroidJavaClass("com.tb.androidversion.AndroidVersionUnity");
 		androidVersion = aj.CallStatic<string>("getAndroidVersion");
+		aj.Dispose();
 		// A null from the Java side becomes "0", so callers never receive null.
 		if(androidVersion == null){
 			androidVersion = "0";

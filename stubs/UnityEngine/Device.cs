@@ -106,10 +106,12 @@ namespace UnityEngine
 	}
 
 	/// <summary>No Java here: every call answers the type's default (null for objects and strings).</summary>
-	public class AndroidJavaClass
+	public class AndroidJavaClass : IDisposable
 	{
 		public AndroidJavaClass(string className) {}
 
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
+
+		public void Dispose() {}
 	}
 }
