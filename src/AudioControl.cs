@@ -70,9 +70,9 @@ public class AudioControl : MonoBehaviour {
         bgm.Play();
     }
 
-    public void PlayCoinSound(int num)
+    public void PlayCoinSound(int clipIndex)
     {
-        coinAudio.Play(num);
+        coinAudio.Play(clipIndex);
     }
 
     public void PlayJump()

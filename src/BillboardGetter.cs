@@ -103,7 +103,7 @@ public class BillboardGetter : MonoBehaviour
 
         if (www.error == null && !string.IsNullOrEmpty(www.text))
         {
-            ParseResponse((www.text));
+            ParseResponse(www.text);
         }
         else
         {

@@ -95,7 +95,7 @@ public class CodeRedeemer : MonoBehaviour
 
         if (www.error == null && !string.IsNullOrEmpty(www.text))
         {
-            ParseResponse((www.text));
+            ParseResponse(www.text);
         }
         else
         {

@@ -11,10 +11,10 @@ public class CoinAudioSource : MonoBehaviour
         audioSource = GetComponent<AudioSource>();
     }
 
-    public void Play(int num)
+    public void Play(int clipIndex)
     {
-        // num indexes coinClips and must be in range; PlayOneShot lets coin sounds overlap.
-        audioSource.PlayOneShot(coinClips[num]);
+        // clipIndex indexes coinClips and must be in range; PlayOneShot lets coin sounds overlap.
+        audioSource.PlayOneShot(coinClips[clipIndex]);
     }
 
 
