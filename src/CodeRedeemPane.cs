@@ -7,7 +7,7 @@ using UnityEngine;
 public class CodeRedeemPane : MonoBehaviour, IHardwareBackable
 {
     private const int MaxLength = 8;
-    private TouchScreenKeyboard tsk;
+    private TouchScreenKeyboard keyboard;
 
     public string code = string.Empty;
     public TextMesh[] letterMeshes;
@@ -88,53 +88,51 @@ public class CodeRedeemPane : MonoBehaviour, IHardwareBackable
     {
         if (enable)
         {
-            tsk = TouchScreenKeyboard.Open(code, TouchScreenKeyboardType.Default, false, false, false, false);
+            keyboard = TouchScreenKeyboard.Open(code, TouchScreenKeyboardType.Default, false, false, false, false);
             // In the editor Open may give no keyboard, yet Update is still enabled so the pane
             // behaves as open there.
-            if (tsk != null || Application.isEditor)
+            if (keyboard != null || Application.isEditor)
                 enabled = true;
 
             TrimInputAndDisplay();
         }
         else
         {
-            if (tsk != null)
-                tsk.active = false;
+            if (keyboard != null)
+                keyboard.active = false;
             enabled = false;
-            tsk = null;
+            keyboard = null;
         }
     }
 
     /// <summary>
-    /// Update only runs while a keyboard is open, so tsk is non-null here outside the editor.
+    /// Update only runs while a keyboard is open, so keyboard is non-null here outside the editor.
     /// </summary>
     private void Update()
     {
-        var isEditor = Application.isEditor;
-        if (isEditor)
+        if (Application.isEditor)
             return;
 
         TrimInputAndDisplay();
         // A closed or cancelled keyboard shuts input down; a finished one tries to redeem.
-        if (!tsk.active || tsk.wasCanceled)
+        if (!keyboard.active || keyboard.wasCanceled)
             ToggleKeyboard(false);
-        else if (tsk.done)
+        else if (keyboard.done)
             RedeemCurrentCode();
     }
 
     private void TrimInputAndDisplay()
     {
-        var isEditor = Application.isEditor;
-        if (isEditor)
+        if (Application.isEditor)
             return;
 
         // Input is clipped at the source so the keyboard can never hold more than MaxLength
         // characters, e.g. "ABCDEFGHIJ" becomes "ABCDEFGH".
-        if (tsk != null)
+        if (keyboard != null)
         {
-            if (tsk.text.Length > MaxLength)
-                tsk.text = tsk.text.Substring(0, MaxLength);
-            code = tsk.text;
+            if (keyboard.text.Length > MaxLength)
+                keyboard.text = keyboard.text.Substring(0, MaxLength);
+            code = keyboard.text;
         }
 
         // Each mesh shows one character; meshes past the end of the code are cleared.
@@ -162,7 +160,7 @@ public class CodeRedeemPane : MonoBehaviour, IHardwareBackable
 
     private void InputAction()
     {
-        if (tsk == null)
+        if (keyboard == null)
             ToggleKeyboard(true);
     }
 
