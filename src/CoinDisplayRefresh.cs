@@ -106,8 +106,7 @@ public class CoinDisplayRefresh : MonoBehaviour
             var timeProgress = 0f;
             while ((timeProgress += Time.deltaTime) < flashTime)
             {
-                var currentColor = Color.Lerp(baseColor, red, timeProgress / flashTime);
-                coinUnderlay.color = currentColor;
+                coinUnderlay.color = Color.Lerp(baseColor, red, timeProgress / flashTime);
                 yield return null;
             }
             // Pins the peak to full red even when a long frame overshoots flashTime.
@@ -116,8 +115,7 @@ public class CoinDisplayRefresh : MonoBehaviour
             yield return null;
             while ((timeProgress -= Time.deltaTime) > 0f)
             {
-                var currentColor = Color.Lerp(baseColor, red, timeProgress / flashTime);
-                coinUnderlay.color = currentColor;
+                coinUnderlay.color = Color.Lerp(baseColor, red, timeProgress / flashTime);
                 yield return null;
             }
             coinUnderlay.color = baseColor;

@@ -24,7 +24,6 @@ public static class CreationHelper
 
 	// The same for a prefab loaded as a plain object; returns its script of type T
 	public static T SpawnLocal<T>(Object prefab, Transform parent, Vector3 localPosition) where T : Component {
-		GameObject go = SpawnLocal(prefab as GameObject, parent, localPosition);
-		return go.GetComponent<T>();
+		return SpawnLocal(prefab as GameObject, parent, localPosition).GetComponent<T>();
 	}
 }

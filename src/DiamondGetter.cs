@@ -32,11 +32,7 @@ public class DiamondGetter : MonoBehaviour {
 
 	private string CreateRequest() {
 
-		Dictionary<string, object> request = Request.CreateStandard();
-
-		string packedJSON = Json.Serialize(request);
-
-		return packedJSON;
+		return Json.Serialize(Request.CreateStandard());
 
 	}
 

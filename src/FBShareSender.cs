@@ -75,9 +75,7 @@ public class FBShareSender : MonoBehaviour {
 		
 		request.Add("data", data);
 		
-		string packedJSON = Json.Serialize(request);
-
-		return packedJSON;
+		return Json.Serialize(request);
 
 	}
 
