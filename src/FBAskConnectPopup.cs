@@ -21,8 +21,7 @@ public class FBAskConnectPopup : MonoBehaviour, IHardwareBackable
 
 	private string CreateRequest()
 	{
-		Dictionary<string, object> request = Request.CreateStandard();
-		return Json.Serialize(request);
+		return Json.Serialize(Request.CreateStandard());
 	}
 
 	IEnumerator Get()
@@ -56,7 +55,7 @@ public class FBAskConnectPopup : MonoBehaviour, IHardwareBackable
 		yield return www;
 
 		if (www.error == null && !string.IsNullOrEmpty(www.text))
-			ParseResponse2(www.text);
+			ParseCompetitionResponse(www.text);
 
 		yield return null;
 	}
@@ -141,7 +140,7 @@ public class FBAskConnectPopup : MonoBehaviour, IHardwareBackable
 		catch (System.Exception) { }
 	}
 
-	private void ParseResponse2(string response)
+	private void ParseCompetitionResponse(string response)
 	{
 		// Reset to inactive first, so any failure or a non-numeric id leaves the contest off.
 		Global.isCompetitionActive = false;
@@ -150,8 +149,8 @@ public class FBAskConnectPopup : MonoBehaviour, IHardwareBackable
 		{
 			var result = new Message(response);
 
-			int aux;
-			if (result.data.ContainsKey("id") && int.TryParse((string)result.data["id"], out aux))
+			int competitionID;
+			if (result.data.ContainsKey("id") && int.TryParse((string)result.data["id"], out competitionID))
 				Global.isCompetitionActive = true;
 		}
 		catch (System.Exception) { }
