@@ -69,9 +69,9 @@ public class FBAskConnectPopup : MonoBehaviour, IHardwareBackable
 		// find it by name.
 		if (www.error == null && www.texture != null)
 		{
-			var file = www.texture.EncodeToPNG();
+			var png = www.texture.EncodeToPNG();
 			Directory.CreateDirectory(imageCacheURI);
-			File.WriteAllBytes(imageCacheURI + Path.GetFileName(imageURI), file);
+			File.WriteAllBytes(imageCacheURI + Path.GetFileName(imageURI), png);
 		}
 
 		// A failed download passes a null texture, which hides the rewards renderer.
