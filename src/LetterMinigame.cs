@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class LetterMinigame : MonoBehaviour
 {
-	/// <summary>
-	/// The key is repeated as a literal in the save methods, so any change must be made in all
-	/// places.
-	/// </summary>
 	private const string prefsKey = "MG";
 
 	[HideInInspector]
@@ -35,16 +31,15 @@ public class LetterMinigame : MonoBehaviour
 
 	public void StartNewPhrase()
 	{
-		int num;
-		int num2;
+		int newPhraseNum;
 		// Rerolls until the pick differs from the previous phrase, unless there is only one.
 		do
 		{
-			num2 = (num = Random.Range(0, phraseCount));
+			newPhraseNum = Random.Range(0, phraseCount);
 		}
-		while (num2 == phraseNum && phraseCount > 1);
-		textToComplete = PhraseFilesManager.GetLetterMinigamePhrase(num);
-		phraseNum = num;
+		while (newPhraseNum == phraseNum && phraseCount > 1);
+		textToComplete = PhraseFilesManager.GetLetterMinigamePhrase(newPhraseNum);
+		phraseNum = newPhraseNum;
 		progress = 0;
 		uiBar.SetNewPhrase(textToComplete);
 		LetterMaterialManager.SetFor(GetNextChar());
@@ -91,24 +86,24 @@ public class LetterMinigame : MonoBehaviour
 
 	private void ClearCurrentSave()
 	{
-		PlayerPrefs.SetString("MG", string.Empty);
+		PlayerPrefs.SetString(prefsKey, string.Empty);
 		PlayerPrefs.Save();
 	}
 
 	private void Load()
 	{
-		string @string = PlayerPrefs.GetString("MG", string.Empty);
-		if (string.IsNullOrEmpty(@string))
+		string saved = PlayerPrefs.GetString(prefsKey, string.Empty);
+		if (string.IsNullOrEmpty(saved))
 		{
 			StartNewPhrase();
 			return;
 		}
-		string[] array = @string.Split(';');
+		string[] parts = saved.Split(';');
 		// The saved form is "phraseIndex;progress"; a value with no ';' or with non-numbers makes
 		// int.Parse or the indexer throw.
-		phraseNum = int.Parse(array[0]);
+		phraseNum = int.Parse(parts[0]);
 		textToComplete = PhraseFilesManager.GetLetterMinigamePhrase(phraseNum);
-		progress = int.Parse(array[1]);
+		progress = int.Parse(parts[1]);
 		uiBar.SetNewPhrase(textToComplete);
 		uiBar.SetProgress(progress);
 		LetterMaterialManager.SetFor(GetNextChar());
@@ -116,7 +111,7 @@ public class LetterMinigame : MonoBehaviour
 
 	private void Save()
 	{
-		PlayerPrefs.SetString("MG", phraseNum + ";" + progress);
+		PlayerPrefs.SetString(prefsKey, phraseNum + ";" + progress);
 		PlayerPrefs.Save();
 	}
 }
