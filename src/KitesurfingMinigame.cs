@@ -48,7 +48,7 @@ public class KitesurfingMinigame : MonoBehaviour
 		{
 			// With a threshold of 250, covering 125 adds 0.5. The value may go above 1, so only
 			// the value shown in the UI is clamped.
-			superjumpPower += (float)distance / (float)distanceToSuperJump;
+			superjumpPower += (float)distance / distanceToSuperJump;
 			UIControl.instance.SetSuperjumpProgress(Mathf.Clamp01(superjumpPower));
 		}
 	}
