@@ -37,7 +37,7 @@ public class MinigameCoinsPopup : MonoBehaviour
 		iTween.ScaleBy(obj, scaleParams);
 		
 		// Re-invoking restarts the timer, so a replay before it fires extends the visible time.
-		this.Reinvoke(new MonoBehExtensions.Task(FinishedPlaying), 1.7f);
+		this.Reinvoke(FinishedPlaying, 1.7f);
 	}
 
 	public void FinishedPlaying()
