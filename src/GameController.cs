@@ -170,8 +170,7 @@ public class GameController : MonoBehaviour, IHardwareBackable
 	private State currentState = State.Ready;
 	
 	public void SwitchGodMode() {
-		bool toggle = true;
-		godMode ^= toggle;
+		godMode ^= true;
 	}
 	
 	void Awake()
@@ -1259,7 +1258,7 @@ public class GameController : MonoBehaviour, IHardwareBackable
 		PlayerInfo.LevelUpEvent += PlayLevelUp;
 	}
 
-	private void HandleObstacleExitedEvent(Obstacle param) {
+	private void HandleObstacleExitedEvent(Obstacle obstacle) {
 		isOverWater = false;
 		CheckBridgeGameOver();
 	}
