@@ -14,11 +14,11 @@ public class InstallIDChanger : MonoBehaviour {
 
 	public static void Create() {
 		if (!created) {
-			GameObject newTokenSenderObj = new GameObject("InstallIDChanger");
-			newTokenSenderObj.transform.parent = PersistentAnchor.Get();
+			GameObject changerObj = new GameObject("InstallIDChanger");
+			changerObj.transform.parent = PersistentAnchor.Get();
 			
-			InstallIDChanger newTokenSender = newTokenSenderObj.AddComponent<InstallIDChanger>();
-			newTokenSender.Init();
+			InstallIDChanger changer = changerObj.AddComponent<InstallIDChanger>();
+			changer.Init();
 			
 			
 			created = true;

@@ -11,11 +11,11 @@ public class InstallIDChecker : MonoBehaviour {
 	
 	public static void Create() {
 		if (!created) {
-			GameObject newTokenSenderObj = new GameObject("InstallIDChecker");
-			newTokenSenderObj.transform.parent = PersistentAnchor.Get();
+			GameObject checkerObj = new GameObject("InstallIDChecker");
+			checkerObj.transform.parent = PersistentAnchor.Get();
 			
-			InstallIDChecker newTokenSender = newTokenSenderObj.AddComponent<InstallIDChecker>();
-			newTokenSender.Init();
+			InstallIDChecker checker = checkerObj.AddComponent<InstallIDChecker>();
+			checker.Init();
 			
 			
 			created = true;
