@@ -195,11 +195,11 @@ public class NickRegistration : MonoBehaviour
 	{
 		try
 		{
-			var dict = Json.Deserialize(response) as Dictionary<string, object>;
-			if(!Hasher.IsHashOf(dict["json"] as string, dict["hash"] as string))
+			var responseMessage = Json.Deserialize(response) as Dictionary<string, object>;
+			if(!Hasher.IsHashOf(responseMessage["json"] as string, responseMessage["hash"] as string))
 				throw new Exception("Malformed data");
 			
-			Dictionary<string, object> data = Json.Deserialize(dict["json"] as string) as Dictionary<string, object>;
+			Dictionary<string, object> data = Json.Deserialize(responseMessage["json"] as string) as Dictionary<string, object>;
 			int status = Convert.ToInt32(data["status"]);
 			if(status == 1 || status == 0)
 			{
@@ -396,10 +396,10 @@ public class NickRegistration : MonoBehaviour
 		if(data.ContainsKey("achievement"))
 		{
 			var storedAchievements = data["achievement"] as Dictionary<string, object>;
-			foreach(KeyValuePair<string, object> achivementEntry in storedAchievements)
+			foreach(KeyValuePair<string, object> achievementEntry in storedAchievements)
 			{
-				if(Convert.ToInt32(achivementEntry.Value) == 1)
-					Achievements.UnlockByID(int.Parse(achivementEntry.Key));
+				if(Convert.ToInt32(achievementEntry.Value) == 1)
+					Achievements.UnlockByID(int.Parse(achievementEntry.Key));
 			}
 		}
 	}
