@@ -24,16 +24,16 @@ public static class FontMaterialManager {
 
 		// Paths are relative to a Resources folder, so these assets must live under one to be
 		// found.
-		FontMaterialManager.red = Resources.Load("Materials/FontMaterials/RedFont") as Material;
-		FontMaterialManager.green = Resources.Load("Materials/FontMaterials/GreenFont") as Material;
-		FontMaterialManager.white = Resources.Load("Materials/FontMaterials/WhiteFont") as Material;
-		FontMaterialManager.blue = Resources.Load("Materials/FontMaterials/NavyBlueFont") as Material;
-		FontMaterialManager.minigameText = Resources.Load("Materials/FontMaterials/MinigameTextFont") as Material;
-		FontMaterialManager.alwaysFrontWhite = Resources.Load("Materials/FontMaterials/WhiteFontFRONT") as Material;
-		FontMaterialManager.alwaysFrontGreen = Resources.Load("Materials/FontMaterials/GreenFontFRONT") as Material;
-		FontMaterialManager.sloganBlack = Resources.Load("Materials/FontMaterials/SloganFontBlack") as Material;
-		FontMaterialManager.sloganRed = Resources.Load("Materials/FontMaterials/SloganFontRed") as Material;
-		FontMaterialManager.sloganGreen = Resources.Load("Materials/FontMaterials/SloganFontGreen") as Material;
+		FontMaterialManager.red = Resources.Load(fontMaterialPath + "RedFont") as Material;
+		FontMaterialManager.green = Resources.Load(fontMaterialPath + "GreenFont") as Material;
+		FontMaterialManager.white = Resources.Load(fontMaterialPath + "WhiteFont") as Material;
+		FontMaterialManager.blue = Resources.Load(fontMaterialPath + "NavyBlueFont") as Material;
+		FontMaterialManager.minigameText = Resources.Load(fontMaterialPath + "MinigameTextFont") as Material;
+		FontMaterialManager.alwaysFrontWhite = Resources.Load(fontMaterialPath + "WhiteFontFRONT") as Material;
+		FontMaterialManager.alwaysFrontGreen = Resources.Load(fontMaterialPath + "GreenFontFRONT") as Material;
+		FontMaterialManager.sloganBlack = Resources.Load(fontMaterialPath + "SloganFontBlack") as Material;
+		FontMaterialManager.sloganRed = Resources.Load(fontMaterialPath + "SloganFontRed") as Material;
+		FontMaterialManager.sloganGreen = Resources.Load(fontMaterialPath + "SloganFontGreen") as Material;
 
 	}
 
