@@ -33,15 +33,14 @@ public class OrderMinigame : MonoBehaviour
 
 	public void StartNew()
 	{
-		int num;
-		int num2;
+		int index;
 		do
 		{
-			num2 = (num = Random.Range(0, phrases.Length));
+			index = Random.Range(0, phrases.Length);
 		}
-		while (num2 == lastPhraseIndex);
-		currentPhrase = phrases[num];
-		lastPhraseIndex = num;
+		while (index == lastPhraseIndex);
+		currentPhrase = phrases[index];
+		lastPhraseIndex = index;
 		// Each line of the phrase becomes one draggable word.
 		wordGroup.SetUp(currentPhrase.Split('\n'));
 		helpBar.SlideOut();

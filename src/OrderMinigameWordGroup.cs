@@ -20,10 +20,9 @@ public class OrderMinigameWordGroup : MonoBehaviour
 	public void Init(OrderMinigame control)
 	{
 		this.control = control;
-		OrderMinigameWord[] array = unorderedWords;
-		foreach (OrderMinigameWord obj in array)
+		foreach (OrderMinigameWord word in unorderedWords)
 		{
-			obj.Init(this);
+			word.Init(this);
 		}
 	}
 
@@ -73,17 +72,17 @@ public class OrderMinigameWordGroup : MonoBehaviour
 
 	public string ReplaceWithUnderscores(string textToReplace)
 	{
-		char[] array = textToReplace.ToCharArray();
-		for (int i = 0; i < array.Length; i++)
+		char[] chars = textToReplace.ToCharArray();
+		for (int i = 0; i < chars.Length; i++)
 		{
 			// Spaces and the marks ! ? . stay visible, so the player can see the word shape and
 			// punctuation.
-			if (array[i] != ' ' && array[i] != '!' && array[i] != '?' && array[i] != '.')
+			if (chars[i] != ' ' && chars[i] != '!' && chars[i] != '?' && chars[i] != '.')
 			{
-				array[i] = '_';
+				chars[i] = '_';
 			}
 		}
-		return new string(array);
+		return new string(chars);
 	}
 
 	public void RefreshCapText()
