@@ -75,13 +75,13 @@ public class Powerups : MonoBehaviour
 		{
 			doublePointsActive = true;
 			PowerupManager.DoublePointBoosts--;
-			usedPowers[5]++;
+			usedPowers[(int)UsedPowerup.DoublePoints]++;
 		}
 		if (ShouldUseLevelBoost())
 		{
 			levelBoostActive = true;
 			PowerupManager.LevelBoosts--;
-			usedPowers[4]++;
+			usedPowers[(int)UsedPowerup.LevelBoost]++;
 		}
 		if (ShouldUseUltraMagnet())
 		{
@@ -90,13 +90,13 @@ public class Powerups : MonoBehaviour
 			// Turned on without a timer; PowerRanOut leaves the magnet on while ultraMagnetActive
 			// is set.
 			ToggleMagnet(enable: true);
-			usedPowers[6]++;
+			usedPowers[(int)UsedPowerup.UltraMagnet]++;
 		}
 		if (ShouldUseMorePowerups())
 		{
 			morePowerupsActive = true;
 			PowerupManager.MorePowerupsBoosts--;
-			usedPowers[7]++;
+			usedPowers[(int)UsedPowerup.MorePowerups]++;
 		}
 		if (ShouldUseMegaHeadStart())
 		{
@@ -106,7 +106,7 @@ public class Powerups : MonoBehaviour
 			PowerupManager.MegaHeadStartBoosts--;
 			ToggleRocket(enable: true);
 			powerTimer.Run(CalcHeadStartRocketTime());
-			usedPowers[8]++;
+			usedPowers[(int)UsedPowerup.HeadStart]++;
 		}
 	}
 
@@ -116,29 +116,29 @@ public class Powerups : MonoBehaviour
 	/// </summary>
 	private float CalcHeadStartRocketTime()
 	{
-		float num = town.speed;
-		float num2 = 5000f;
-		float num3 = 0f;
-		float num5 = 0f;
+		float speed = town.speed;
+		float distanceLeft = 5000f;
+		float timeNeeded = 0f;
+		float totalTime = 0f;
 		do
 		{
 			// Distance per second is speed × 3.75; at speed 10 that gives 37.5, so 5000 takes
 			// about 133 s, split into 60 s blocks.
-			float num4 = num * 5f * 5f * 0.15f;
-			num3 = num2 / num4;
-			if (num3 > 60f)
+			float distancePerSecond = speed * 5f * 5f * 0.15f;
+			timeNeeded = distanceLeft / distancePerSecond;
+			if (timeNeeded > 60f)
 			{
-				num2 -= num4 * 60f;
-				num += 2f;
-				num5 += 60f;
+				distanceLeft -= distancePerSecond * 60f;
+				speed += 2f;
+				totalTime += 60f;
 			}
 			else
 			{
-				num5 += num3;
+				totalTime += timeNeeded;
 			}
 		}
-		while (num3 > 60f);
-		return num5;
+		while (timeNeeded > 60f);
+		return totalTime;
 	}
 
 	public void PickedUpRocket()
@@ -146,7 +146,7 @@ public class Powerups : MonoBehaviour
 		powerTimer.Run(5 + PowerupManager.TurboLevel);
 		ToggleRocket(enable: true);
 		audioControl.PlayPowerupPickup();
-		usedPowers[2]++;
+		usedPowers[(int)UsedPowerup.Turbo]++;
 		Stats.PowerupTurboUsedTimes++;
 	}
 
@@ -227,7 +227,7 @@ public class Powerups : MonoBehaviour
 		powerTimer.Run(5 + PowerupManager.MagnetLevel);
 		ToggleMagnet(enable: true);
 		audioControl.PlayPowerupPickup();
-		usedPowers[1]++;
+		usedPowers[(int)UsedPowerup.Magnet]++;
 		Stats.PowerupMagnetUsedTimes++;
 	}
 
@@ -264,7 +264,7 @@ public class Powerups : MonoBehaviour
 		doubleCoinsEnabled = true;
 		audioControl.PlayPowerupPickup();
 		doubleCoinEffect.Play();
-		usedPowers[3]++;
+		usedPowers[(int)UsedPowerup.Doubles]++;
 		Stats.PowerupDoubleUsedTimes++;
 	}
 
@@ -306,7 +306,7 @@ public class Powerups : MonoBehaviour
 
 	public void UsedContinue()
 	{
-		usedPowers[0]++;
+		usedPowers[(int)UsedPowerup.ExtraLives]++;
 		Stats.PowerupLifeUsedTimes++;
 	}
 
