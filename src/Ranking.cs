@@ -34,7 +34,7 @@ public class Ranking : MonoBehaviour {
     {
         if (this.waitingForResponse)
             this.Cancel();
-        MonoBehExtensions.StartCoroutine(this, new MonoBehExtensions.CoroutineTask(this.Get));
+        this.StartCoroutine(Get);
     }
 
     /// <summary>
@@ -43,7 +43,7 @@ public class Ranking : MonoBehaviour {
     public void Cancel()
     {
         this.CancelInvoke();
-        MonoBehExtensions.StopCoroutine(this, new MonoBehExtensions.CoroutineTask(this.Get));
+        this.StopCoroutine(Get);
     }
 
     /// <summary>
@@ -52,14 +52,14 @@ public class Ranking : MonoBehaviour {
     /// </summary>
     private IEnumerator Get()
     {
-        this.Reinvoke(new MonoBehExtensions.Task(this.Timeout), 10f);
+        this.Reinvoke(Timeout, 10f);
         this.waitingForResponse = true;
         string packedRequest = this.CreateRequest();
         WWWForm sendForm = new WWWForm();
         sendForm.AddField("json", packedRequest);
         sendForm.AddField("hash", Hasher.HashWWW(packedRequest));
         WWW www = new WWW("https://game-api.example/api.php/getUserRank", sendForm);
-        yield return (object)www;
+        yield return www;
         // A network error and an empty body both count as failure. A body that parses badly fails
         // later, inside ParseResponse.
         if (www.error == null && !string.IsNullOrEmpty(www.text))
@@ -67,17 +67,17 @@ public class Ranking : MonoBehaviour {
         else
             this.failAction();
         this.waitingForResponse = false;
-        yield return (object)null;
+        yield return null;
     }
 
     private string CreateRequest()
     {
-        Dictionary<string, object> dictionary1 = Request.CreateStandard();
-        dictionary1.Add("installation_id", (object)User.InstallID);
-        Dictionary<string, object> dictionary2 = new Dictionary<string, object>();
-        dictionary2.Add("rank_type", (object)this.rankNum);
-        dictionary1.Add("data", (object)dictionary2);
-        return MiniJSON.Json.Serialize((object)dictionary1);
+        Dictionary<string, object> request = Request.CreateStandard();
+        request.Add("installation_id", User.InstallID);
+        Dictionary<string, object> data = new Dictionary<string, object>();
+        data.Add("rank_type", this.rankNum);
+        request.Add("data", data);
+        return MiniJSON.Json.Serialize(request);
     }
 
     /// <summary>
@@ -91,20 +91,20 @@ public class Ranking : MonoBehaviour {
             // The list is replaced up front, so a failed parse leaves the items from the previous
             // call cleared.
             this.items = new List<RankingItem>(20);
-            Dictionary<string, object> dictionary1 = ResponseParser.Parse(response);
-            this.rankTitle = dictionary1["rank_title"] as string;
-            this.rankMessage = dictionary1["rank_message"] as string;
-            this.url = dictionary1["rank_url"] as string;
+            Dictionary<string, object> data = ResponseParser.Parse(response);
+            this.rankTitle = data["rank_title"] as string;
+            this.rankMessage = data["rank_message"] as string;
+            this.url = data["rank_url"] as string;
             // Only the exact value 1 marks the contest as active.
-            this.contestActive = Convert.ToInt32(dictionary1["rank_competition"]) == 1;
+            this.contestActive = Convert.ToInt32(data["rank_competition"]) == 1;
             // -1 stands for no contest id in the response.
-            if (dictionary1.ContainsKey("competition_id"))
-                this.contestId = Convert.ToInt32(dictionary1["competition_id"]);
+            if (data.ContainsKey("competition_id"))
+                this.contestId = Convert.ToInt32(data["competition_id"]);
             else
                 this.contestId = -1;
             // "rank" may arrive as a JSON object (keyed entries) or as a JSON array. Both shapes
             // are accepted, and if it is neither, the item list stays empty.
-            Dictionary<string, object> rankDict = dictionary1["rank"] as Dictionary<string, object>;
+            Dictionary<string, object> rankDict = data["rank"] as Dictionary<string, object>;
             if (rankDict != null)
             {
                 foreach (KeyValuePair<string, object> entry in rankDict)
@@ -112,13 +112,12 @@ public class Ranking : MonoBehaviour {
             }
             else
             {
-                List<object> objectList = dictionary1["rank"] as List<object>;
-                if (objectList != null)
+                List<object> rankList = data["rank"] as List<object>;
+                if (rankList != null)
                 {
-                    foreach (object entry in objectList)
+                    foreach (object entry in rankList)
                     {
-                        Dictionary<string, object> dictionary2 = entry as Dictionary<string, object>;
-                        this.items.Add(this.ParseItem(dictionary2));
+                        this.items.Add(this.ParseItem(entry as Dictionary<string, object>));
                     }
                 }
             }
@@ -143,7 +142,7 @@ public class Ranking : MonoBehaviour {
     private void Timeout()
     {
         this.waitingForResponse = false;
-        MonoBehExtensions.StopCoroutine(this, new MonoBehExtensions.CoroutineTask(this.Get));
+        this.StopCoroutine(Get);
         this.failAction();
     }
 }

@@ -9,10 +9,10 @@ public class Request : MonoBehaviour
   /// </summary>
   public static Dictionary<string, object> CreateStandard()
   {
-    Dictionary<string, object> dictionary = new Dictionary<string, object>();
-    dictionary.Add("user_id", (object) User.ID);
-    dictionary.Add("platform", (object) "AND");
-    dictionary.Add("version", (object) 3);
-    return dictionary;
+    Dictionary<string, object> fields = new Dictionary<string, object>();
+    fields.Add("user_id", User.ID);
+    fields.Add("platform", "AND");
+    fields.Add("version", 3);
+    return fields;
   }
 }

@@ -12,29 +12,29 @@ public static class ResponseParser {
     public static string Cleanup(string data)
     {
         int startIndex = data.IndexOf('{');
-        int num = data.LastIndexOf('}');
-        return data.Substring(startIndex, num - startIndex + 1);
+        int endIndex = data.LastIndexOf('}');
+        return data.Substring(startIndex, endIndex - startIndex + 1);
     }
 
     public static Dictionary<string, object> Parse(string response)
     {
         response = ResponseParser.Cleanup(response);
-        Dictionary<string, object> dictionary1 = MiniJSON.Json.Deserialize(response) as Dictionary<string, object>;
-        if (dictionary1 == null)
+        Dictionary<string, object> body = MiniJSON.Json.Deserialize(response) as Dictionary<string, object>;
+        if (body == null)
             throw new Exception("Malformed body");
         // The outer body must hold "json" (a string) and "hash". The hash must match the json, or
         // the response is rejected.
-        if (!Hasher.IsHashOf(dictionary1["json"] as string, dictionary1["hash"] as string))
+        if (!Hasher.IsHashOf(body["json"] as string, body["hash"] as string))
             throw new Exception("Malformed data");
-        Dictionary<string, object> dictionary2 = MiniJSON.Json.Deserialize(dictionary1["json"] as string) as Dictionary<string, object>;
-        int status = Convert.ToInt32(dictionary2["status"]);
+        Dictionary<string, object> json = MiniJSON.Json.Deserialize(body["json"] as string) as Dictionary<string, object>;
+        int status = Convert.ToInt32(json["status"]);
         string message = string.Empty;
-        if (dictionary2.ContainsKey("message"))
-            message = (string) dictionary2["message"];
+        if (json.ContainsKey("message"))
+            message = (string) json["message"];
         // A status of 0 is a server-side failure. Any other value counts as success.
         if (status == 0)
             throw new Exception("Error status:" + message);
         // The result can be null when "data" is missing or is not an object.
-        return dictionary2["data"] as Dictionary<string, object>;
+        return json["data"] as Dictionary<string, object>;
     }
 }
