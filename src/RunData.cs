@@ -116,7 +116,7 @@ public class RunData {
     /// </summary>
     public void SetRunType(GameMode mode)
     {
-      this.extraData.Add("runType", (object) mode.ToString().ToLowerInvariant());
+      this.extraData.Add("runType", mode.ToString().ToLowerInvariant());
     }
 
     /// <summary>
@@ -125,7 +125,7 @@ public class RunData {
     /// </summary>
     public void AddExtraData(string key, int data)
     {
-      this.extraData.Add(key, (object) data);
+      this.extraData.Add(key, data);
     }
 
     private void CalcID()
@@ -138,38 +138,36 @@ public class RunData {
 
     public Dictionary<string, object> MakeDictionary()
     {
-      Dictionary<string, object> dictionary1 = new Dictionary<string, object>(5);
-      dictionary1.Add("date", (object) this.id);
-      dictionary1.Add("distance", (object) this.Distance);
-      dictionary1.Add("coins", (object) this.Coins);
-      dictionary1.Add("points", (object) this.Points);
-      dictionary1.Add("is_new_record", (object) this.isNewRecord);
-      dictionary1.Add("is_auto_post", (object) this.hasAutoPost);
-      dictionary1.Add("outlook", (object) this.outlook);
-      dictionary1.Add("achievements", (object) this.achievements);
-      Dictionary<string, object> dictionary2 = new Dictionary<string, object>();
+      Dictionary<string, object> run = new Dictionary<string, object>(5);
+      run.Add("date", this.id);
+      run.Add("distance", this.Distance);
+      run.Add("coins", this.Coins);
+      run.Add("points", this.Points);
+      run.Add("is_new_record", this.isNewRecord);
+      run.Add("is_auto_post", this.hasAutoPost);
+      run.Add("outlook", this.outlook);
+      run.Add("achievements", this.achievements);
+      Dictionary<string, object> powers = new Dictionary<string, object>();
       // Only the powers actually used are sent, keyed by their index as a string.
       for (int index = 0; index < this.usedPowers.Length; ++index)
       {
         if (this.usedPowers[index] != 0)
-          dictionary2.Add(index.ToString(), (object) this.usedPowers[index]);
+          powers.Add(index.ToString(), this.usedPowers[index]);
       }
-      dictionary1.Add("power_ups", (object) dictionary2);
-      dictionary1.Add("jumps", (object) this.jumps);
-      dictionary1.Add("slides", (object) this.slides);
-      dictionary1.Add("won_minigames", (object) this.minigamesWon);
-      dictionary1.Add("time", (object) this.time);
-      dictionary1.Add("finger_distance", (object) this.fingerDistance);
-      dictionary1.Add("level", (object) PlayerInfo.Level);
-      dictionary1.Add("version", (object) 3);
+      run.Add("power_ups", powers);
+      run.Add("jumps", this.jumps);
+      run.Add("slides", this.slides);
+      run.Add("won_minigames", this.minigamesWon);
+      run.Add("time", this.time);
+      run.Add("finger_distance", this.fingerDistance);
+      run.Add("level", PlayerInfo.Level);
+      run.Add("version", 3);
       // Extra data is merged last, on top of the fixed keys.
-      Dictionary<string, object>.Enumerator enumerator = this.extraData.GetEnumerator();
-      while (enumerator.MoveNext())
+      foreach (KeyValuePair<string, object> extra in this.extraData)
       {
-        KeyValuePair<string, object> current = enumerator.Current;
-        dictionary1.Add(current.Key, current.Value);
+        run.Add(extra.Key, extra.Value);
       }
-      return dictionary1;
+      return run;
     }
 
     public string GetJSON()
@@ -182,6 +180,6 @@ public class RunData {
         this.Coins = 0;
         this.Distance = 0;
       }
-      return MiniJSON.Json.Serialize((object) this.MakeDictionary());
+      return MiniJSON.Json.Serialize(this.MakeDictionary());
     }
 }
