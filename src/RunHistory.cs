@@ -67,12 +67,11 @@ public class RunHistory : MonoBehaviour {
     /// </summary>
     private void LoadSavedIds()
     {
-        string str = SecurePrefs.GetString("SavedRunIDs");
-        if (string.IsNullOrEmpty(str))
+        string savedIds = SecurePrefs.GetString("SavedRunIDs");
+        if (string.IsNullOrEmpty(savedIds))
             return;
-        string[] strArray = str.Split('.');
-        foreach (string key in strArray)
-            this.runDatas.Add(key, string.Empty);
+        foreach (string id in savedIds.Split('.'))
+            this.runDatas.Add(id, string.Empty);
     }
 
     /// <summary>
@@ -81,19 +80,18 @@ public class RunHistory : MonoBehaviour {
     /// </summary>
     private void LoadRuns()
     {
-        List<string> stringList = new List<string>();
-        List<string> list = new List<string>((IEnumerable<string>)this.runDatas.Keys);
-        foreach (string id in list)
+        List<string> missingIds = new List<string>();
+        foreach (string id in new List<string>(this.runDatas.Keys))
         {
-            string str = SecurePrefs.GetString("Run" + id, (string)null);
-            if (!string.IsNullOrEmpty(str))
-                this.runDatas[id] = str;
+            string json = SecurePrefs.GetString("Run" + id, null);
+            if (!string.IsNullOrEmpty(json))
+                this.runDatas[id] = json;
             else
-                stringList.Add(id);
+                missingIds.Add(id);
         }
-        foreach (string key in stringList)
+        foreach (string id in missingIds)
         {
-            this.runDatas.Remove(key);
+            this.runDatas.Remove(id);
         }
     }
 
@@ -159,19 +157,19 @@ public class RunHistory : MonoBehaviour {
     /// </summary>
     private string PackRunsForSending()
     {
-        Dictionary<string, object> dictionary = Request.CreateStandard();
-        dictionary.Add("installation_id", (object)User.InstallID);
-        Dictionary<string, object> dict = new Dictionary<string, object>();
+        Dictionary<string, object> request = Request.CreateStandard();
+        request.Add("installation_id", User.InstallID);
+        Dictionary<string, object> runs = new Dictionary<string, object>();
         Dictionary<string, string>.Enumerator enumerator = this.runDatas.GetEnumerator();
         for (int index = 0; enumerator.MoveNext() && index < 10; ++index)
         {
             KeyValuePair<string, string> current = enumerator.Current;
             // The stored JSON is parsed back into an object so it nests inside the request instead
             // of being sent as a string.
-            dict.Add("run_" + current.Key, MiniJSON.Json.Deserialize(current.Value));
+            runs.Add("run_" + current.Key, MiniJSON.Json.Deserialize(current.Value));
         }
-        dictionary.Add("data", (object)dict);
-        return MiniJSON.Json.Serialize((object)dictionary);
+        request.Add("data", runs);
+        return MiniJSON.Json.Serialize(request);
     }
 
     /// <summary>
@@ -180,7 +178,7 @@ public class RunHistory : MonoBehaviour {
     /// </summary>
     private IEnumerator SendRuns()
     {
-        MonoBehExtensions.CancelInvoke(this, new MonoBehExtensions.Task(this.TrySending));
+        this.CancelInvoke(TrySending);
         this.waitingForResponse = true;
         string packedRuns = this.PackRunsForSending();
         WWWForm sendForm = new WWWForm();
@@ -189,15 +187,15 @@ public class RunHistory : MonoBehaviour {
         WWW www = new WWW("https://game-api.example/api.php/sendRuns", sendForm);
         // The Timeout is cancelled only on success. A network error leaves it scheduled until it
         // fires, and it tries again later.
-        this.Reinvoke(new MonoBehExtensions.Task(this.Timeout), 10f);
-        yield return (object)www;
+        this.Reinvoke(Timeout, 10f);
+        yield return www;
         if (www.error == null && !string.IsNullOrEmpty(www.text))
         {
-            MonoBehExtensions.CancelInvoke(this, new MonoBehExtensions.Task(this.Timeout));
+            this.CancelInvoke(Timeout);
             this.ParseResponse(www.text);
         }
         this.waitingForResponse = false;
-        yield return (object)null;
+        yield return null;
     }
 
     /// <summary>
@@ -207,42 +205,40 @@ public class RunHistory : MonoBehaviour {
     private void ParseResponse(string response) {
         try
         {
-            Dictionary<string, object> dictionary1 = ResponseParser.Parse(response);
-            List<string> list = Enumerable.ToList<string>(Enumerable.Cast<string>((IEnumerable)(dictionary1["run_ids"] as List<object>)));
-            this.RemoveRuns(list);
+            Dictionary<string, object> data = ResponseParser.Parse(response);
+            this.RemoveRuns((data["run_ids"] as List<object>).Cast<string>().ToList());
             this.TrySending();
-            if (dictionary1.ContainsKey("diamonds_actual"))
-                PlayerInfo.SetDiamonds(Convert.ToInt32(dictionary1["diamonds_actual"]));
+            if (data.ContainsKey("diamonds_actual"))
+                PlayerInfo.SetDiamonds(Convert.ToInt32(data["diamonds_actual"]));
         }
         catch (Exception)
         {
             // This path handles a reply that failed normal parsing, usually a status 0 error. A
             // reply that explicitly says the install id is incorrect forces a logout and restart.
             // Anything else leaves the runs queued for the next try.
-            this.Reinvoke(new MonoBehExtensions.Task(this.TrySending), 30f);
+            this.Reinvoke(TrySending, 30f);
             try
             {
-                Dictionary<string, object> dictionary1 = MiniJSON.Json.Deserialize(response) as Dictionary<string, object>;
-                if (dictionary1 == null)
+                Dictionary<string, object> body = MiniJSON.Json.Deserialize(response) as Dictionary<string, object>;
+                if (body == null)
                     throw new Exception("Malformed body");
-                if (!Hasher.IsHashOf(dictionary1["json"] as string, dictionary1["hash"] as string))
+                if (!Hasher.IsHashOf(body["json"] as string, body["hash"] as string))
                     throw new Exception("Malformed data");
-                Dictionary<string, object> dictionary2 = MiniJSON.Json.Deserialize(dictionary1["json"] as string) as Dictionary<string, object>;
-                Dictionary<string, object> dictionary3 = dictionary2["data"] as Dictionary<string, object>;
-                if (dictionary3 == null)
+                Dictionary<string, object> json = MiniJSON.Json.Deserialize(body["json"] as string) as Dictionary<string, object>;
+                Dictionary<string, object> data = json["data"] as Dictionary<string, object>;
+                if (data == null)
                     throw new Exception("Malformed body: data is null");
-                bool flag = false;
+                bool installIdCorrect = false;
                 // "install_id_correct" may come as a number or as a boolean.
                 try
                 {
-                    int num = Convert.ToInt32(dictionary3["install_id_correct"]);
-                    flag = num != 0;
+                    installIdCorrect = Convert.ToInt32(data["install_id_correct"]) != 0;
                 }
                 catch (FormatException)
                 {
-                    flag = Convert.ToBoolean(dictionary3["install_id_correct"]);
+                    installIdCorrect = Convert.ToBoolean(data["install_id_correct"]);
                 }
-                if (!dictionary3.ContainsKey("install_id_correct") || flag)
+                if (!data.ContainsKey("install_id_correct") || installIdCorrect)
                     return;
                 if (!RunHistory.isLoading)
                 {
@@ -261,8 +257,8 @@ public class RunHistory : MonoBehaviour {
     private void Timeout()
     {
         this.waitingForResponse = false;
-        MonoBehExtensions.StopCoroutine(this, new MonoBehExtensions.CoroutineTask(this.SendRuns));
-        this.Reinvoke(new MonoBehExtensions.Task(this.TrySending), 30f);
+        this.StopCoroutine(SendRuns);
+        this.Reinvoke(TrySending, 30f);
     }
 
     /// <summary>
@@ -273,11 +269,11 @@ public class RunHistory : MonoBehaviour {
         if (User.IsRegistered()) {
             if (this.HasAnythingToSend()) {
                 if (Device.IsConnected() && !this.waitingForResponse) {
-                    MonoBehExtensions.StartCoroutine(this, new MonoBehExtensions.CoroutineTask(this.SendRuns));
-                    MonoBehExtensions.CancelInvoke(this, new MonoBehExtensions.Task(this.TrySending));
+                    this.StartCoroutine(SendRuns);
+                    this.CancelInvoke(TrySending);
                 }
                 else
-                    this.Reinvoke(new MonoBehExtensions.Task(this.TrySending), 30f);
+                    this.Reinvoke(TrySending, 30f);
             }
         }
     }
