@@ -320,7 +320,7 @@ public class RoadItemSpawner : MonoBehaviour
 			{
 				coin = magnetCoinPool.GetItem<Coin>();
 			}
-			else if (type == 1 && GameInfo.mode == default(GameInfo.GameMode))
+			else if (type == 1 && GameInfo.mode == GameInfo.GameMode.Normal)
 			{
 				float cap = Random.value;
 
@@ -346,7 +346,7 @@ public class RoadItemSpawner : MonoBehaviour
 
 				// Walks the pool with PeekItem until it finds a coin that isn't a rocket, then
 				// takes the item at that same index.
-				while (coin.type == global::Coin.Type.Rocket)
+				while (coin.type == Coin.Type.Rocket)
 				{
 					coin = specialCoinPile.PeekItem<Coin>(i++);
 				}
@@ -358,7 +358,7 @@ public class RoadItemSpawner : MonoBehaviour
 				coin = specialCoinPile.PeekItem<Coin>();
 				int i = 1;
 				
-				while (coin.type == global::Coin.Type.Rocket || coin.type == global::Coin.Type.Minigame)
+				while (coin.type == Coin.Type.Rocket || coin.type == Coin.Type.Minigame)
 				{
 					coin = specialCoinPile.PeekItem<Coin>(i++);
 				}
@@ -382,7 +382,7 @@ public class RoadItemSpawner : MonoBehaviour
 			letterCooldown = 30;
 			canSpawnLetter = false;
 		}
-		else if (GameInfo.mode != default(GameInfo.GameMode) && Random.value < 0.7f)
+		else if (GameInfo.mode != GameInfo.GameMode.Normal && Random.value < 0.7f)
 		{
 			coin = diamondPile.GetItem<Coin>();
 		}
