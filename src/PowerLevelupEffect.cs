@@ -9,7 +9,7 @@ public class PowerLevelupEffect : MonoBehaviour
 	/// </summary>
 	public void Play()
 	{
-		base.gameObject.SetActive(value: true);
+		base.gameObject.SetActive(true);
 		spriteAnim.Play();
 	}
 }

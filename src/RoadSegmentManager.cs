@@ -159,8 +159,8 @@ public class RoadSegmentManager : MonoBehaviour
 		// Returns null if none matches.
 		for (int i = 0; i < finalTurnPool.Size; i++)
 		{
-			TurnRoadSegment turnRoadSegment = finalTurnPool.PeekItem<TurnRoadSegment>(i);
-			if (turnRoadSegment.type == type)
+			TurnRoadSegment candidate = finalTurnPool.PeekItem<TurnRoadSegment>(i);
+			if (candidate.type == type)
 			{
 				turn = finalTurnPool.GetItem<TurnRoadSegment>(i);
 				break;
