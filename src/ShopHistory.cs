@@ -74,22 +74,22 @@ public class ShopHistory : MonoBehaviour {
     /// </summary>
     private string PackBuysForSending()
     {
-        Dictionary<string, object> dictionary = Request.CreateStandard();
-        dictionary.Add("installation_id", (object)User.InstallID);
-        Dictionary<string, object> dictionary1 = new Dictionary<string, object>();
-        dictionary1.Add(1.ToString(), (object)PowerupManager.ExtraLives);
-        dictionary1.Add(2.ToString(), (object)PlayerInfo.Level);
-        dictionary1.Add(11.ToString(), (object)PowerupManager.MagnetLevel);
-        dictionary1.Add(12.ToString(), (object)PowerupManager.TurboLevel);
-        dictionary1.Add(13.ToString(), (object)PowerupManager.ExtraTimeLevel);
-        dictionary1.Add(14.ToString(), (object)PowerupManager.DoubleCoinsLevel);
+        Dictionary<string, object> request = Request.CreateStandard();
+        request.Add("installation_id", User.InstallID);
+        Dictionary<string, object> shopItems = new Dictionary<string, object>();
+        shopItems.Add(ShopItemID.ExtraLife.ToIntString(), PowerupManager.ExtraLives);
+        shopItems.Add(ShopItemID.LevelUp.ToIntString(), PlayerInfo.Level);
+        shopItems.Add(ShopItemID.UpgradeMagnet.ToIntString(), PowerupManager.MagnetLevel);
+        shopItems.Add(ShopItemID.UpgradeTurbo.ToIntString(), PowerupManager.TurboLevel);
+        shopItems.Add(ShopItemID.UpgradeExtraTime.ToIntString(), PowerupManager.ExtraTimeLevel);
+        shopItems.Add(ShopItemID.UpgradeDoubleCoins.ToIntString(), PowerupManager.DoubleCoinsLevel);
         for (int index = 0; index < PlayerInfo.unlockedOutfits.Length; ++index)
-            dictionary1.Add((100 + index + 1).ToString(), (object)PlayerInfo.unlockedOutfits[index].ToBit());
-        Dictionary<string, object> dictionary2 = new Dictionary<string, object>();
-        dictionary2.Add("shop_items", (object)dictionary1);
-        dictionary2.Add("stars_spent", (object)ShopHistory.CoinsSpent);
-        dictionary.Add("data", (object)dictionary2);
-        return MiniJSON.Json.Serialize((object)dictionary);
+            shopItems.Add(((int)ShopItemID.Outfit + index + 1).ToString(), PlayerInfo.unlockedOutfits[index].ToBit());
+        Dictionary<string, object> data = new Dictionary<string, object>();
+        data.Add("shop_items", shopItems);
+        data.Add("stars_spent", ShopHistory.CoinsSpent);
+        request.Add("data", data);
+        return MiniJSON.Json.Serialize(request);
     }
 
     private IEnumerator SendBuys()
@@ -100,15 +100,15 @@ public class ShopHistory : MonoBehaviour {
         sendForm.AddField("json", packedBuys);
         sendForm.AddField("hash", Hasher.HashWWW(packedBuys));
         WWW www = new WWW("https://game-api.example/api.php/shop", sendForm);
-        this.Reinvoke(new MonoBehExtensions.Task(this.Timeout), 10f);
-        yield return (object)www;
+        this.Reinvoke(new MonoBehExtensions.Task(this.Timeout), WWWParams.timeToRespond);
+        yield return www;
         if (www.error == null && !string.IsNullOrEmpty(www.text))
         {
-            MonoBehExtensions.CancelInvoke(this, new MonoBehExtensions.Task(this.Timeout));
+            this.CancelInvoke(new MonoBehExtensions.Task(this.Timeout));
             this.ParseResponse(www.text);
         }
         this.waitingForResponse = false;
-        yield return (object)null;
+        yield return null;
     }
 
     /// <summary>
@@ -130,7 +130,7 @@ public class ShopHistory : MonoBehaviour {
 
     private void Timeout()
     {
-        MonoBehExtensions.StopCoroutine(this, new MonoBehExtensions.CoroutineTask(this.SendBuys));
+        this.StopCoroutine(new MonoBehExtensions.CoroutineTask(this.SendBuys));
         this.waitingForResponse = false;
     }
 
@@ -143,25 +143,25 @@ public class ShopHistory : MonoBehaviour {
         if (User.IsRegistered() && ShopHistory.hasBoughtAnything) {
             if (Device.IsConnected() && !this.waitingForResponse) {
 
-              MonoBehExtensions.StartCoroutine(this, new MonoBehExtensions.CoroutineTask(this.SendBuys));
+              this.StartCoroutine(new MonoBehExtensions.CoroutineTask(this.SendBuys));
 
-              MonoBehExtensions.CancelInvoke(this, new MonoBehExtensions.Task(this.TrySending));
+              this.CancelInvoke(new MonoBehExtensions.Task(this.TrySending));
             }
             else
             {
-              this.Reinvoke(new MonoBehExtensions.Task(this.TrySending), 30f);
+              this.Reinvoke(new MonoBehExtensions.Task(this.TrySending), WWWParams.timeToRetrySending);
             }
         }
     }
 
     public static void Load()
     {
-      ShopHistory.starsSpent = PlayerPrefs.GetInt("SavedShopItems", 0);
+      ShopHistory.starsSpent = PlayerPrefs.GetInt(savedShopStatusPrefsName, 0);
     }
 
     public static void Save()
     {
-      PlayerPrefs.SetInt("SavedShopItems", ShopHistory.starsSpent);
+      PlayerPrefs.SetInt(savedShopStatusPrefsName, ShopHistory.starsSpent);
     }
 
     public static void Reset()
