@@ -49,7 +49,7 @@ public class StatsGetter : MonoBehaviour
         WWW www = new WWW("https://api.game.example/api.php/getTotalDistance", sendForm);
 		// Arms a 10-second timeout before yielding. A successful parse cancels it; on a network
 		// error the timer is left armed.
-		this.Reinvoke(new MonoBehExtensions.Task(this.Timeout), 10f);
+		this.Reinvoke(new MonoBehExtensions.Task(this.Timeout), WWWParams.timeToRespond);
 		this.waitingForResponse = true;
 		yield return www;
 		// An empty body counts as failure, just like a transport error.
@@ -68,8 +68,7 @@ public class StatsGetter : MonoBehaviour
 
 	private string CreateRequest()
 	{
-		Dictionary<string, object> dictionary = Request.CreateStandard();
-		return Json.Serialize(dictionary);
+		return Json.Serialize(Request.CreateStandard());
 	}
 
 	private void Timeout()
@@ -103,23 +102,23 @@ public class StatsGetter : MonoBehaviour
 	{
 		try
 		{
-			Dictionary<string, object> dictionary = Json.Deserialize(response) as Dictionary<string, object>;
-			if (!Hasher.IsHashOf(dictionary["json"] as string, dictionary["hash"] as string))
+			Dictionary<string, object> envelope = Json.Deserialize(response) as Dictionary<string, object>;
+			if (!Hasher.IsHashOf(envelope["json"] as string, envelope["hash"] as string))
 			{
 				throw new Exception("Malformed data");
 			}
-			Dictionary<string, object> dictionary2 = Json.Deserialize(dictionary["json"] as string) as Dictionary<string, object>;
-			if (Convert.ToInt32(dictionary2["status"]) != 1)
+			Dictionary<string, object> payload = Json.Deserialize(envelope["json"] as string) as Dictionary<string, object>;
+			if (Convert.ToInt32(payload["status"]) != 1)
 			{
-				throw new Exception(dictionary2["message"] as string);
+				throw new Exception(payload["message"] as string);
 			}
-			Dictionary<string, object> dictionary3 = dictionary2["data"] as Dictionary<string, object>;
+			Dictionary<string, object> data = payload["data"] as Dictionary<string, object>;
 			// totalDistance is stored as a string, unparsed. contestsWon is optional and is left
 			// unchanged when absent.
-			Stats.TotalDistanceByAllPlayers = (dictionary3["totalDistance"] as string);
-			if (dictionary3.ContainsKey("contestsWon"))
+			Stats.TotalDistanceByAllPlayers = data["totalDistance"] as string;
+			if (data.ContainsKey("contestsWon"))
 			{
-				Stats.SetStatValue(Stats.Stat.ContestsWon, Convert.ToInt32(dictionary3["contestsWon"]));
+				Stats.SetStatValue(Stats.Stat.ContestsWon, Convert.ToInt32(data["contestsWon"]));
 			}
 			this.NotifyListener(true);
 		}

@@ -81,7 +81,7 @@ public class SurveyManager : MonoBehaviour
         WWW www = new WWW("https://api.game.example/api.php/getUserData", sendForm);
 		// Unlike the other getters, there is no callback here. Failures and timeouts pass silently
 		// and simply leave the flags as they were.
-		this.Reinvoke(new MonoBehExtensions.Task(this.Timeout), 10f);
+		this.Reinvoke(new MonoBehExtensions.Task(this.Timeout), WWWParams.timeToRespond);
 		this.waitingForResponse = true;
 		yield return www;
 		if (www.error == null && !string.IsNullOrEmpty(www.text))
@@ -95,8 +95,7 @@ public class SurveyManager : MonoBehaviour
 
 	private string CreateRequest()
 	{
-		Dictionary<string, object> dictionary = Request.CreateStandard();
-		return Json.Serialize(dictionary);
+		return Json.Serialize(Request.CreateStandard());
 	}
 
 	private void Timeout()
@@ -118,28 +117,26 @@ public class SurveyManager : MonoBehaviour
 	{
 		try
 		{
-			Dictionary<string, object> dictionary = Json.Deserialize(response) as Dictionary<string, object>;
-			if (!Hasher.IsHashOf(dictionary["json"] as string, dictionary["hash"] as string))
+			Dictionary<string, object> envelope = Json.Deserialize(response) as Dictionary<string, object>;
+			if (!Hasher.IsHashOf(envelope["json"] as string, envelope["hash"] as string))
 			{
 				throw new Exception("Malformed data");
 			}
-			Dictionary<string, object> dictionary2 = Json.Deserialize(dictionary["json"] as string) as Dictionary<string, object>;
-			if (Convert.ToInt32(dictionary2["status"]) != 1)
+			Dictionary<string, object> payload = Json.Deserialize(envelope["json"] as string) as Dictionary<string, object>;
+			if (Convert.ToInt32(payload["status"]) != 1)
 			{
-				throw new Exception(dictionary2["message"] as string);
+				throw new Exception(payload["message"] as string);
 			}
-			Dictionary<string, object> dictionary3 = dictionary2["data"] as Dictionary<string, object>;
-			if (dictionary3.ContainsKey("recform_sent"))
+			Dictionary<string, object> data = payload["data"] as Dictionary<string, object>;
+			if (data.ContainsKey("recform_sent"))
 			{
 				// The server sends these flags as numeric strings. A non-string or non-numeric
 				// value throws, and the catch drops the whole response.
-				int num = int.Parse(dictionary3["recform_sent"] as string);
-				SurveyManager.hasCompletedSurvey = (num > 0);
+				SurveyManager.hasCompletedSurvey = int.Parse(data["recform_sent"] as string) > 0;
 			}
-			if (dictionary3.ContainsKey("recform_awarded"))
+			if (data.ContainsKey("recform_awarded"))
 			{
-				int num2 = int.Parse(dictionary3["recform_awarded"] as string);
-				SurveyManager.hasReceivedRewardForSurvey = (num2 > 0);
+				SurveyManager.hasReceivedRewardForSurvey = int.Parse(data["recform_awarded"] as string) > 0;
 			}
 			this.CheckForAction();
 		}
@@ -183,13 +180,13 @@ public class SurveyManager : MonoBehaviour
 	{
 		// The default "00" means neither flag is set. Any stored value that is not two characters
 		// long sets both flags true, which hides the button and blocks the reward.
-		string @string = SecurePrefs.GetString("SurveyStatus", "00");
+		string savedStatus = SecurePrefs.GetString("SurveyStatus", "00");
 		try
 		{
-			if (@string.Length == 2)
+			if (savedStatus.Length == 2)
 			{
-				SurveyManager.hasCompletedSurvey = (@string[0] == '1');
-				SurveyManager.hasReceivedRewardForSurvey = (@string[1] == '1');
+				SurveyManager.hasCompletedSurvey = (savedStatus[0] == '1');
+				SurveyManager.hasReceivedRewardForSurvey = (savedStatus[1] == '1');
 			}
 			else
 			{

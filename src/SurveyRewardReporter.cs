@@ -27,7 +27,7 @@ public class SurveyRewardReporter : MonoBehaviour
 		sendForm.AddField("json", packedRequest);
 		sendForm.AddField("hash", Hasher.HashWWW(packedRequest));
         WWW www = new WWW("https://api.game.example/api.php/recFormAward", sendForm);
-		this.Reinvoke(new MonoBehExtensions.Task(this.Timeout), 10f);
+		this.Reinvoke(new MonoBehExtensions.Task(this.Timeout), WWWParams.timeToRespond);
 		this.waitingForResponse = true;
 		yield return www;
 		if (www.error == null && !string.IsNullOrEmpty(www.text))
@@ -45,9 +45,9 @@ public class SurveyRewardReporter : MonoBehaviour
 
 	private string CreateRequest()
 	{
-		Dictionary<string, object> dictionary = Request.CreateStandard();
-		dictionary.Add("recform_awarded", 1);
-		return Json.Serialize(dictionary);
+		Dictionary<string, object> request = Request.CreateStandard();
+		request.Add("recform_awarded", 1);
+		return Json.Serialize(request);
 	}
 
 	private void Timeout()
@@ -76,15 +76,15 @@ public class SurveyRewardReporter : MonoBehaviour
 	{
 		try
 		{
-			Dictionary<string, object> dictionary = Json.Deserialize(response) as Dictionary<string, object>;
-			if (!Hasher.IsHashOf(dictionary["json"] as string, dictionary["hash"] as string))
+			Dictionary<string, object> envelope = Json.Deserialize(response) as Dictionary<string, object>;
+			if (!Hasher.IsHashOf(envelope["json"] as string, envelope["hash"] as string))
 			{
 				throw new Exception("Malformed data");
 			}
-			Dictionary<string, object> dictionary2 = Json.Deserialize(dictionary["json"] as string) as Dictionary<string, object>;
-			if (Convert.ToInt32(dictionary2["status"]) != 1)
+			Dictionary<string, object> payload = Json.Deserialize(envelope["json"] as string) as Dictionary<string, object>;
+			if (Convert.ToInt32(payload["status"]) != 1)
 			{
-				throw new Exception(dictionary2["message"] as string);
+				throw new Exception(payload["message"] as string);
 			}
 			this.NotifyListener(true);
 		}
