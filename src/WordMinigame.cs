@@ -52,36 +52,34 @@ public class WordMinigame : MonoBehaviour
 
 	private void BuildFillerWords()
 	{
-		List<string> list = new List<string>();
+		List<string> words = new List<string>();
 		// Only the first 100 phrases supply filler words, which limits the cost of the Contains
 		// check on the list.
-		int num = Mathf.Min(phrases.Length, 100);
-		for (int i = 0; i < num; i++)
+		int phraseCount = Mathf.Min(phrases.Length, 100);
+		for (int i = 0; i < phraseCount; i++)
 		{
-			string[] array = phrases[i].Split(separators);
-			for (int j = 0; j < array.Length; j++)
+			string[] phraseWords = phrases[i].Split(separators);
+			for (int j = 0; j < phraseWords.Length; j++)
 			{
-				if (!list.Contains(array[j]))
+				if (!words.Contains(phraseWords[j]))
 				{
-					list.Add(array[j]);
+					words.Add(phraseWords[j]);
 				}
 			}
 		}
-		fillerWords = list.ToArray();
+		fillerWords = words.ToArray();
 	}
 
 	public void StartNewMinigame()
 	{
 		lastPhraseIndex = currentPhraseIndex;
-		int num;
-		int num2;
 		do
 		{
 			// Rerolls until the pick differs from the last phrase; with one phrase this never
 			// ends.
-			num2 = (num = (currentPhraseIndex = Random.Range(0, phrases.Length)));
+			currentPhraseIndex = Random.Range(0, phrases.Length);
 		}
-		while (num2 == lastPhraseIndex);
+		while (currentPhraseIndex == lastPhraseIndex);
 		currentPhrase = phrases[currentPhraseIndex];
 		currentSplitPhrase = currentPhrase.Split(separators);
 		currentWordNum = 0;
@@ -94,25 +92,25 @@ public class WordMinigame : MonoBehaviour
 		// Gives one row per word with three choices. The correct word is placed at column j with
 		// chance 1/3 at each step and falls to column 2 if not placed earlier, giving odds of 1/3,
 		// 2/9 and 4/9.
-		string[][] array = new string[currentSplitPhrase.Length][];
+		string[][] grid = new string[currentSplitPhrase.Length][];
 		currentCorrectWordIndices = new int[currentSplitPhrase.Length];
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < grid.Length; i++)
 		{
-			array[i] = new string[3];
-			bool flag = false;
+			grid[i] = new string[3];
+			bool correctPlaced = false;
 			for (int j = 0; j < 3; j++)
 			{
-				if (!flag && (Random.Range(0, 3) == 0 || j == 2))
+				if (!correctPlaced && (Random.Range(0, 3) == 0 || j == 2))
 				{
-					array[i][j] = currentSplitPhrase[i];
+					grid[i][j] = currentSplitPhrase[i];
 					currentCorrectWordIndices[i] = j;
-					flag = true;
+					correctPlaced = true;
 					continue;
 				}
-				array[i][j] = GetFillerWord();
+				grid[i][j] = GetFillerWord();
 			}
 		}
-		return array;
+		return grid;
 	}
 
 	public int[] GetCorrectWordIndices()
