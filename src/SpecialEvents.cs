@@ -32,10 +32,10 @@ public class SpecialEvents : MonoBehaviour
 		{
 			if (_instance == null) {
 				
-				GameObject obj = new GameObject ("SpecialEvents");
-				obj.transform.parent = PersistentAnchor.Get ();
+				GameObject eventsObject = new GameObject ("SpecialEvents");
+				eventsObject.transform.parent = PersistentAnchor.Get ();
 				
-				_instance = obj.AddComponent<SpecialEvents>();
+				_instance = eventsObject.AddComponent<SpecialEvents>();
 			}
 			
 			return _instance;
@@ -135,24 +135,24 @@ public class SpecialEvents : MonoBehaviour
 	{
 		yield return request;
 		
-		DateTime dt;
+		DateTime currentDate;
 
 		try
 		{
 			// The Date response header gives the time; a missing header or parse failure falls
 			// back to the device clock.
-			dt = DateTime.Parse (request.responseHeaders["DATE"]);
+			currentDate = DateTime.Parse (request.responseHeaders["DATE"]);
 		}
 		catch(Exception)
 		{
-			dt = DateTime.Now;
+			currentDate = DateTime.Now;
 		}
 		
-		startTime = dt.ToUniversalTime();
+		startTime = currentDate.ToUniversalTime();
 		// Records when the date was taken so later checks can add elapsed real time.
 		realtimeBias = Time.realtimeSinceStartup;
 		
-		SetEventNotifications (dt);
+		SetEventNotifications (currentDate);
 	}
 	
 	#endregion

@@ -16,9 +16,9 @@ public class TextureGetter : MonoBehaviour
 
 	public static void GetTexture(string url, Texture2D texture)
 	{
-		GameObject gameObject = new GameObject("TextureGetter");
-		gameObject.transform.parent = PersistentAnchor.Get();
-		TextureGetter textureGetter = gameObject.AddComponent<TextureGetter>();
+		GameObject getterObject = new GameObject("TextureGetter");
+		getterObject.transform.parent = PersistentAnchor.Get();
+		TextureGetter textureGetter = getterObject.AddComponent<TextureGetter>();
 		textureGetter.url = url;
 		textureGetter.textureToReplace = texture;
 	}
@@ -43,9 +43,9 @@ public class TextureGetter : MonoBehaviour
 		{
 			StringBuilder stringBuilder = new StringBuilder();
 			stringBuilder.Append("[TextureGetter] headers: ");
-			foreach (KeyValuePair<string, string> current in www.responseHeaders)
+			foreach (KeyValuePair<string, string> header in www.responseHeaders)
 			{
-				stringBuilder.Append("[").Append(current.Key).Append("=>").Append(current.Value).Append("]");
+				stringBuilder.Append("[").Append(header.Key).Append("=>").Append(header.Value).Append("]");
 			}
 		}
 		yield return null;

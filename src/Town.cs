@@ -78,7 +78,7 @@ public class Town : MonoBehaviour {
 	
 	private IEnumerator SlowDownAndStop()
 	{
-		var tmp = actualSpeed;
+		var speedBeforeStop = actualSpeed;
 
 		for (float time = 0.0f; time < 0.5f; time += Time.deltaTime) {
 			// Lerps from the already reduced speed each frame, so the slowdown is front-loaded,
@@ -90,7 +90,7 @@ public class Town : MonoBehaviour {
 		enabled = false;
 
 		// Restores the pre-stop speed so the next Run starts at the speed it had before.
-		actualSpeed = tmp;
+		actualSpeed = speedBeforeStop;
 	}
 	
 	public void Run() {
