@@ -12,7 +12,7 @@ public static class SignMaterialManager
 	
 	public static void Init()
 	{
-		first = Resources.Load("Materials/Town/Signs/TownSignsA") as Material;
-		second = Resources.Load("Materials/Town/Signs/TownSignsB") as Material;
+		first = Resources.Load(signMaterialPath + "TownSignsA") as Material;
+		second = Resources.Load(signMaterialPath + "TownSignsB") as Material;
 	}
 }

@@ -41,7 +41,7 @@ public class TextUpCounter : MonoBehaviour
         if (time < timeToTake)
         {
             // time/timeToTake stays below 1 here, so the final value is set only by Stop.
-            SetText((Mathf.Lerp(valueFrom, valueTo, time / timeToTake)).ToFloorInt().ToString("n0", Helper.numberFormatter) + suffix);
+            SetText(Mathf.Lerp(valueFrom, valueTo, time / timeToTake).ToFloorInt().ToString("n0", Helper.numberFormatter) + suffix);
         }
         else
             Stop();
@@ -51,7 +51,7 @@ public class TextUpCounter : MonoBehaviour
     {
         enabled = false;
         
-        SetText((valueTo).ToFloorInt().ToString("n0", Helper.numberFormatter) + suffix);
+        SetText(valueTo.ToFloorInt().ToString("n0", Helper.numberFormatter) + suffix);
     }
 
     /// <summary>

@@ -6,7 +6,7 @@ using UnityEngine;
 public class TurnRoadSegmentTrigger : MonoBehaviour {
 	
 	public TurnRoadSegment control;
-	public Type type = TurnRoadSegmentTrigger.Type.Inside;
+	public Type type = Type.Inside;
 	
 	#region Trigger
 	
