@@ -22,7 +22,7 @@ public class VolumeSlider : Touchable
 	
 	private Transform indicator;
 	
-	private Camera mainCam;
+	private Camera uiCam;
 	
 	void Awake()
 	{
@@ -39,7 +39,7 @@ public class VolumeSlider : Touchable
 	
 	void Start()
 	{
-		mainCam = UICam.Get();
+		uiCam = UICam.Get();
 		
 		SetIndicatorForCurrentVolume();
 	}
@@ -75,7 +75,7 @@ public class VolumeSlider : Touchable
 	
 	public override void OnTouchDrag()
 	{
-		Vector3 pos = mainCam.ScreenToWorldPoint(Input.mousePosition);
+		Vector3 pos = uiCam.ScreenToWorldPoint(Input.mousePosition);
 		
 		// Maps world x from -0.3 to 0.3 onto 0 to 1; x = 0 gives 0.5. These limits are separate
 		// from startX and endX.
