@@ -67,21 +67,21 @@ public class SettingsDetails : MonoBehaviour
 	{
 		selectedQuality = QualityManager.Level.Low;
 		
-		this.RestartCoroutine(new MonoBehExtensions.CoroutineTask(ChangeQuality));
+		this.RestartCoroutine(ChangeQuality);
 	}
 	
 	private void MedAction()
 	{
 		selectedQuality = QualityManager.Level.Med;
 		
-		this.RestartCoroutine(new MonoBehExtensions.CoroutineTask(ChangeQuality));
+		this.RestartCoroutine(ChangeQuality);
 	}
 	
 	private void HighAction()
 	{
 		selectedQuality = QualityManager.Level.High;
 		
-		this.RestartCoroutine(new MonoBehExtensions.CoroutineTask(ChangeQuality));
+		this.RestartCoroutine(ChangeQuality);
 	}
 	
 	/// <summary>

@@ -100,11 +100,11 @@ public class ShopHistory : MonoBehaviour {
         sendForm.AddField("json", packedBuys);
         sendForm.AddField("hash", Hasher.HashWWW(packedBuys));
         WWW www = new WWW("https://game-api.example/api.php/shop", sendForm);
-        this.Reinvoke(new MonoBehExtensions.Task(this.Timeout), WWWParams.timeToRespond);
+        this.Reinvoke(this.Timeout, WWWParams.timeToRespond);
         yield return www;
         if (www.error == null && !string.IsNullOrEmpty(www.text))
         {
-            this.CancelInvoke(new MonoBehExtensions.Task(this.Timeout));
+            this.CancelInvoke(this.Timeout);
             this.ParseResponse(www.text);
         }
         this.waitingForResponse = false;
@@ -130,7 +130,7 @@ public class ShopHistory : MonoBehaviour {
 
     private void Timeout()
     {
-        this.StopCoroutine(new MonoBehExtensions.CoroutineTask(this.SendBuys));
+        this.StopCoroutine(this.SendBuys);
         this.waitingForResponse = false;
     }
 
@@ -143,13 +143,13 @@ public class ShopHistory : MonoBehaviour {
         if (User.IsRegistered() && ShopHistory.hasBoughtAnything) {
             if (Device.IsConnected() && !this.waitingForResponse) {
 
-              this.StartCoroutine(new MonoBehExtensions.CoroutineTask(this.SendBuys));
+              this.StartCoroutine(this.SendBuys);
 
-              this.CancelInvoke(new MonoBehExtensions.Task(this.TrySending));
+              this.CancelInvoke(this.TrySending);
             }
             else
             {
-              this.Reinvoke(new MonoBehExtensions.Task(this.TrySending), WWWParams.timeToRetrySending);
+              this.Reinvoke(this.TrySending, WWWParams.timeToRetrySending);
             }
         }
     }

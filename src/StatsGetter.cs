@@ -49,14 +49,14 @@ public class StatsGetter : MonoBehaviour
         WWW www = new WWW("https://api.game.example/api.php/getTotalDistance", sendForm);
 		// Arms a 10-second timeout before yielding. A successful parse cancels it; on a network
 		// error the timer is left armed.
-		this.Reinvoke(new MonoBehExtensions.Task(this.Timeout), WWWParams.timeToRespond);
+		this.Reinvoke(this.Timeout, WWWParams.timeToRespond);
 		this.waitingForResponse = true;
 		yield return www;
 		// An empty body counts as failure, just like a transport error.
 		if (www.error == null && !string.IsNullOrEmpty(www.text))
 		{
 			this.ParseResponse(www.text);
-			this.CancelInvoke(new MonoBehExtensions.Task(this.Timeout));
+			this.CancelInvoke(this.Timeout);
 		}
 		else
 		{
@@ -73,7 +73,7 @@ public class StatsGetter : MonoBehaviour
 
 	private void Timeout()
 	{
-		this.StopCoroutine(new MonoBehExtensions.CoroutineTask(this.Get));
+		this.StopCoroutine(this.Get);
 		this.waitingForResponse = false;
 		this.NotifyListener(false);
 	}
@@ -84,8 +84,8 @@ public class StatsGetter : MonoBehaviour
 		// request is sent.
 		if (Device.IsConnected() && !this.waitingForResponse)
 		{
-			this.StartCoroutine(new MonoBehExtensions.CoroutineTask(this.Get));
-			this.CancelInvoke(new MonoBehExtensions.Task(this.TrySending));
+			this.StartCoroutine(this.Get);
+			this.CancelInvoke(this.TrySending);
 		}
 		else
 		{

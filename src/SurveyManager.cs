@@ -81,13 +81,13 @@ public class SurveyManager : MonoBehaviour
         WWW www = new WWW("https://api.game.example/api.php/getUserData", sendForm);
 		// Unlike the other getters, there is no callback here. Failures and timeouts pass silently
 		// and simply leave the flags as they were.
-		this.Reinvoke(new MonoBehExtensions.Task(this.Timeout), WWWParams.timeToRespond);
+		this.Reinvoke(this.Timeout, WWWParams.timeToRespond);
 		this.waitingForResponse = true;
 		yield return www;
 		if (www.error == null && !string.IsNullOrEmpty(www.text))
 		{
 			this.ParseResponse(www.text);
-			this.CancelInvoke(new MonoBehExtensions.Task(this.Timeout));
+			this.CancelInvoke(this.Timeout);
 		}
 		this.waitingForResponse = false;
 		yield return null;
@@ -100,7 +100,7 @@ public class SurveyManager : MonoBehaviour
 
 	private void Timeout()
 	{
-		this.StopCoroutine(new MonoBehExtensions.CoroutineTask(this.Get));
+		this.StopCoroutine(this.Get);
 		this.waitingForResponse = false;
 	}
 
@@ -108,8 +108,8 @@ public class SurveyManager : MonoBehaviour
 	{
 		if (Device.IsConnected() && !this.waitingForResponse)
 		{
-			this.StartCoroutine(new MonoBehExtensions.CoroutineTask(this.Get));
-			this.CancelInvoke(new MonoBehExtensions.Task(this.TrySending));
+			this.StartCoroutine(this.Get);
+			this.CancelInvoke(this.TrySending);
 		}
 	}
 
@@ -153,7 +153,7 @@ public class SurveyManager : MonoBehaviour
 	{
 		if (SurveyManager.hasCompletedSurvey && !SurveyManager.hasReceivedRewardForSurvey)
 		{
-			this.rewardReporter.ReportReward(new Action<bool>(this.RewardReported));
+			this.rewardReporter.ReportReward(this.RewardReported);
 			return;
 		}
 		if (SurveyManager.hasCompletedSurvey && SurveyManager.hasReceivedRewardForSurvey)

@@ -27,13 +27,13 @@ public class SurveyRewardReporter : MonoBehaviour
 		sendForm.AddField("json", packedRequest);
 		sendForm.AddField("hash", Hasher.HashWWW(packedRequest));
         WWW www = new WWW("https://api.game.example/api.php/recFormAward", sendForm);
-		this.Reinvoke(new MonoBehExtensions.Task(this.Timeout), WWWParams.timeToRespond);
+		this.Reinvoke(this.Timeout, WWWParams.timeToRespond);
 		this.waitingForResponse = true;
 		yield return www;
 		if (www.error == null && !string.IsNullOrEmpty(www.text))
 		{
 			this.ParseResponse(www.text);
-			this.CancelInvoke(new MonoBehExtensions.Task(this.Timeout));
+			this.CancelInvoke(this.Timeout);
 		}
 		else
 		{
@@ -52,7 +52,7 @@ public class SurveyRewardReporter : MonoBehaviour
 
 	private void Timeout()
 	{
-		this.StopCoroutine(new MonoBehExtensions.CoroutineTask(this.Get));
+		this.StopCoroutine(this.Get);
 		this.waitingForResponse = false;
 		this.NotifyListener(false);
 	}
@@ -61,8 +61,8 @@ public class SurveyRewardReporter : MonoBehaviour
 	{
 		if (Device.IsConnected() && !this.waitingForResponse)
 		{
-			this.StartCoroutine(new MonoBehExtensions.CoroutineTask(this.Get));
-			this.CancelInvoke(new MonoBehExtensions.Task(this.TrySending));
+			this.StartCoroutine(this.Get);
+			this.CancelInvoke(this.TrySending);
 		}
 		else
 		{

@@ -25,7 +25,7 @@ public class TextureGetter : MonoBehaviour
 
 	private void Start()
 	{
-		this.StartCoroutine(new MonoBehExtensions.CoroutineTask(this.Get));
+		this.StartCoroutine(this.Get);
 	}
 
 	private IEnumerator Get()
