@@ -34,9 +34,9 @@ public class ShopHistory : MonoBehaviour {
     {
         if (ShopHistory.created)
             return;
-        GameObject gameObject = new GameObject("ShopHistory");
-        gameObject.transform.parent = PersistentAnchor.Get();
-        gameObject.AddComponent<ShopHistory>().Init();
+        GameObject historyObject = new GameObject("ShopHistory");
+        historyObject.transform.parent = PersistentAnchor.Get();
+        historyObject.AddComponent<ShopHistory>().Init();
         ShopHistory.created = true;
     }
 
