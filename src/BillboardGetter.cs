@@ -69,7 +69,7 @@ public class BillboardGetter : MonoBehaviour
             {
                 // When offline or unregistered, this schedules another attempt through Reinvoke
                 // with 30.
-                this.Reinvoke(TryGetting, 30);
+                this.Reinvoke(TryGetting, WWWParams.timeToRetrySending);
             }
         }
     }

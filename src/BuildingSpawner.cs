@@ -86,7 +86,7 @@ public class BuildingSpawner : MonoBehaviour
 			}
 			
 			// Spawn buildings
-			SpawnStretchBuldings(currentSide, stretchLength, side);
+			SpawnStretchBuildings(currentSide, stretchLength, side);
 			
 			// Remove processed slots
 			currentSide.RemoveRange(0, stretchLength);
@@ -94,7 +94,7 @@ public class BuildingSpawner : MonoBehaviour
 	}
 	
 	// Spawns a single set of buildings
-	public void SpawnStretchBuldings(List<Transform> sideSlots, int stretchLength, Side side)
+	public void SpawnStretchBuildings(List<Transform> sideSlots, int stretchLength, Side side)
 	{
 		int available = stretchLength;
 		int usedSlots = 0;

@@ -55,7 +55,7 @@ public class FBShareSender : MonoBehaviour {
 		if (Device.IsConnected() && User.IsRegistered()) {
 			this.StartCoroutine(Get);
 		} else {
-			this.Reinvoke(TrySending, 30f);
+			this.Reinvoke(TrySending, WWWParams.timeToRetrySending);
 		}
 	}
 

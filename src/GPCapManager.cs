@@ -20,7 +20,7 @@ public class GPCapManager : MonoBehaviour {
 
 	public static void Create() {
 		if (!created) {
-			GameObject gpManagerObj = new GameObject("LogoutRequestor");
+			GameObject gpManagerObj = new GameObject("GPCapManager");
 			gpManagerObj.transform.parent = PersistentAnchor.Get();
 
 			instance = gpManagerObj.AddComponent<GPCapManager>();
@@ -58,7 +58,7 @@ public class GPCapManager : MonoBehaviour {
 			if (Device.IsConnected() && !waitingForResponse) {
 				this.StartCoroutine(TrySendingC);
 			} else {
-				this.Reinvoke(_TrySending, 30f);
+				this.Reinvoke(_TrySending, WWWParams.timeToRetrySending);
 			}
 		}		
 	}
@@ -87,7 +87,7 @@ public class GPCapManager : MonoBehaviour {
 		
 		WWW www = new WWW(WWWParams.sendUsedCaps, sendForm);
 
-		this.Reinvoke(Timeout, 10f);
+		this.Reinvoke(Timeout, WWWParams.timeToRespond);
 
 		yield return www;
 		

@@ -535,7 +535,7 @@ public class GameController : MonoBehaviour, IHardwareBackable
 				coin.AttractTowards(coinAttractor);
 
 				PlayerInfo.AddXP(powerups.IsLevelBoostActive() ? 5 : 1);
-				ui.ExperinceGained();
+				ui.ExperienceGained();
 				break;
 				
 			case Coin.Type.Diamond:

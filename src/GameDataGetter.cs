@@ -50,7 +50,7 @@ public class GameDataGetter : MonoBehaviour {
 				this.CancelInvoke(TryGetting);
 				this.StartCoroutine(Get);
 			} else {
-				this.Reinvoke(TryGetting, 30f);
+				this.Reinvoke(TryGetting, WWWParams.timeToRetrySending);
 				isWorking = false;
 			}
 		}
@@ -78,7 +78,7 @@ public class GameDataGetter : MonoBehaviour {
 		
 		WWW www = new WWW(WWWParams.getGameDataURL, sendForm);
 		
-		this.Reinvoke(Timeout, 10f);
+		this.Reinvoke(Timeout, WWWParams.timeToRespond);
 
 		isWorking = true;
 		
@@ -123,7 +123,7 @@ public class GameDataGetter : MonoBehaviour {
 		this.StopCoroutine(Get);
 		isWorking = false;
 		// A network error leaves the timeout scheduled too, so either way it asks again later.
-		this.Reinvoke(TryGetting, 30f);
+		this.Reinvoke(TryGetting, WWWParams.timeToRetrySending);
 
 	}
 

@@ -45,7 +45,7 @@ public class InstallIDChecker : MonoBehaviour {
 		if (Device.IsConnected() && User.IsRegistered()) {
 			this.StartCoroutine(Get);
 		} else {
-			this.Reinvoke(TrySending, 30f);
+			this.Reinvoke(TrySending, WWWParams.timeToRetrySending);
 		}
 	}
 	

@@ -40,7 +40,7 @@ public class LogoutRequestor : MonoBehaviour {
 		
 		WWW www = new WWW(WWWParams.logoutURL, sendForm);
 		
-		this.Reinvoke(Timeout, 10f);
+		this.Reinvoke(Timeout, WWWParams.timeToRespond);
 
 		waitingForResponse = true;
 

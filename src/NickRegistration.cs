@@ -164,7 +164,7 @@ public class NickRegistration : MonoBehaviour
 
 		// Restarts a 10 second timer; Timeout fires the fail event unless a good reply cancels it
 		// first.
-		this.Reinvoke(Timeout, 10f);
+		this.Reinvoke(Timeout, WWWParams.timeToRespond);
 
 		yield return www;
 		

@@ -37,7 +37,7 @@ public class PopupGetter : MonoBehaviour
 		if(Device.IsConnected() && User.IsRegistered())
 			this.StartCoroutine(Get);
 		else
-			this.Reinvoke(TryGetting, 30f);
+			this.Reinvoke(TryGetting, WWWParams.timeToRetrySending);
 	}
 
 	private string CreateRequest()

@@ -52,7 +52,7 @@ public class Ranking : MonoBehaviour {
     /// </summary>
     private IEnumerator Get()
     {
-        this.Reinvoke(Timeout, 10f);
+        this.Reinvoke(Timeout, WWWParams.timeToRespond);
         this.waitingForResponse = true;
         string packedRequest = this.CreateRequest();
         WWWForm sendForm = new WWWForm();

@@ -12,7 +12,7 @@ public class Roller : MonoBehaviour
 	protected bool isHeld;
 	protected float lastMouseY;
 
-	protected float ySpeedSleepTreshold = 0.005f;
+	protected float ySpeedSleepThreshold = 0.005f;
 	protected float normalizeVert = 1f;
 
 	private bool initialized;
@@ -70,7 +70,7 @@ public class Roller : MonoBehaviour
 			// Held damping is stronger, 0.75 against 0.9. From 0.1 a held roll drops under 0.005
 			// in about 11 frames.
 			ySpeed *= (isHeld) ? 0.75f : 0.9f;
-			if(Mathf.Abs(ySpeed) < ySpeedSleepTreshold){
+			if(Mathf.Abs(ySpeed) < ySpeedSleepThreshold){
 				ySpeed = 0;
 				// Once motion stops, Update turns off unless a finger is still down.
 				enabled = isHeld;

@@ -187,7 +187,7 @@ public class RunHistory : MonoBehaviour {
         WWW www = new WWW("https://game-api.example/api.php/sendRuns", sendForm);
         // The Timeout is cancelled only on success. A network error leaves it scheduled until it
         // fires, and it tries again later.
-        this.Reinvoke(Timeout, 10f);
+        this.Reinvoke(Timeout, WWWParams.timeToRespond);
         yield return www;
         if (www.error == null && !string.IsNullOrEmpty(www.text))
         {
@@ -216,7 +216,7 @@ public class RunHistory : MonoBehaviour {
             // This path handles a reply that failed normal parsing, usually a status 0 error. A
             // reply that explicitly says the install id is incorrect forces a logout and restart.
             // Anything else leaves the runs queued for the next try.
-            this.Reinvoke(TrySending, 30f);
+            this.Reinvoke(TrySending, WWWParams.timeToRetrySending);
             try
             {
                 Dictionary<string, object> body = MiniJSON.Json.Deserialize(response) as Dictionary<string, object>;
@@ -258,7 +258,7 @@ public class RunHistory : MonoBehaviour {
     {
         this.waitingForResponse = false;
         this.StopCoroutine(SendRuns);
-        this.Reinvoke(TrySending, 30f);
+        this.Reinvoke(TrySending, WWWParams.timeToRetrySending);
     }
 
     /// <summary>
@@ -273,7 +273,7 @@ public class RunHistory : MonoBehaviour {
                     this.CancelInvoke(TrySending);
                 }
                 else
-                    this.Reinvoke(TrySending, 30f);
+                    this.Reinvoke(TrySending, WWWParams.timeToRetrySending);
             }
         }
     }

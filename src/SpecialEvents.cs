@@ -59,7 +59,7 @@ public class SpecialEvents : MonoBehaviour
 	{
 		SpecialEventList.SetUpEvents ();
 		
-		CheckDateOnGoogle ();
+		CheckDateOnServer ();
 	}
 	
 	// Clears and sets notifications for coming events
@@ -119,7 +119,7 @@ public class SpecialEvents : MonoBehaviour
 	#region Private methods
 	
 	// Sends a request to the server to obtain the current date from its response headers
-	public static void CheckDateOnGoogle()
+	public static void CheckDateOnServer()
 	{
 		Dictionary<string, string> headers = new Dictionary<string, string>();
 		

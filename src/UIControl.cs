@@ -159,7 +159,7 @@ public class UIControl : MonoBehaviour {
 		SpecialCapDisplay.Refresh();
 	}
 	
-	public void ExperinceGained() {
+	public void ExperienceGained() {
 		levelIndicator.ExperienceGained();
 	}
 	

@@ -55,7 +55,7 @@ public class SlipTests : SceneTest
 			Run(0.1f);
 			Assert.False(SpecialEvents.IsEventActive(SpecialEvents.EventType.DoubleDiamonds));
 			server.Now = new DateTime(2016, 3, 30, 16, 30, 0, DateTimeKind.Utc);
-			SpecialEvents.CheckDateOnGoogle();
+			SpecialEvents.CheckDateOnServer();
 			Run(0.1f);
 			Assert.True(SpecialEvents.IsEventActive(SpecialEvents.EventType.DoubleDiamonds));
 		} finally {
