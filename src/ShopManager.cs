@@ -59,7 +59,7 @@ public class ShopManager : MonoBehaviour {
 
     public static void BuyOutfit(int outfitID)
     {
-        ShopManager.currentItemToBuy = 100 + outfitID;
+        ShopManager.currentItemToBuy = (int) ShopItemID.Outfit + outfitID;
         ShopManager.currentMode = ShopManager.RequestMode.Buy;
         ShopManager.instance.TryGetting();
     }
@@ -79,7 +79,7 @@ public class ShopManager : MonoBehaviour {
             return;
         if (Device.IsConnected()) {
             if (User.IsRegistered())
-                MonoBehExtensions.StartCoroutine(this, new MonoBehExtensions.CoroutineTask(this.Get));
+                this.StartCoroutine(this.Get);
             else
                 this.ShowError(ShopManager.ErrorType.Standard);
         }
@@ -89,18 +89,18 @@ public class ShopManager : MonoBehaviour {
 
     private string CreateRequest()
     {
-        Dictionary<string, object> objectDict = Request.CreateStandard();
+        Dictionary<string, object> request = Request.CreateStandard();
         // GetUserData adds nothing beyond the standard fields.
         switch (ShopManager.currentMode)
         {
             case ShopManager.RequestMode.Buy:
-                objectDict.Add("item_id", (object) currentItemToBuy.ToString());
+                request.Add("item_id", currentItemToBuy.ToString());
                 break;
             case ShopManager.RequestMode.Deliver:
-                objectDict.Add("items", (object) ShopManager.currentItemsToConfirm);
+                request.Add("items", ShopManager.currentItemsToConfirm);
                 break;
         }
-        return Json.Serialize((object) objectDict);
+        return Json.Serialize(request);
     }
 
     private IEnumerator Get()
@@ -116,7 +116,7 @@ public class ShopManager : MonoBehaviour {
         sendForm.AddField("json", packedRequest);
         sendForm.AddField("hash", Hasher.HashWWW(packedRequest));
         WWW www = new WWW(url, sendForm);
-        yield return (object) www;
+        yield return www;
         if (www.error == null && !string.IsNullOrEmpty(www.text)) {
             if (isBuyMode)
                 this.ParseBuyResponse(www.text);
@@ -127,7 +127,7 @@ public class ShopManager : MonoBehaviour {
             this.isWorking = false;
             this.ShowError(ShopManager.ErrorType.NoNet);
         }
-        yield return (object) null;
+        yield return null;
     }
 
     private void ParseBuyResponse(string response)
@@ -145,12 +145,12 @@ public class ShopManager : MonoBehaviour {
                 if (data.ContainsKey("shop_items_for_delivery"))
                 {
                     Dictionary<string, object> itemsBought = data["shop_items_for_delivery"] as Dictionary<string, object>;
-                    string[] array = new string[itemsBought.Keys.Count];
-                    itemsBought.Keys.CopyTo(array, 0);
-                    for (int index = 0; index < array.Length; ++index)
+                    string[] keys = new string[itemsBought.Keys.Count];
+                    itemsBought.Keys.CopyTo(keys, 0);
+                    for (int index = 0; index < keys.Length; ++index)
                     {
-                        if (Convert.ToInt32(itemsBought[array[index]]) == 0)
-                            itemsBought.Remove(array[index]);
+                        if (Convert.ToInt32(itemsBought[keys[index]]) == 0)
+                            itemsBought.Remove(keys[index]);
                     }
                     if (data.ContainsKey("diamonds_actual"))
                         PlayerInfo.SetDiamonds(Convert.ToInt32(data["diamonds_actual"]));
@@ -229,57 +229,57 @@ public class ShopManager : MonoBehaviour {
     {
         if (data == null)
             return;
-        string key1 = ShopItemID.DoublePoints.ToIntString();
-        if (data.ContainsKey(key1)) {
-            PowerupManager.DoublePointBoosts += Convert.ToInt32(data[key1]);
+        string key = ShopItemID.DoublePoints.ToIntString();
+        if (data.ContainsKey(key)) {
+            PowerupManager.DoublePointBoosts += Convert.ToInt32(data[key]);
         }
-        key1 = ShopItemID.LevelBoost.ToIntString();
-        if (data.ContainsKey(key1)) {
-            PowerupManager.LevelBoosts += Convert.ToInt32(data[key1]);
+        key = ShopItemID.LevelBoost.ToIntString();
+        if (data.ContainsKey(key)) {
+            PowerupManager.LevelBoosts += Convert.ToInt32(data[key]);
         }
-        key1 = ShopItemID.MegaStart.ToIntString();
-        if (data.ContainsKey(key1)) {
-            PowerupManager.MegaHeadStartBoosts += Convert.ToInt32(data[key1]);
+        key = ShopItemID.MegaStart.ToIntString();
+        if (data.ContainsKey(key)) {
+            PowerupManager.MegaHeadStartBoosts += Convert.ToInt32(data[key]);
         }
-        key1 = ShopItemID.MorePowerups.ToIntString();
-        if (data.ContainsKey(key1)) {
-            PowerupManager.MorePowerupsBoosts += Convert.ToInt32(data[key1]);
+        key = ShopItemID.MorePowerups.ToIntString();
+        if (data.ContainsKey(key)) {
+            PowerupManager.MorePowerupsBoosts += Convert.ToInt32(data[key]);
         }
-        key1 = ShopItemID.UltraMagnet.ToIntString();
-        if (data.ContainsKey(key1)) {
-            PowerupManager.UltraMagnetBoosts += Convert.ToInt32(data[key1]);
+        key = ShopItemID.UltraMagnet.ToIntString();
+        if (data.ContainsKey(key)) {
+            PowerupManager.UltraMagnetBoosts += Convert.ToInt32(data[key]);
         }
-        key1 = ShopItemID.LevelUp.ToIntString();
-        if (data.ContainsKey(key1)) {
-            PlayerInfo.Level += Convert.ToInt32(data[key1]);
+        key = ShopItemID.LevelUp.ToIntString();
+        if (data.ContainsKey(key)) {
+            PlayerInfo.Level += Convert.ToInt32(data[key]);
         }
         // PlayerInfo is saved after the level change. This call does not save the powerup counters
         // that follow.
         PlayerInfo.Save();
-        key1 = ShopItemID.ExtraLife.ToIntString();
-        if (data.ContainsKey(key1)) {
-            PowerupManager.ExtraLives += Convert.ToInt32(data[key1]);
+        key = ShopItemID.ExtraLife.ToIntString();
+        if (data.ContainsKey(key)) {
+            PowerupManager.ExtraLives += Convert.ToInt32(data[key]);
         }
-        key1 = ShopItemID.UpgradeTurbo.ToIntString();
-        if (data.ContainsKey(key1)) {
-            PowerupManager.TurboLevel += Convert.ToInt32(data[key1]);
+        key = ShopItemID.UpgradeTurbo.ToIntString();
+        if (data.ContainsKey(key)) {
+            PowerupManager.TurboLevel += Convert.ToInt32(data[key]);
         }
-        key1 = ShopItemID.UpgradeDoubleCoins.ToIntString();
-        if (data.ContainsKey(key1)) {
-            PowerupManager.DoubleCoinsLevel += Convert.ToInt32(data[key1]);
+        key = ShopItemID.UpgradeDoubleCoins.ToIntString();
+        if (data.ContainsKey(key)) {
+            PowerupManager.DoubleCoinsLevel += Convert.ToInt32(data[key]);
         }
-        key1 = ShopItemID.UpgradeMagnet.ToIntString();
-        if (data.ContainsKey(key1)) {
-            PowerupManager.MagnetLevel += Convert.ToInt32(data[key1]);
+        key = ShopItemID.UpgradeMagnet.ToIntString();
+        if (data.ContainsKey(key)) {
+            PowerupManager.MagnetLevel += Convert.ToInt32(data[key]);
         }
-        key1 = ShopItemID.UpgradeExtraTime.ToIntString();
-        if (data.ContainsKey(key1)) {
-            PowerupManager.ExtraTimeLevel += Convert.ToInt32(data[key1]);
+        key = ShopItemID.UpgradeExtraTime.ToIntString();
+        if (data.ContainsKey(key)) {
+            PowerupManager.ExtraTimeLevel += Convert.ToInt32(data[key]);
         }
         for (int index = 1; index < 46; ++index)
         {
-            string str = (100 + index).ToString();
-            if (data.ContainsKey(str) && data[str] as string == "1") {
+            string outfitKey = ((int) ShopItemID.Outfit + index).ToString();
+            if (data.ContainsKey(outfitKey) && data[outfitKey] as string == "1") {
                 PlayerInfo.UnlockOutfit(index - 1);
             }
                 
